@@ -1,0 +1,47 @@
+using UnityEngine;
+
+public class MiniMap : MonoBehaviour
+{
+	public GameObject[] targets;
+	public GameObject trainIcon;
+	public Transform train;
+	
+	private Vector3 center = new Vector3(100.0f,0,20.0f);
+	private float zoom = 0.6f;
+	
+	void Start ()
+	{
+	}
+
+	// Update is called once per frame
+	void Update ()
+	{
+		if(QuestManager.currentQuest != null) {
+			this.gameObject.SetActive(true);
+			
+			for(int i = 0; i <= 1; i++) {
+				if(i < Quest.activeStations.Count) {
+					SetIconPosition(targets[i], Quest.activeStations[i].gameObject, center, 0.0f, zoom);
+				} else {
+					targets[i].SetActive(false);
+				}
+			}
+			SetIconPosition(trainIcon, train.gameObject, center, 0.0f, zoom);
+			
+		} else {
+			this.gameObject.SetActive(false);
+		}
+	}
+	
+	
+	
+	void SetIconPosition(GameObject icon, GameObject obj, Vector3 center, float rotation, float zoom) {
+        Vector3 diffVector = obj.transform.position - center;
+        diffVector *= zoom;
+	
+        icon.transform.localPosition = new Vector3(diffVector.x, diffVector.z, 0);
+		icon.SetActive(true);
+		
+		icon.GetComponent<MoveTopCamera>().Target = obj;
+	}
+}

@@ -1,0 +1,32 @@
+using UnityEngine;
+using System.Xml.Serialization;
+
+public class QuestObjectiveUseSpecialTile : QuestSecondaryObjective
+{
+	[XmlAttribute("Type")] public string type;
+	[XmlAttribute("Number")] public int number;
+	[XmlIgnore] private int currentCount;
+	
+	/// <summary>
+	/// Counts every item of the matching type; reports true so no other secondary objective also
+	/// counts it.
+	/// </summary>
+	public override bool OnEnteredItem(string itemType)
+	{
+		if(itemType != type) return false;
+		currentCount++;
+		return true;
+	}
+	
+	public string NextTarget()
+	{
+		return null;
+	}
+
+	public override void OnQuestComplete()
+	{
+		// Rewarded only when the count equals Number exactly, so collecting more than required
+		// gives no reward.
+		if(currentCount == number) Quest.GiveReward(reward);
+	}
+}

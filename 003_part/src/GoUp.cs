@@ -1,0 +1,111 @@
+using System;
+using UnityEngine;
+using UnityEngine.UI;
+using AudioMixer = UnityEngine.Audio.AudioMixer;
+using AudioMixerGroup = UnityEngine.Audio.AudioMixerGroup;
+using AudioMixerSnapshot = UnityEngine.Audio.AudioMixerSnapshot;
+using UnityScript.Lang;
+using Boo.Lang;
+
+/// <summary>
+/// Moves an object upward with growing speed; labels also fade, stars play particles and sound.
+/// </summary>
+[Serializable]
+public class GoUp : MonoBehaviour {
+	public float speed = 10f;
+	public float accelerate = 2f;
+	public bool playOnActive;
+	public string objectType = "UILabel";
+	Color defaultColor;
+	bool triggerEffect = false;
+	Vector3 originalPosition;
+	float currentSpeed;
+
+	public virtual void Start() {
+	}
+
+	public virtual void Update() {
+		if(triggerEffect==true){
+			switch (objectType){
+				case "UILabel":
+					// Alpha drops 2% per frame, so fading depends on frame rate.
+					float a = (((UILabel)(GetComponent(typeof(UILabel)))).color.a*0.98f);
+					Color c = ((UILabel)(GetComponent(typeof(UILabel)))).color;
+					{
+						c.a = a;
+						((UILabel)(GetComponent(typeof(UILabel)))).color = c;
+					}
+					break;
+				case "Star":
+					break;
+			}
+			// Speed grows per frame, e.g. speed 10, accelerate 2: 12, 14, 16 units per second.
+			currentSpeed += accelerate;
+			float y = ((transform.localPosition).y + currentSpeed*Time.deltaTime);
+			{
+				Vector3 tmppos = transform.localPosition;{
+					tmppos.y = y;
+					transform.localPosition = tmppos;
+				}
+			}
+		}
+	}
+
+	public virtual void OnTriggerEnter(Collider other) {
+		if(other.gameObject.name=="Sprinter_addons")Play();
+	}
+
+	public virtual void Play() {
+		triggerEffect = true;	
+		// Stores the start point so ResetObject can put the object back.
+		originalPosition = transform.localPosition;
+		currentSpeed = speed;
+		switch (objectType){
+			case "UILabel":
+				defaultColor = ((UILabel)(GetComponent(typeof(UILabel)))).color;
+				break;
+			case "Star":
+				ParticleSystem psys = null;
+				psys = (ParticleSystem)(GetComponentInChildren(typeof(ParticleSystem)));
+				if(psys)psys.Play();
+				float sfxVolume = PlayerPrefs.GetFloat(((string)(FirstVars.currentProfile + "SFXVolume")),0.5f);
+				GetComponent<AudioSource>().volume = sfxVolume;
+				GetComponent<AudioSource>().Play();
+				break;
+		}
+	}
+
+	public virtual void Stop() {
+		triggerEffect = false;
+		currentSpeed = 0f;
+	}
+
+	public virtual void ResetObject() {
+		triggerEffect = false;
+		transform.localPosition = originalPosition;
+		currentSpeed = 0f;
+		switch (objectType){
+			case "UILabel":
+				((UILabel)(GetComponent(typeof(UILabel)))).color = defaultColor;
+				break;
+			case "Star":
+				break;
+			default :
+				break;
+		}
+	}
+
+	/// <summary>
+	/// Resetting on disable lets playOnActive replay from the original place next time.
+	/// </summary>
+	public virtual void OnDisable() {
+		ResetObject();
+	}
+
+	public virtual void OnEnable() {
+		if(playOnActive)Play();
+	}
+
+	public virtual void Main() {
+	}
+}

@@ -1,0 +1,46 @@
+using System;
+using UnityEngine;
+using Object = UnityEngine.Object;
+using Random = System.Random;
+
+[Serializable]
+public class showNames : MonoBehaviour
+{
+	public showNames()
+	{
+	}
+	
+	public UILabel nameLabel;
+	
+	
+	private GameMusic linkToGameMusicScript;
+	
+	
+	public virtual void Start()
+	{
+		GameObject myGameMusicGO = GameObject.Find("GameMusic");
+		if ((bool)(myGameMusicGO))
+		{
+			linkToGameMusicScript = (GameMusic)GameObject.Find("GameMusic").GetComponent(typeof(GameMusic));
+		}
+		if ((bool)(nameLabel))
+		{
+			// Names are stored under the profile key followed by Name.
+			nameLabel.text = PlayerPrefs.GetString(FirstVars.currentProfile + "Name");
+		}
+	}
+	
+	public virtual void Update()
+	{
+		// Escape returns to the scene before this one by build index and picks its music first.
+		if (Input.GetKeyDown(KeyCode.Escape))
+		{
+			if ((bool)(linkToGameMusicScript))
+			{
+				linkToGameMusicScript.SelectMusicByScene(Application.loadedLevel - 1);
+			}
+			Application.LoadLevel(Application.loadedLevel - 1);
+		}
+	}
+	
+}
