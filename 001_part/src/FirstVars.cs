@@ -82,3 +82,51 @@ public class TileStructure
 		public System.Collections.Generic.List<BumperStructure> bumpers;
 		public System.Collections.Generic.List<SwitchStructure> switches;
 }
+/// <summary>
+/// Track pieces, named as the track objects (GridManager and TrackRecorder parse the names) and
+/// numbered as CreateTracks' prefab array. RandomStarCollector names the curves by their ends.
+/// </summary>
+public enum TrackType
+{
+		TracksH2 = 0,
+		TracksV = 1,
+		TracksC1 = 2,
+		TracksC2 = 3,
+		TracksC3 = 4,
+		TracksC4 = 5,
+		LeftRightRight = TracksC1,
+		LeftLeftUp = TracksC2,
+		UpUpRight = TracksC3,
+		DownDownLeft = TracksC4
+}
+public enum BumperTypeEnum
+{
+		NORTH,
+		EAST,
+		SOUTH,
+		WEST
+}
+/// <summary>
+/// Switch sides by the yaw GridManager.AddSwitch gives them; SwitchToggler names the same four by yaw.
+/// </summary>
+public enum SwitchTypeEnum
+{
+		EAST = 0,
+		SOUTH = 1,
+		WEST = 2,
+		NORTH = 3,
+		SwitchLU = EAST,
+		SwitchLD = SOUTH,
+		SwitchRD = WEST,
+		SwitchRU = NORTH
+}
+/// <summary>
+/// NONE (0) asks GridManager.ToggleSwitch to cycle to the next route.
+/// </summary>
+public enum SwitchDirectionEnum
+{
+		NONE = 0,
+		LEFT,
+		RIGHT,
+		STRAIGHT
+}

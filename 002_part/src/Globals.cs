@@ -1,13 +1,5 @@
 using UnityEngine;
 
-#region Processing structs
-public struct SendMessageSetText
-{
-    public string SID;
-    public UILabel textLabel;
-}
-#endregion
-
 #region Main Class
 public class Globals : MonoBehaviour {
 	private static Globals instance;

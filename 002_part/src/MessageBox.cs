@@ -7,6 +7,15 @@ public enum MessageBoxType {
 	ITEMUNLOCK
 }
 
+/// <summary>
+/// Values are explicit: portrait 0, landscape 1.
+/// </summary>
+public enum SSHOrientation
+{
+    portrait = 0,
+    landscape = 1
+};
+
 public class MessageBox : MonoBehaviour
 {
 	public UILabel textLabel;

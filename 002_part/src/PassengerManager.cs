@@ -147,7 +147,7 @@ public class PassengerManager : MonoBehaviour {
     public void SpawnPassengersInst(string station){
 		// Station names are normalised the same way here and in every jump method so the
 		// dictionary values and collider child names match.
-		station = Quest.ReplaceUmlauts(station);
+		station = Quest.ReplaceUmlauts(station, false);
 		
 		Transform stationBox = stationColliders.Find(station);
 		if(stationBox != null){
@@ -212,7 +212,7 @@ public class PassengerManager : MonoBehaviour {
     /// </summary>
     /// <param name="station"></param>
     public IEnumerator JumpInCR(string station){
-		station = Quest.ReplaceUmlauts(station);
+		station = Quest.ReplaceUmlauts(station, false);
         
         // Waits until no other jump runs and the avatar has boarded, so boarding never overlaps
         // alighting.
@@ -318,7 +318,7 @@ public class PassengerManager : MonoBehaviour {
     /// </summary>
     /// <param name="station"></param>
     public IEnumerator JumpOutCR(string station){
-		station = Quest.ReplaceUmlauts(station);
+		station = Quest.ReplaceUmlauts(station, false);
 		// Same exclusion as JumpInCR: no alighting while boarding or before the avatar is aboard.
 		while(!canJump || jumpingIn || !avatarJumped){
 			yield return null;
@@ -439,7 +439,7 @@ public class PassengerManager : MonoBehaviour {
 	}
 	
 	private void AvatarJumpIn(string station){
-		station = Quest.ReplaceUmlauts(station);
+		station = Quest.ReplaceUmlauts(station, false);
 		Transform stationCollider = stationColliders.Find(station);
 		Transform dropPoint = stationCollider.Find("Passengers/Dropoff");
 		

@@ -1,0 +1,57 @@
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+/// <summary>
+/// Each test starts from an empty engine, a fresh persistent-data folder and the game's static state
+/// as a new run has it.
+/// </summary>
+public abstract class GameTest : IDisposable
+{
+    protected readonly string dataPath;
+
+    protected GameTest()
+    {
+        dataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+        Directory.CreateDirectory(dataPath);
+        Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
+        Engine.Reset();
+        FirstVars.currentProfile = "";
+        FirstVars.onlineId = 0;
+        FirstVars.loginId = 0;
+        FirstVars.tutorialOver = false;
+        FirstVars.trainStopped = false;
+        FirstVars.trainOnStation = true;
+        FirstVars.cameraController = null;
+        FirstVars.currentTracksPossible = 700;
+    }
+
+    /// <summary>An object as a scene would hold it: built inactive, fields set, then enabled.</summary>
+    protected static T Make<T>(string name, Action<T> setup = null, GameObject parent = null) where T : Component
+    {
+        GameObject go = new GameObject(name);
+        if (parent != null) go.transform.parent = parent.transform;
+        go.SetActive(false);
+        T c = go.AddComponent<T>();
+        if (setup != null) setup(c);
+        go.SetActive(true);
+        return c;
+    }
+
+    protected static GameObject Child(GameObject parent, string name, bool active = true)
+    {
+        GameObject go = new GameObject(name);
+        go.transform.parent = parent.transform;
+        go.SetActive(active);
+        return go;
+    }
+
+    public void Dispose()
+    {
+        Engine.Reset();
+        try { Directory.Delete(dataPath, true); } catch (IOException) { }
+    }
+}
