@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -27,7 +28,21 @@ public abstract class GameTest : IDisposable
         FirstVars.trainOnStation = true;
         FirstVars.cameraController = null;
         FirstVars.currentTracksPossible = 700;
+        CSVFile.Table.Clear();
+        CSVFile.Texts.Clear();
+        CSVFile.VoiceOvers.Clear();
+        Clear(typeof(CSVFile), "Indexes");
+        QuestManager.currentQuest = null;
+        SetStatic(typeof(Globals), "m_currentXP", 0);
+        SetStatic(typeof(Globals), "m_currentLevel", 0);
     }
+
+    static FieldInfo Static(Type type, string name)
+    {
+        return type.GetField(name, BindingFlags.Static | BindingFlags.NonPublic | BindingFlags.Public);
+    }
+    protected static void SetStatic(Type type, string name, object value) { Static(type, name).SetValue(null, value); }
+    protected static void Clear(Type type, string name) { ((System.Collections.IDictionary)Static(type, name).GetValue(null)).Clear(); }
 
     /// <summary>An object as a scene would hold it: built inactive, fields set, then enabled.</summary>
     protected static T Make<T>(string name, Action<T> setup = null, GameObject parent = null) where T : Component

@@ -321,12 +321,12 @@ public class CVoiceOverHandler : MonoBehaviour
 
     public void Play()
     {
-
+        PlayQueue();
     }
 
     public void Stop()
     {
-
+        StopQueue();
     }
 
     public void StopQueue()
