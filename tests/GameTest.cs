@@ -33,6 +33,9 @@ public abstract class GameTest : IDisposable
         CSVFile.VoiceOvers.Clear();
         Clear(typeof(CSVFile), "Indexes");
         QuestManager.currentQuest = null;
+        OnlineManager.website = "http://127.0.0.1:1";
+        OnlineManager.saveSemaphore = OnlineManager.timeStampSemaphore = OnlineManager.mailSemaphore = 0;
+        Time.timeScale = 1;
         SetStatic(typeof(Globals), "m_currentXP", 0);
         SetStatic(typeof(Globals), "m_currentLevel", 0);
     }

@@ -23,7 +23,9 @@ public class SelectProfile : MonoBehaviour
 	public void SelectCorrectProfile()
 	{
 		// The profile number picks the key prefix; any value other than 2 or 3 falls back to
-		// profile 1.
+		// profile 1. The old profile logs out first, with its own keys.
+		OnlineManager.Logout();
+
 		bool existing = false;
 		switch(profileNumber)
 		{
@@ -45,8 +47,6 @@ public class SelectProfile : MonoBehaviour
 
 		//reset variables from original load
 		SaveLoadManager.ResetProfile();
-
-		OnlineManager.Logout();
 
 		if(existing)
 		{

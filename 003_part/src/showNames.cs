@@ -25,8 +25,8 @@ public class showNames : MonoBehaviour
 		}
 		if ((bool)(nameLabel))
 		{
-			// Names are stored under the profile key followed by Name.
-			nameLabel.text = PlayerPrefs.GetString(FirstVars.currentProfile + "Name");
+			// Names are stored under the profile key followed by AvatarName (Globals.AvatarName).
+			nameLabel.text = PlayerPrefs.GetString(FirstVars.currentProfile + "AvatarName");
 		}
 	}
 	
