@@ -46,6 +46,9 @@ namespace UnityEngine
             Errors.Clear();
         }
 
+        /// <summary>A prefab asset as the editor would hold it: outside the scene until instantiated.</summary>
+        public static GameObject Prefab(string name) { return new GameObject(name, true); }
+
         internal static List<GameObject> SceneObjects() { return objects.Where(g => g.InScene).ToList(); }
 
         static List<MonoBehaviour> Live()
