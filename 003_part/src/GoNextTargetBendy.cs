@@ -265,9 +265,8 @@ public class GoNextTargetBendy : MonoBehaviour {
 					lookAt(myTarget, 0f);
 				}
 			}
-			// Translate is in local space, so the world forward vector is reapplied relative to
-			// the current rotation.
-			this.transform.Translate(forward * FirstVars.trainSpeed * Time.deltaTime);
+			// forward is already a world-space heading, so the step is taken in world space.
+			this.transform.Translate(forward * FirstVars.trainSpeed * Time.deltaTime, Space.World);
 		}
 	}
 
