@@ -1,6 +1,8 @@
-// The start: does the engine's part for the first scene and no more. It builds the Intro scene's
-// objects with the game's own classes (the menu with InitializeGame and the objects its fields name,
-// GameMusic with its AudioSource) and runs frames, printing what the game logs.
+// The start: does the engine's part for the first scene and no more. It starts the game server's
+// stand-in on 127.0.0.1 (port from GAME_SERVER_PORT, else a free one) and points OnlineManager.website
+// at it, builds the Intro scene's objects with the game's own classes (the menu with InitializeGame
+// and the objects its fields name, GameMusic with its AudioSource) and runs frames, printing what the
+// game logs.
 using System;
 using UnityEngine;
 
@@ -8,10 +10,16 @@ public static class Program
 {
     public static int Main(string[] args)
     {
-        Engine.SceneLoaded = level => Console.WriteLine("Loaded scene " + level + " " + Application.loadedLevelName);
-        BuildIntro();
-        Engine.Run(2f);
-        Engine.Quit();
+        string port = Environment.GetEnvironmentVariable("GAME_SERVER_PORT");
+        using (GameServer.Server server = new GameServer.Server(string.IsNullOrEmpty(port) ? 0 : int.Parse(port)))
+        {
+            OnlineManager.website = server.Url;
+            Console.WriteLine("Game server stand-in at " + server.Url);
+            Engine.SceneLoaded = level => Console.WriteLine("Loaded scene " + level + " " + Application.loadedLevelName);
+            BuildIntro();
+            Engine.Run(2f);
+            Engine.Quit();
+        }
         Console.WriteLine("Intro ran " + Time.frameCount + " frames; errors: " + Engine.Errors.Count);
         return Engine.Errors.Count == 0 ? 0 : 1;
     }

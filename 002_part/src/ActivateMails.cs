@@ -21,6 +21,7 @@ public class ActivateMails : MonoBehaviour
 
     void OnEnable()
     {
+        StartCoroutine(ActivateMailButtonCR());
     }
 
     IEnumerator ActivateMailButtonCR()

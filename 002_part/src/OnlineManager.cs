@@ -204,6 +204,9 @@ public class OnlineManager : MonoBehaviour {
 	
 	IEnumerator LogoutCR()
 	{
+		// LogoutInst zeroes the ids right after starting this, so they are kept for the request.
+		int userId = FirstVars.onlineId;
+		int loginId = FirstVars.loginId;
 		//wait for running saves to finish
 		while(saveSemaphore > 0 || timeStampSemaphore > 0)
 		{
@@ -212,8 +215,8 @@ public class OnlineManager : MonoBehaviour {
 
 		string url = website + "/gamelogout.php";
 	    WWWForm form = new WWWForm();
-	    form.AddField("userId", FirstVars.onlineId);
-	    form.AddField("loginId", FirstVars.loginId);
+	    form.AddField("userId", userId);
+	    form.AddField("loginId", loginId);
 	    form.AddField("playtime", PlayerPrefs.GetInt(FirstVars.currentProfile + "PlayTime", 0));
 	   
 	    WWW web = new WWW(url, form);
@@ -804,6 +807,7 @@ public class OnlineManager : MonoBehaviour {
 
 	void CheckMyMailInst()
 	{
+		StartCoroutine(CheckMyMailCR());
 	}
 
 	IEnumerator CheckMyMailCR()
