@@ -10,8 +10,8 @@ public class QuestObjectiveConnectOneStation : QuestMainObjective
 	
 	public override bool OnStart()
 	{
-		// Picks a random unconnected city; the int Random.Range excludes the upper bound, so the
-		// last one in the list is never picked.
+		// Picks a random unconnected city; the int Random.Range excludes its upper bound, so the
+		// count itself is passed to draw from the whole list.
 		if(generic)
 		{
 			int numberOfDisconnectedCities = DisconnectedCitiesArray.Length;
@@ -19,7 +19,7 @@ public class QuestObjectiveConnectOneStation : QuestMainObjective
             // skip quest, all stations are connected
             if(numberOfDisconnectedCities == 1 && DisconnectedCitiesArray[0] == "None") return false;
 
-            int stationIndex = Random.Range(0, numberOfDisconnectedCities-1);
+            int stationIndex = Random.Range(0, numberOfDisconnectedCities);
 
 			station = Quest.ReplaceUmlauts(DisconnectedCitiesArray[stationIndex],true);
 		}

@@ -24,15 +24,16 @@ public class QuestObjectiveTransportPassengers : QuestMainObjective
 	public override bool OnStart()
 	{
 		// Generic quests pick distinct random stations from the connected cities. Random.Range
-		// with ints excludes the upper bound, so the last connected city is never chosen as A.
+		// with ints excludes its upper bound, so A is drawn from all n cities, B from the n-1
+		// others and C from the n-2 left.
 		if(generic)
 		{
             int numberOfConnectedCities = ConnectedCitiesArray.Length;
 
             if(numberOfConnectedCities < 2) return false;
 
-            int stationAIndex = Random.Range(0, numberOfConnectedCities-1);
-            int stationBIndex = Random.Range(0, numberOfConnectedCities-2);
+            int stationAIndex = Random.Range(0, numberOfConnectedCities);
+            int stationBIndex = Random.Range(0, numberOfConnectedCities-1);
             // Skipping A's index keeps B distinct, e.g. with 4 cities and A=1, a drawn B of 1
             // becomes 2.
             if(stationBIndex >= stationAIndex) stationBIndex++;
@@ -40,7 +41,7 @@ public class QuestObjectiveTransportPassengers : QuestMainObjective
             // A third station is used only with at least three cities and a non-empty StationC
             // from the XML.
             int stationCIndex = numberOfConnectedCities < 3 || stationC == string.Empty 
-                                ? -1 : Random.Range(0, numberOfConnectedCities-3);
+                                ? -1 : Random.Range(0, numberOfConnectedCities-2);
 
             if(stationCIndex != -1)
             {

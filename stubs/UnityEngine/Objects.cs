@@ -148,6 +148,7 @@ namespace UnityEngine
         {
             Component c = (Component)Activator.CreateInstance(type, true);
             c.go = this;
+            Engine.InitSerialized(c);
             components.Add(c);
             return c;
         }

@@ -1,0 +1,200 @@
+using System.Linq;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+public class QuestTests : GameTest
+{
+    public QuestTests()
+    {
+        Quest.activeStations.Clear();
+        PassengerManager.canJump = true;
+        FirstVars.tutorialOver = true;
+        FirstVars.trainOnStation = false;
+        TrackRecorder.ResetAllTracks();
+    }
+
+    static GameObject[] Named(string name) { return Object.FindObjectsOfType(typeof(Transform)).Select(t => ((Transform)t).gameObject).Where(g => g.name == name).ToArray(); }
+
+    [Fact]
+    public void FirstQuestCompletesRewardsAndLoadsTheNext()
+    {
+        QuestScene scene = new QuestScene();
+        Engine.Frame();
+        Assert.Equal("Quest 1", QuestManager.currentQuest.name);
+        Assert.True(scene.questPanel.activeSelf);
+        Assert.True(scene.Marked("Frankfurt") && scene.Marked("Koeln"));
+        Assert.Equal(Color.black, GameObject.Find("UI_Root_Track_Editor/UICamera/Anchor_Quest/MinimapLabels/Koeln").GetComponent<UILabel>().color);
+        Assert.Equal(2, Quest.activeStations.Count);
+        scene.questPanel.SetActive(false);
+
+        GameObject[] stars = Named("QuestStar(Clone)");
+        Assert.Equal(2, stars.Length);
+        foreach (GameObject star in stars) star.SendMessage("OnTriggerEnter", scene.sprinter);
+        Assert.Equal(40, PlayerPrefs.GetInt("Experience"));
+
+        scene.Enter("Frankfurt");
+        Assert.False(scene.Marked("Frankfurt"));
+        scene.Enter("Koeln");
+        Assert.True(FirstVars.trainStopped);
+        Assert.True(Engine.RunUntil(() => scene.endQuestPanel.activeSelf, 200));
+        Assert.True(Engine.RunUntil(() => QuestManager.currentQuest.name == "Quest 2", 500));
+        Assert.Equal(60, PlayerPrefs.GetInt("Experience"));
+        Assert.Equal("Quest 2", PlayerPrefs.GetString("CurrentQuest"));
+        Assert.False(FirstVars.trainStopped);
+        Assert.Equal(8, Named("Passenger(Clone)").Length);
+        Assert.Equal(2, Named("SpecialStar(Clone)").Length);
+        Assert.True(scene.Marked("Duesseldorf") && scene.Marked("Bonn"));
+        Assert.False(scene.Marked("Koeln"));
+        Assert.Equal("Frankfurt, Koeln", PlayerPrefs.GetString("ConnectedCities"));
+        Assert.Empty(Engine.Errors.Select(e => e.ToString()));
+    }
+
+    [Fact]
+    public void SavedQuestProgressComesBack()
+    {
+        QuestScene scene = new QuestScene();
+        Engine.Frame();
+        scene.Enter("Frankfurt");
+        scene.globalScripts.SendMessage("SaveQuestState");
+        Assert.True(PlayerPrefs.HasKey("QuestState"));
+        PlayerPrefs.Save();
+        Engine.Reset();
+        Quest.activeStations.Clear();
+        QuestManager.currentQuest = null;
+        scene = new QuestScene();
+        Engine.Frame();
+        Assert.False(scene.Marked("Frankfurt"));
+        Assert.True(scene.Marked("Koeln"));
+        Assert.False(PlayerPrefs.HasKey("QuestState"));
+    }
+
+    [Fact]
+    public void StationVisitsAreConnectedAndStoredWithThePackageStar()
+    {
+        QuestScene scene = new QuestScene();
+        Engine.Frame();
+        ParticleSystem effect = new GameObject("Effect").AddComponent<ParticleSystem>();
+        scene.stationColliders.transform.Find("Berlin").GetComponent<StationTrigger>().effectObjects = new[] { effect };
+        scene.train.transform.rotation = Quaternion.Euler(0, 90, 0);
+        scene.Enter("Berlin");
+        Assert.Equal("Berlin", PlayerPrefs.GetString("ConnectedCities"));
+        Assert.True(effect.isPlaying);
+        Assert.Equal(10, PlayerPrefs.GetInt("Experience"));
+        Assert.Equal("Berlin", PlayerPrefs.GetString("LastStation"));
+        Assert.Equal(200, PlayerPrefs.GetFloat("LastStationX"));
+        Assert.Equal(90, PlayerPrefs.GetFloat("LastStationEuler"), 3);
+        effect.Stop();
+        scene.Enter("Berlin");
+        Assert.False(effect.isPlaying);
+        Assert.Equal(10, PlayerPrefs.GetInt("Experience"));
+    }
+
+    [Fact]
+    public void PassengersFromOneStationJumpOutAtTheNext()
+    {
+        QuestScene scene = new QuestScene();
+        Engine.Frame();
+        scene.questPanel.SetActive(false);
+        Vector3 dropoff2 = QuestScene.Stations["Duesseldorf"] + new Vector3(6, 0, 0);
+        PassengerManager.SpawnPassengers("Köln");
+        GameObject[] waiting = Named("Passenger(Clone)").Where(p => Vector3.Distance(p.transform.position, QuestScene.Stations["Koeln"]) < 10).ToArray();
+        Assert.Equal(4, waiting.Length);
+        scene.train.transform.position = QuestScene.Stations["Koeln"];
+        PassengerManager.JumpIn("Köln");
+        Assert.True(Engine.RunUntil(() => waiting.All(p => !p.activeSelf) && !PassengerManager.IsJumping(), 1000));
+        scene.train.transform.position = QuestScene.Stations["Duesseldorf"];
+        PassengerManager.JumpOut("Düsseldorf");
+        bool reached = false;
+        Assert.True(Engine.RunUntil(() => (reached |= waiting.Any(p => p && p.activeSelf && Vector3.Distance(p.transform.position, dropoff2) < 0.2f)) && waiting.All(p => !p), 1500));
+        Assert.True(reached);
+        Assert.True(Engine.RunUntil(() => !PassengerManager.IsJumping(), 500));
+        Assert.False(FirstVars.trainStopped);
+    }
+
+    [Fact]
+    public void CollectedSpecialStarIsStoredAndNotSpawnedAgain()
+    {
+        QuestScene scene = new QuestScene();
+        UILabel info = Make<UILabel>("StarInfo", l => l.gameObject.AddComponent<UpdateStarInfo>());
+        scene.globalScripts.GetComponent<SpecialStarCollector>().starInfoScript = info.GetComponent<UpdateStarInfo>();
+        SpecialStarCollector.AddStar(60, 12);
+        SpecialStarCollector.AddStar(-20, 44);
+        SpecialStarCollector.UpdateStars();
+        GameObject[] stars = GameObject.FindGameObjectsWithTag("SpecialStar");
+        Assert.Equal(2, stars.Length);
+        GameObject first = stars.First(s => s.transform.position.x == 60);
+        first.SendMessage("OnTriggerEnter", scene.sprinter);
+        Assert.True(PlayerPrefs.HasKey("CollectedSpecialStars"));
+        Engine.Run(3.5f);
+        Assert.False(first);
+
+        PlayerPrefs.Save();
+        Engine.Reset();
+        scene = new QuestScene();
+        Engine.Frame();
+        Assert.Equal(new[] { -20f }, GameObject.FindGameObjectsWithTag("SpecialStar").Select(s => s.transform.position.x).Where(x => x != 60).Take(5).ToArray());
+        Assert.DoesNotContain(GameObject.FindGameObjectsWithTag("SpecialStar"), s => s.transform.position.x == 60 && s.activeSelf);
+    }
+
+    [Fact]
+    public void GenericObjectivesDrawFromEveryCity()
+    {
+        QuestScene scene = new QuestScene();
+        Engine.Frame();
+        PlayerPrefs.SetString("ConnectedCities", "Berlin, Wolfsburg, Hannover, Dortmund, Hamburg, Dresden, Leipzig, Duisburg, Duesseldorf, Frankfurt, Koeln, Aachen, Bonn, Koblenz, Mainz, Mannheim, Darmstadt, Heidelberg, Kaiserslautern, Saarbruecken, Karlsruhe, Freiburg, Stuttgart, Ulm, Augsburg, Muenchen");
+        var picked = new System.Collections.Generic.HashSet<string>();
+        for (int i = 0; i < 60; i++)
+        {
+            QuestObjectiveConnectOneStation one = new QuestObjectiveConnectOneStation { generic = true };
+            Assert.True(one.OnStart());
+            picked.Add(one.station);
+        }
+        Assert.Equal(new[] { "Nürnberg", "Passau" }, picked.OrderBy(s => s).ToArray());
+
+        PlayerPrefs.SetString("ConnectedCities", "Berlin, Frankfurt, Koeln");
+        var a = new System.Collections.Generic.HashSet<string>();
+        var c = new System.Collections.Generic.HashSet<string>();
+        for (int i = 0; i < 60; i++)
+        {
+            QuestObjectiveTransportPassengers t = new QuestObjectiveTransportPassengers { generic = true, stationC = "C" };
+            Assert.True(t.OnStart());
+            Assert.Equal(3, new[] { t.stationA, t.stationB, t.stationC }.Distinct().Count());
+            a.Add(t.stationA);
+            c.Add(t.stationC);
+        }
+        Assert.Equal(3, a.Count);
+        Assert.Equal(3, c.Count);
+    }
+
+    [Fact]
+    public void RadarAndMinimapShowTheActiveStations()
+    {
+        QuestScene scene = new QuestScene();
+        Engine.Frame();
+        GameObject[] icons = { new GameObject("Icon1"), new GameObject("Icon2") };
+        foreach (GameObject icon in icons) { icon.AddComponent<MoveTopCamera>(); icon.SetActive(false); }
+        GameObject trainIcon = new GameObject("TrainIcon");
+        trainIcon.AddComponent<MoveTopCamera>();
+        scene.train.transform.position = new Vector3(100, 0, 20);
+        Make<MiniMap>("MiniMap", m => { m.targets = icons; m.trainIcon = trainIcon; m.train = scene.train.transform; });
+        Engine.Frame();
+        Assert.True(icons[0].activeSelf && icons[1].activeSelf);
+        Assert.Equal(Quest.activeStations[0].gameObject, icons[0].GetComponent<MoveTopCamera>().Target);
+        Vector3 frankfurt = QuestScene.Stations["Frankfurt"];
+        Assert.Equal(new Vector3((frankfurt.x - 100) * 0.6f, (frankfurt.z - 20) * 0.6f, 0), icons[0].transform.localPosition);
+        Assert.Equal(Vector3.zero, trainIcon.transform.localPosition);
+
+        GameObject[] radarIcons = { new GameObject("Radar1"), new GameObject("Radar2") };
+        Make<Radar>("Radar", r =>
+        {
+            r.targets = radarIcons; r.trainIcon = new GameObject("RadarTrain"); r.train = scene.train.transform;
+            r.cameraPos = scene.cameras.TopCam.transform; r.trainCam1 = scene.cameras.TrainCam; r.trainCam2 = scene.cameras.TrainCam2;
+        });
+        scene.Enter("Frankfurt");
+        Engine.Frame();
+        Assert.Single(Quest.activeStations);
+        Assert.True(radarIcons[0].activeSelf);
+        Assert.False(radarIcons[1].activeSelf);
+    }
+}
