@@ -57,11 +57,12 @@ using UnityEngine;
     }
 
     /// <summary>
-    /// Release does nothing here, so the decal only changes through OnClick.
+    /// Release restores the scale and applies this button's decal, as OnClick does.
     /// </summary>
     public void xMouseUp()
     {
-
+        transform.localScale = originalScale;
+        OnClick();
     }
 
     public void OnClick()
