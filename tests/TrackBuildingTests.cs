@@ -76,9 +76,7 @@ public class TrackBuildingTests : GameTest
         Assert.Equal(new Vector3(20, 0, -20), GameObject.Find("TracksV(Clone)").transform.position);
         Assert.Equal(20, TrackRecorder.tracks[0].x);
 
-        scene.Press(20, -20, 0.6f);
-        scene.Release(scene.DeleteButtonOnScreen);
-        Engine.Frame();
+        scene.Move(20, -20, scene.DeleteButtonOnScreen);
         Assert.Equal(0, Count("TracksV(Clone)"));
         Assert.Empty(TrackRecorder.tracks);
         Assert.Equal(700, FirstVars.currentTracksPossible);

@@ -142,6 +142,16 @@ public class TrackScene
         Engine.Run(seconds);
     }
 
+    /// <summary>Holds a placed piece until it is picked up, drags it to the target and releases it there.</summary>
+    public void Move(float x, float z, Vector3 target)
+    {
+        Press(x, z, 0.6f);
+        Input.mousePosition = target;
+        Engine.Frame();
+        Release(target);
+        Engine.Frame();
+    }
+
     public void Release(Vector3 screen)
     {
         Input.mousePosition = screen;
