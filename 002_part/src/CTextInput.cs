@@ -60,6 +60,9 @@ public class CTextInput : MonoBehaviour
         if (m_bWorkMode)
         {
             m_sEnteredString = ProcessWorkMode();
+            // The label shows the entered text with the blinking cursor; the subclasses overwrite
+            // it with their own form.
+            Text.text = Cursor(CursorString(m_sEnteredString));
         }
         else
         {
@@ -69,6 +72,7 @@ public class CTextInput : MonoBehaviour
                 // Cutting back to the stored length drops a trailing cursor so the text no longer
                 // ends with "|" once editing stops.
                 m_sEnteredString = m_sEnteredString.Substring(0, m_iEnteredStringLength);
+                Text.text = m_sEnteredString;
             }
 
             m_bCursor = false;

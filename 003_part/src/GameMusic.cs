@@ -84,9 +84,6 @@ public class GameMusic : MonoBehaviour
 
     public virtual void SelectMusicByScene(int sceneNumber)
     {
-        // The argument is overwritten, so every call picks track 1 whatever scene is passed.
-        sceneNumber = 0;
-
         //based on the scene number, select the proper track
         int _switch3 = sceneNumber;
         if (_switch3 == 4 || _switch3 == 6 || _switch3 == 7 || _switch3 == 8)

@@ -56,8 +56,9 @@ namespace UnityEngine
         public static Object FindObjectOfType(Type type) { return FindObjectsOfType(type).Cast<Object>().FirstOrDefault(); }
         public static Object[] FindObjectsOfType(Type type)
         {
-            List<Object> found = Engine.SceneObjects().Where(g => g.activeInHierarchy)
-                .SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c)).Cast<Object>().ToList();
+            List<GameObject> active = Engine.SceneObjects().Where(g => g.activeInHierarchy).ToList();
+            List<Object> found = type == typeof(GameObject) ? active.Cast<Object>().ToList()
+                : active.SelectMany(g => g.components).Where(c => type.IsInstanceOfType(c)).Cast<Object>().ToList();
             System.Array typed = System.Array.CreateInstance(type, found.Count);
             for (int i = 0; i < found.Count; i++) typed.SetValue(found[i], i);
             return typed as Object[] ?? found.ToArray();
