@@ -36,7 +36,6 @@ public class BootTests : GameTest
         PlayerPrefs.SetString("P2_AvatarName", "Paula");
         PlayerPrefs.SetInt("P2_LastScene", 3);
         PlayerPrefs.Save();
-        PlayerPrefs.DeleteAll();
         Engine.Reset();
         InitializeGame menu = BuildIntro();
         Engine.Frame();

@@ -15,7 +15,7 @@ public class DrivingAndCameraTests : GameTest
             m.transform.position = new Vector3(x, 0, z);
             m.transform.rotation = Quaternion.Euler(0, 90, 0);
             m.AddComponent<BoxCollider>();
-            m.AddComponent<MeshRenderer>();
+            m.AddComponent<Renderer>();
         }
     }
 
@@ -54,7 +54,7 @@ public class DrivingAndCameraTests : GameTest
         bumper.AddComponent<BoxCollider>();
         GameObject flip = new GameObject("Flipmode");
         flip.transform.parent = bumper.transform;
-        flip.AddComponent<MeshRenderer>();
+        flip.AddComponent<Renderer>();
         GoNextTargetBendy train = Train(Vector3.zero, 90);
         Engine.Frame();
         FirstVars.trainSpeed = 5;
@@ -62,7 +62,7 @@ public class DrivingAndCameraTests : GameTest
         Assert.InRange(train.transform.eulerAngles.y, 269f, 271f);
 
         Markers(-40, 40, 0);
-        foreach (GameObject m in GameObject.FindObjectsOfType(typeof(MeshRenderer)).Select(r => ((Component)r).gameObject).Where(g => g.name == "Marker"))
+        foreach (GameObject m in GameObject.FindObjectsOfType(typeof(Renderer)).Select(r => ((Component)r).gameObject).Where(g => g.name == "Marker"))
             if (m.transform.position.x > 0) m.transform.rotation = Quaternion.Euler(0, 90, 0); else m.transform.rotation = Quaternion.Euler(0, 270, 0);
         Object.Destroy(bumper);
         Engine.Frame();

@@ -23,7 +23,7 @@ public class TrackScene
         {
             GameObject child = new GameObject(mesh);
             child.transform.parent = root.transform;
-            child.AddComponent<MeshRenderer>();
+            child.AddComponent<Renderer>();
         }
         return root;
     }
@@ -44,7 +44,7 @@ public class TrackScene
         {
             GameObject child = new GameObject(mesh);
             child.transform.parent = sw.transform;
-            child.AddComponent<MeshRenderer>();
+            child.AddComponent<Renderer>();
         }
         ((GameObject)Resources.Load("Bumper")).tag = "Bumper";
 
@@ -63,7 +63,7 @@ public class TrackScene
         dragger.noGoLayerMask = 1 << NoGoLayer;
         dragger.proxyPrefab = proxy;
         dragger.progression = Engine.Prefab("Progression");
-        dragger.progression.AddComponent<MeshRenderer>();
+        dragger.progression.AddComponent<Renderer>();
         dragger.progression.AddComponent<ProgressCircle>();
         dragger.noGoMaterial = new Material();
         dragger.messageBox = new GameObject("MessageBox");

@@ -222,8 +222,8 @@ public class UiAndEffectsTests : GameTest
         score.SendMessage("OnTriggerEnter", sprinter.AddComponent<BoxCollider>());
         Rigidbody ball = Make<Rigidbody>("Ball", b => b.gameObject.AddComponent<Bounce>());
         ball.SendMessage("OnCollisionEnter", new Collision());
-        Renderer water = Make<MeshRenderer>("Water", w => w.gameObject.AddComponent<Water>());
-        Renderer life = Make<MeshRenderer>("LifeBar", l => l.gameObject.AddComponent<LifeBar>());
+        Renderer water = Make<Renderer>("Water", w => w.gameObject.AddComponent<Water>());
+        Renderer life = Make<Renderer>("LifeBar", l => l.gameObject.AddComponent<LifeBar>());
         Input.mousePosition = new Vector3(Screen.width / 4, 0, 0);
         Make<fps>("Fps");
         Engine.Run(1);

@@ -55,7 +55,6 @@ namespace UnityEngine
             set { sharedMaterial = value; instanced = true; }
         }
     }
-    public class MeshRenderer : Renderer { }
     public class SpriteRenderer : Renderer
     {
         public Color color = Color.white;
@@ -192,7 +191,6 @@ namespace UnityEngine
             }
         }
         public bool isPlaying { get { Advance(); return current != null && Time.time < current.start + current.length; } }
-        public bool IsPlaying(string name) { return isPlaying && current.name == name; }
         public bool Play() { return clip != null && Play(clip.name); }
         public bool Play(string animation)
         {

@@ -160,7 +160,6 @@ namespace UnityEngine
         public static string GetString(string key, string defaultValue) { object v; return Store.TryGetValue(key, out v) && v is string ? (string)v : defaultValue; }
         public static bool HasKey(string key) { return Store.ContainsKey(key); }
         public static void DeleteKey(string key) { Store.Remove(key); }
-        public static void DeleteAll() { Store.Clear(); }
         public static void Save()
         {
             StringBuilder sb = new StringBuilder();
