@@ -163,5 +163,20 @@ public class AvatarAndProgressTests : GameTest
         Engine.Frame();
         Assert.Same(textures[1], reloaded.GetTexture("_DecalTex"));
         Assert.Equal(new Color(0.5f, 1, 1, 1), body.color);
+
+        Material train = new Material();
+        ListDecalHandler colour = Make<ListDecalHandler>("Item_Colour", l => { l.attributeName = "TrainColor"; l.decalMaterial = train; l.attributes = textures; l.attributeToShow = 0; });
+        GameObject[] wings = { new GameObject("Wings") };
+        ToggleAttribute toggle = Make<ToggleAttribute>("Button_Wings", t => { t.attributeName = "TrainHat"; t.attributes = wings; });
+        Engine.Frame();
+        colour.SendMessage("OnClick");
+        Assert.Same(textures[0], train.GetTexture("_MainTex"));
+        Assert.Equal(0, PlayerPrefs.GetInt("TrainColor"));
+        toggle.SendMessage("xMouseUp");
+        Assert.Equal(1, PlayerPrefs.GetInt("TrainHat"));
+        Assert.True(wings[0].activeSelf);
+        toggle.SendMessage("xMouseUp");
+        Assert.Equal(0, PlayerPrefs.GetInt("TrainHat"));
+        Assert.False(wings[0].activeSelf);
     }
 }
