@@ -17,9 +17,9 @@ namespace UnityEngine
 
     public class Material : Object
     {
-        public Dictionary<string, Color> colors = new Dictionary<string, Color>();
-        public Dictionary<string, float> floats = new Dictionary<string, float>();
-        public Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
+        Dictionary<string, Color> colors = new Dictionary<string, Color>();
+        Dictionary<string, float> floats = new Dictionary<string, float>();
+        Dictionary<string, Texture> textures = new Dictionary<string, Texture>();
         public Vector2 mainTextureOffset;
         public Material() { }
         public Material(Material source)
@@ -106,7 +106,6 @@ namespace UnityEngine
     public class Collider : Component
     {
         public bool enabled = true;
-        public bool isTrigger;
         public Vector3 center, size = Vector3.one;
         public Bounds bounds
         {
