@@ -171,7 +171,7 @@ namespace UnityEngine
                 b.awoken = true;
                 Call(b, "Awake", null);
             }
-            bool shouldLive = active && b.enabled && !b.destroyed;
+            bool shouldLive = active && b.enabled;
             if (shouldLive && !b.live)
             {
                 b.live = true;
@@ -213,10 +213,11 @@ namespace UnityEngine
             if (ms.Length == 0) return false;
             MethodInfo m = ms.FirstOrDefault(x => x.GetParameters().Length == 1 && value != null && x.GetParameters()[0].ParameterType.IsInstanceOfType(value))
                 ?? ms.FirstOrDefault(x => x.GetParameters().Length == 0) ?? ms[0];
+            ParameterInfo[] parameters = m.GetParameters();
             object[] args = new object[0];
-            if (m.GetParameters().Length == 1)
+            if (parameters.Length == 1)
             {
-                Type p = m.GetParameters()[0].ParameterType;
+                Type p = parameters[0].ParameterType;
                 args = new[] { value != null && !p.IsInstanceOfType(value) ? Convert.ChangeType(value, p) : value ?? (p.IsValueType ? Activator.CreateInstance(p) : null) };
             }
             try

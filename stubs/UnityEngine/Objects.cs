@@ -103,7 +103,7 @@ namespace UnityEngine
     public class MonoBehaviour : Behaviour
     {
         public Coroutine StartCoroutine(IEnumerator routine) { return Engine.StartCoroutine(this, routine); }
-        public void Invoke(string methodName, float time) { Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, time = Time.time + time }); }
+        public void Invoke(string methodName, float time) { InvokeRepeating(methodName, time, 0); }
         public void InvokeRepeating(string methodName, float time, float repeatRate)
         {
             Engine.invokes.Add(new Engine.Invocation { owner = this, method = methodName, time = Time.time + time, repeat = repeatRate });
@@ -128,12 +128,7 @@ namespace UnityEngine
         public int layer;
 
         public GameObject() : this("New Game Object") { }
-        public GameObject(string name)
-        {
-            this.name = name;
-            AttachNew(typeof(Transform));
-            Engine.objects.Add(this);
-        }
+        public GameObject(string name) : this(name, false) { }
         internal GameObject(string name, bool asset)
         {
             this.name = name;

@@ -50,16 +50,20 @@ namespace UnityEngine
             return new RaycastHit { point = p, normal = n, distance = t, collider = c };
         }
 
-        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask)
+        // A sphere of the given radius swept along the ray hits the colliders' bounds grown by that radius.
+        static RaycastHit[] Cast(Ray ray, float radius, float maxDistance, int layerMask)
         {
             List<RaycastHit> hits = new List<RaycastHit>();
             foreach (Collider c in Colliders(layerMask))
             {
-                float t = Intersect(ray.origin, ray.direction, c.bounds);
+                Bounds b = c.bounds;
+                b.size += Vector3.one * (2 * radius);
+                float t = Intersect(ray.origin, ray.direction, b);
                 if (t >= 0 && t <= maxDistance) hits.Add(Hit(ray, c, t));
             }
             return hits.ToArray();
         }
+        public static RaycastHit[] RaycastAll(Ray ray, float maxDistance, int layerMask) { return Cast(ray, 0, maxDistance, layerMask); }
         public static bool Raycast(Ray ray, out RaycastHit hitInfo, float maxDistance, int layerMask)
         {
             RaycastHit[] hits = RaycastAll(ray, maxDistance, layerMask).OrderBy(h => h.distance).ToArray();
@@ -71,16 +75,7 @@ namespace UnityEngine
 
         public static RaycastHit[] SphereCastAll(Vector3 origin, float radius, Vector3 direction, float maxDistance, int layerMask)
         {
-            Ray ray = new Ray(origin, direction);
-            List<RaycastHit> hits = new List<RaycastHit>();
-            foreach (Collider c in Colliders(layerMask))
-            {
-                Bounds b = c.bounds;
-                b.size += Vector3.one * (2 * radius);
-                float t = Intersect(ray.origin, ray.direction, b);
-                if (t >= 0 && t <= maxDistance) hits.Add(Hit(ray, c, t));
-            }
-            return hits.ToArray();
+            return Cast(new Ray(origin, direction), radius, maxDistance, layerMask);
         }
 
         static float DistanceToBox(Vector3 p, Bounds b)
