@@ -59,10 +59,12 @@ public abstract class GameTest : IDisposable
         return c;
     }
 
-    protected static GameObject Child(GameObject parent, string name, bool active = true)
+    /// <summary>A child at its parent's origin, as the editor places a new child.</summary>
+    internal static GameObject Child(GameObject parent, string name, bool active = true)
     {
         GameObject go = new GameObject(name);
         go.transform.parent = parent.transform;
+        go.transform.localPosition = Vector3.zero;
         go.SetActive(active);
         return go;
     }

@@ -29,6 +29,15 @@ public class OnlineTests : GameTest, IDisposable
         return box;
     }
 
+    /// <summary>The current profile holds the account's credentials and logs in with them.</summary>
+    static void LogInCurrentProfile()
+    {
+        PlayerPrefs.SetString("OnlineEmail", "kim@example.com");
+        PlayerPrefs.SetString("OnlinePassword", "secret");
+        OnlineManager.LoginCurrentProfile();
+        Assert.True(Engine.RunUntil(() => FirstVars.onlineId != 0));
+    }
+
     static UILabel Label(string name, string text = "") { return Make<UILabel>(name, l => l.text = text); }
 
     static bool Shows(MessageBox box, int id) { return box.gameObject.activeSelf && box.textLabel.text == CSVFile.GetText(id); }
@@ -142,12 +151,9 @@ public class OnlineTests : GameTest, IDisposable
     public void LogoutSavesTheSceneGroupThenEndsTheSession()
     {
         GameServer.Account account = server.AddAccount("kim@example.com", "secret");
-        PlayerPrefs.SetString("OnlineEmail", "kim@example.com");
-        PlayerPrefs.SetString("OnlinePassword", "secret");
         PlayerPrefs.SetInt("Hat", 4);
         PlayerPrefs.SetString("AvatarName", "Kim");
-        OnlineManager.LoginCurrentProfile();
-        Assert.True(Engine.RunUntil(() => FirstVars.onlineId != 0));
+        LogInCurrentProfile();
         Application.LoadLevel("AvatarBoy");
         Engine.Frame();
         PlayerPrefs.SetString("LastLogin", DateTime.Now.AddMinutes(-2).ToBinary().ToString());
@@ -234,10 +240,7 @@ public class OnlineTests : GameTest, IDisposable
     {
         GameServer.Account account = server.AddAccount("kim@example.com", "secret");
         account.score = 150;
-        PlayerPrefs.SetString("OnlineEmail", "kim@example.com");
-        PlayerPrefs.SetString("OnlinePassword", "secret");
-        OnlineManager.LoginCurrentProfile();
-        Assert.True(Engine.RunUntil(() => FirstVars.onlineId != 0));
+        LogInCurrentProfile();
         Engine.RunUntil(() => OnlineManager.saveSemaphore == 0 && OnlineManager.timeStampSemaphore == 0, 500);
         OnlineManager.UpdateExperience();
         Assert.True(Engine.RunUntil(() => Globals.currentXP == 150));

@@ -20,19 +20,10 @@ public class QuestScene
     public PassengerManager passengers;
     public CameraController cameras;
 
-    static GameObject Child(GameObject parent, string name, bool active = true)
-    {
-        GameObject go = new GameObject(name);
-        go.transform.parent = parent.transform;
-        go.transform.localPosition = Vector3.zero;
-        go.SetActive(active);
-        return go;
-    }
-
     public static GameObject PassengerPrefab(string name)
     {
         GameObject prefab = Engine.Prefab(name);
-        GameObject cloths = Child(prefab, "Avatar_cloths");
+        GameObject cloths = GameTest.Child(prefab, "Avatar_cloths");
         Animation anim = cloths.AddComponent<Animation>();
         foreach (string clip in new[] { "Idle", "Jump_Start", "Jump", "Jump_End", "Wave" })
             anim.AddClip(new AnimationClip { length = 0.5f }, clip);
@@ -44,26 +35,26 @@ public class QuestScene
     {
         stationColliders = new GameObject("Station Colliders");
         GameObject ui = new GameObject("UI_Root_Track_Editor");
-        GameObject labels = Child(Child(Child(ui, "UICamera"), "Anchor_Quest"), "MinimapLabels");
+        GameObject labels = GameTest.Child(GameTest.Child(GameTest.Child(ui, "UICamera"), "Anchor_Quest"), "MinimapLabels");
         foreach (KeyValuePair<string, Vector3> s in Stations)
         {
-            GameObject station = Child(stationColliders, s.Key);
+            GameObject station = GameTest.Child(stationColliders, s.Key);
             station.transform.position = s.Value;
             station.AddComponent<BoxCollider>().size = new Vector3(8, 2, 8);
             station.AddComponent<StationTrigger>();
-            Child(station, "QuestMark", false);
-            Child(station, "MinimapIcon", false);
-            GameObject points = Child(station, "Passengers");
-            for (int i = 1; i <= 4; i++) Child(points, "Passenger" + i).transform.localPosition = new Vector3(6, 0, i);
-            Child(points, "Dropoff").transform.localPosition = new Vector3(4, 0, 0);
-            Child(points, "Dropoff2").transform.localPosition = new Vector3(6, 0, 0);
-            Child(labels, s.Key).AddComponent<UILabel>();
+            GameTest.Child(station, "QuestMark", false);
+            GameTest.Child(station, "MinimapIcon", false);
+            GameObject points = GameTest.Child(station, "Passengers");
+            for (int i = 1; i <= 4; i++) GameTest.Child(points, "Passenger" + i).transform.localPosition = new Vector3(6, 0, i);
+            GameTest.Child(points, "Dropoff").transform.localPosition = new Vector3(4, 0, 0);
+            GameTest.Child(points, "Dropoff2").transform.localPosition = new Vector3(6, 0, 0);
+            GameTest.Child(labels, s.Key).AddComponent<UILabel>();
             new GameObject(s.Key + "_Station").transform.position = s.Value;
         }
 
         train = new GameObject("Train");
-        middle = Child(train, "TrainMiddleCollider").AddComponent<BoxCollider>();
-        sprinter = Child(train, "Sprinter_addons").AddComponent<BoxCollider>();
+        middle = GameTest.Child(train, "TrainMiddleCollider").AddComponent<BoxCollider>();
+        sprinter = GameTest.Child(train, "Sprinter_addons").AddComponent<BoxCollider>();
 
         GameObject star = (GameObject)Resources.Load("QuestStar");
         star.AddComponent<BoxCollider>();
@@ -94,8 +85,8 @@ public class QuestScene
         questPanel = new GameObject("QuestPanel");
         questPanel.SetActive(false);
         QuestPanel panel = questPanel.AddComponent<QuestPanel>();
-        panel.QuestTitle = Child(questPanel, "Title").AddComponent<UILabel>();
-        panel.QuestDescription = Child(questPanel, "Description").AddComponent<UILabel>();
+        panel.QuestTitle = GameTest.Child(questPanel, "Title").AddComponent<UILabel>();
+        panel.QuestDescription = GameTest.Child(questPanel, "Description").AddComponent<UILabel>();
         endQuestPanel = new GameObject("EndQuestPanel");
         endQuestPanel.SetActive(false);
         endQuestPanel.AddComponent<EndQuestPanel>();
@@ -119,7 +110,7 @@ public class QuestScene
         quests.speedKnob = speed;
         quests.tutorialAnchor = new GameObject("TutorialAnchor");
         quests.tutorialAnchor.SetActive(false);
-        quests.tutorialLabel = Child(quests.tutorialAnchor, "Label").AddComponent<UILabel>();
+        quests.tutorialLabel = GameTest.Child(quests.tutorialAnchor, "Label").AddComponent<UILabel>();
         quests.cameraController = cameras;
         globalScripts.SetActive(true);
     }
