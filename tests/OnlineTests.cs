@@ -302,9 +302,6 @@ public class OnlineTests : GameTest, IDisposable
 
         SetStatic(typeof(UH_Singleton<UpdateHintManager>), "isDestroyed", false);
         SetStatic(typeof(UH_Singleton<UpdateHintManager>), "_instance", null);
-        GameObject dialogPrefab = (GameObject)Resources.Load("DialogUpdateHint");
-        UpdateHintDialog dialogScript = dialogPrefab.AddComponent<UpdateHintDialog>();
-        dialogScript.btnOk = dialogPrefab.AddComponent<UnityEngine.UI.Button>();
         Make<UpdateHintTrigger>("Trigger");
         Engine.Frame();
         Engine.Frame();

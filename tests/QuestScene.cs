@@ -4,7 +4,7 @@ using UnityEngine;
 /// <summary>
 /// The main map's objects as scene 8 holds them: station colliders with their quest marks and
 /// passenger points, minimap labels, the train, cameras, the speed knob and "GlobalScripts" with
-/// the quest, passenger and star managers; the star and passenger prefabs filled as the editor has them.
+/// the quest, passenger and star managers and the passenger prefabs.
 /// </summary>
 public class QuestScene
 {
@@ -55,14 +55,6 @@ public class QuestScene
         train = new GameObject("Train");
         middle = GameTest.Child(train, "TrainMiddleCollider").AddComponent<BoxCollider>();
         sprinter = GameTest.Child(train, "Sprinter_addons").AddComponent<BoxCollider>();
-
-        GameObject star = (GameObject)Resources.Load("QuestStar");
-        star.AddComponent<BoxCollider>();
-        star.AddComponent<ItemTrigger>();
-        GameObject special = (GameObject)Resources.Load("SpecialStar");
-        special.tag = "SpecialStar";
-        special.AddComponent<BoxCollider>();
-        special.AddComponent<ItemTrigger>();
 
         GameObject top = new GameObject("TopCam");
         top.transform.rotation = Quaternion.Euler(90, 0, 0);
@@ -120,6 +112,14 @@ public class QuestScene
     {
         train.transform.position = Stations[station];
         stationColliders.transform.Find(station).gameObject.SendMessage("OnTriggerEnter", middle);
+    }
+
+    /// <summary>The train reaches the point; the physics engine reports the triggers its Sprinter_addons overlaps.</summary>
+    public void Reach(Vector3 point)
+    {
+        train.transform.position = point;
+        foreach (Collider c in Physics.OverlapSphere(point, 0.5f))
+            if (c.transform.root != train.transform) c.SendMessage("OnTriggerEnter", sprinter, SendMessageOptions.DontRequireReceiver);
     }
 
     public void Leave(string station)

@@ -30,7 +30,7 @@ public class QuestTests : GameTest
 
         GameObject[] stars = Named("QuestStar(Clone)");
         Assert.Equal(2, stars.Length);
-        foreach (GameObject star in stars) star.SendMessage("OnTriggerEnter", scene.sprinter);
+        foreach (GameObject star in stars) scene.Reach(star.transform.position);
         Assert.Equal(40, PlayerPrefs.GetInt("Experience"));
 
         scene.Enter("Frankfurt");
@@ -44,6 +44,8 @@ public class QuestTests : GameTest
         Assert.False(FirstVars.trainStopped);
         Assert.Equal(8, Named("Passenger(Clone)").Length);
         Assert.Equal(2, Named("SpecialStar(Clone)").Length);
+        scene.Reach(new Vector3(60, 0, 12));
+        Assert.Equal(120, PlayerPrefs.GetInt("Experience"));
         Assert.True(scene.Marked("Duesseldorf") && scene.Marked("Bonn"));
         Assert.False(scene.Marked("Koeln"));
         Assert.Equal("Frankfurt, Koeln", PlayerPrefs.GetString("ConnectedCities"));
@@ -124,7 +126,7 @@ public class QuestTests : GameTest
         GameObject[] stars = GameObject.FindGameObjectsWithTag("SpecialStar");
         Assert.Equal(2, stars.Length);
         GameObject first = stars.First(s => s.transform.position.x == 60);
-        first.SendMessage("OnTriggerEnter", scene.sprinter);
+        scene.Reach(first.transform.position);
         Assert.True(PlayerPrefs.HasKey("CollectedSpecialStars"));
         Engine.Run(3.5f);
         Assert.False(first);

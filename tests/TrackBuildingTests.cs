@@ -114,6 +114,44 @@ public class TrackBuildingTests : GameTest
     }
 
     [Fact]
+    public void TrainTurnsBackAtTheBumperPlacedAtTheTrackEnd()
+    {
+        TrackScene scene = new TrackScene();
+        scene.Place("TracksH2", 4, -28);
+        GoNextTargetBendy train = TrackScene.Train(new Vector3(4, 0, -28), 90);
+        Engine.Frame();
+        FirstVars.trainSpeed = 5;
+        Engine.Run(2);
+        Assert.InRange(train.transform.eulerAngles.y, 269f, 271f);
+        Assert.InRange(train.transform.position.x, 3f, 8f);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void TrainTakesTheRouteTheTappedSwitchSets()
+    {
+        TrackScene scene = new TrackScene();
+        scene.Place("TracksH2", -4, -28);
+        scene.Place("TracksH2", 4, -28);
+        scene.Place("TracksC1", 4, -28);
+        GoNextTargetBendy train = TrackScene.Train(new Vector3(-4, 0, -28), 90);
+        Engine.Frame();
+        FirstVars.trainSpeed = 10;
+        Assert.True(Engine.RunUntil(() => train.myTarget != null, 100));
+        Assert.Equal("Empty_Mesh", train.myTarget.transform.parent.name);
+        Assert.True(train.myTarget.transform.forward.z > 0.2f);
+
+        scene.Press(4 - 2.2f, -28, 0.1f);
+        scene.Release(scene.ScreenOf(new Vector3(4 - 2.2f, 0, -28)));
+        Assert.Equal(SwitchDirectionEnum.STRAIGHT, SwitchAt(4, -28).switchDirection);
+        train.transform.position = new Vector3(-4, 0, -28);
+        train.SetRotation(Quaternion.Euler(0, 90, 0));
+        Assert.True(Engine.RunUntil(() => train.myTarget != null, 100));
+        Assert.Equal("Empty_Mesh_2", train.myTarget.transform.parent.name);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void PrePlacedPiecesAreRegistered()
     {
         TrackScene.Piece("NRTracksV", new GameObject("NRTracksV")).tag = "NRTrack";

@@ -2,11 +2,11 @@ using UnityEngine;
 
 /// <summary>
 /// The objects a track-building scene holds: terrain, the top camera with ClickAndDrag, piece
-/// prefabs and their buttons, and the Bumper and Switch prefabs filled as the editor holds them.
+/// prefabs and their buttons.
 /// </summary>
 public class TrackScene
 {
-    public const int TerrainLayer = 8, TrackLayer = 9, NoGoLayer = 10;
+    public const int TerrainLayer = 8, TrackLayer = 9, NoGoLayer = 10, BumperLayer = 11, MarkerLayer = 12;
     public Camera camera;
     public ClickAndDrag dragger;
     public GameObject deleteButton;
@@ -34,19 +34,6 @@ public class TrackScene
         terrain.layer = TerrainLayer;
         terrain.transform.position = new Vector3(0, -1, 0);
         terrain.AddComponent<BoxCollider>().size = new Vector3(1000, 2, 1000);
-
-        GameObject sw = (GameObject)Resources.Load("Switch");
-        sw.tag = "Switch";
-        sw.layer = TrackLayer;
-        sw.AddComponent<BoxCollider>();
-        sw.AddComponent<SwitchToggler>();
-        foreach (string mesh in new[] { "Empty_Mesh", "Empty_Mesh_1", "Empty_Mesh_2" })
-        {
-            GameObject child = new GameObject(mesh);
-            child.transform.parent = sw.transform;
-            child.AddComponent<Renderer>();
-        }
-        ((GameObject)Resources.Load("Bumper")).tag = "Bumper";
 
         GameObject cursor = Engine.Prefab("Cursor");
         cursor.AddComponent<GUITexture>();
@@ -105,6 +92,20 @@ public class TrackScene
         }
         cam.SetActive(true);
         Engine.Frame();
+    }
+
+    /// <summary>The train as the map holds it, on the grid at the given heading, with its layer masks.</summary>
+    public static GoNextTargetBendy Train(Vector3 position, float yaw)
+    {
+        GameObject go = new GameObject("Train");
+        go.SetActive(false);
+        go.transform.position = position;
+        go.transform.rotation = Quaternion.Euler(0, yaw, 0);
+        GoNextTargetBendy train = go.AddComponent<GoNextTargetBendy>();
+        train.hiddenTrackLayerMask = 1 << MarkerLayer;
+        train.bumperLayerMask = 1 << BumperLayer;
+        go.SetActive(true);
+        return train;
     }
 
     public Vector3 DeleteButtonOnScreen

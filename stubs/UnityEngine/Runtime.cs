@@ -1,11 +1,14 @@
 // Stand-in for the Unity engine's runtime services: Time, Debug (to standard output), Input (state the
 // host sets), Application (scene list, LoadLevel, OpenURL), Screen, PlayerPrefs (a real store in a file
 // under persistentDataPath, which the GAME_DATA_PATH environment variable sets) and Resources (files
-// under Resources/, found by relative path with or without one extension).
+// under Resources/, found by relative path with or without one extension; a prefab is built from its plain
+// description).
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Globalization;
 using System.Linq;
+using System.Reflection;
 using System.Text;
 using UnityEngine.Audio;
 
@@ -207,10 +210,60 @@ namespace UnityEngine
             string name = Path.GetFileNameWithoutExtension(path);
             string ext = Path.GetExtension(file).ToLowerInvariant();
             if (ext == ".wav") found = AudioClip.FromWav(name, File.ReadAllBytes(file));
-            else if (ext == ".prefab") found = new GameObject(name, true);
+            else if (ext == ".prefab") found = BuildPrefab(name, File.ReadAllLines(file));
             else if (ext == ".mixer") found = new AudioMixer(name, File.ReadAllLines(file));
             else found = new TextAsset { name = name, text = File.ReadAllText(file), bytes = File.ReadAllBytes(file) };
             return cache[path] = found;
+        }
+
+        // A prefab's plain description: a line for its tag, its layer, each component ("Type field=value ...")
+        // and each child ("child Name field=value ..." on the child's Transform), the child's own lines indented
+        // two spaces deeper. Vectors and rotations (Euler angles) are written x,y,z; "@path" is the component
+        // of the field's type on the object at that path under the prefab ("@" alone: the prefab itself).
+        static GameObject BuildPrefab(string name, string[] lines)
+        {
+            GameObject root = new GameObject(name, true);
+            List<Transform> levels = new List<Transform> { root.transform };
+            List<Action> references = new List<Action>();
+            foreach (string line in lines)
+            {
+                string[] words = line.Trim().Split(' ');
+                if (words[0].Length == 0 || words[0][0] == '#') continue;
+                int depth = (line.Length - line.TrimStart(' ').Length) / 2;
+                levels.RemoveRange(depth + 1, levels.Count - depth - 1);
+                GameObject go = levels[depth].gameObject;
+                if (words[0] == "tag") go.tag = words[1];
+                else if (words[0] == "layer") go.layer = int.Parse(words[1]);
+                else if (words[0] == "child")
+                {
+                    GameObject child = new GameObject(words[1]);
+                    child.transform.parent = go.transform;
+                    child.transform.localPosition = Vector3.zero;
+                    child.transform.localRotation = Quaternion.identity;
+                    levels.Add(child.transform);
+                    SetFields(child.transform, words.Skip(2), root, references);
+                }
+                else SetFields(go.AddComponent(typeof(Resources).Assembly.GetTypes().First(t => t.Name == words[0] && typeof(Component).IsAssignableFrom(t))), words.Skip(1), root, references);
+            }
+            foreach (Action reference in references) reference();
+            return root;
+        }
+
+        static void SetFields(Component c, IEnumerable<string> assignments, GameObject root, List<Action> references)
+        {
+            foreach (string assignment in assignments)
+            {
+                string member = assignment.Substring(0, assignment.IndexOf('=')), text = assignment.Substring(member.Length + 1);
+                FieldInfo field = c.GetType().GetField(member);
+                PropertyInfo property = c.GetType().GetProperty(member);
+                Type type = field != null ? field.FieldType : property.PropertyType;
+                Action<object> set = v => { if (field != null) field.SetValue(c, v); else property.SetValue(c, v); };
+                float[] xyz = text.Split(',').Select(v => float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : 0).ToArray();
+                if (text.StartsWith("@")) references.Add(() => set((text.Length == 1 ? root.transform : root.transform.Find(text.Substring(1))).GetComponent(type)));
+                else if (type == typeof(Vector3)) set(new Vector3(xyz[0], xyz[1], xyz[2]));
+                else if (type == typeof(Quaternion)) set(Quaternion.Euler(xyz[0], xyz[1], xyz[2]));
+                else set(Convert.ChangeType(text, type, CultureInfo.InvariantCulture));
+            }
         }
     }
 
