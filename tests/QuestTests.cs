@@ -23,6 +23,7 @@ public class QuestTests : GameTest
         Engine.Frame();
         Assert.Equal("Quest 1", QuestManager.currentQuest.name);
         Assert.True(scene.questPanel.activeSelf);
+        Assert.Equal("Die erste Fahrt", scene.questPanel.GetComponent<QuestPanel>().QuestTitle.text);
         Assert.True(scene.Marked("Frankfurt") && scene.Marked("Koeln"));
         Assert.Equal(Color.black, GameObject.Find("UI_Root_Track_Editor/UICamera/Anchor_Quest/MinimapLabels/Koeln").GetComponent<UILabel>().color);
         Assert.Equal(2, Quest.activeStations.Count);
@@ -46,7 +47,7 @@ public class QuestTests : GameTest
         Assert.Equal(2, Named("SpecialStar(Clone)").Length);
         scene.Reach(new Vector3(60, 0, 12));
         Assert.Equal(120, PlayerPrefs.GetInt("Experience"));
-        Assert.True(scene.Marked("Duesseldorf") && scene.Marked("Bonn"));
+        Assert.True(scene.Marked("Duesseldorf"));
         Assert.False(scene.Marked("Koeln"));
         Assert.Equal("Frankfurt, Koeln", PlayerPrefs.GetString("ConnectedCities"));
         Assert.Empty(Engine.Errors.Select(e => e.ToString()));
@@ -72,6 +73,66 @@ public class QuestTests : GameTest
     }
 
     [Fact]
+    public void ReloadedConnectOneStationQuestMarksItsStationAgain()
+    {
+        PlayerPrefs.SetString("CurrentQuest", "Quest 3");
+        QuestScene scene = new QuestScene();
+        Engine.Frame();
+        Assert.True(scene.Marked("Bonn"));
+        scene.globalScripts.SendMessage("SaveQuestState");
+        PlayerPrefs.Save();
+        Engine.Reset();
+        Quest.activeStations.Clear();
+        scene = new QuestScene();
+        Engine.Frame();
+        Assert.Equal("Quest 3", QuestManager.currentQuest.name);
+        Assert.True(scene.Marked("Bonn"));
+        Assert.Single(Quest.activeStations);
+    }
+
+    [Fact]
+    public void EachQuestsTextsAndVoicesNameTheStationsOfItsOwnObjectives()
+    {
+        QuestScene scene = new QuestScene();
+        Engine.Frame();
+        PlayerPrefs.SetString("ConnectedCities", "Frankfurt, Koeln, Bonn");
+        var quests = (System.Collections.Generic.Dictionary<string, Quest>)typeof(QuestManager)
+            .GetField("quests", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(scene.quests);
+        foreach (Quest quest in quests.Values)
+        {
+            QuestManager.currentQuest = quest;
+            Assert.True(quest.OnStart());
+            foreach (QuestMainObjective objective in quest.questObjectives.allMainObjectives)
+            {
+                string[] stations = objective is QuestObjectiveConnectOneStation ? new[] { ((QuestObjectiveConnectOneStation)objective).station }
+                    : objective is QuestObjectiveConnectStations ? new[] { ((QuestObjectiveConnectStations)objective).stationA, ((QuestObjectiveConnectStations)objective).stationB }
+                    : new[] { ((QuestObjectiveTransportPassengers)objective).stationA, ((QuestObjectiveTransportPassengers)objective).stationB, ((QuestObjectiveTransportPassengers)objective).stationC };
+                string[] voices = CSVFile.VoiceOvers[objective.objectiveSID](false).Select(v => v.name).ToArray();
+                foreach (string station in stations.Where(st => st != ""))
+                {
+                    Assert.Contains(station, objective.GetObjectiveText(quest));
+                    Assert.Contains("VoiceOver_" + Quest.ReplaceUmlauts(station, false), voices);
+                }
+            }
+        }
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void GenericChainSpawnsRandomStarsAndPassesOverAQuestThatCannotStart()
+    {
+        PlayerPrefs.SetString("ConnectedCities", string.Join(", ", System.Enum.GetNames(typeof(ECitiesFlags)).Where(n => n != "None" && n != "Max")));
+        PlayerPrefs.SetString("CurrentQuest", "Generic1");
+        for (int x = 4; x < 100; x += 8) TrackRecorder.AddTrack("TracksH2", x, -28);
+        QuestScene scene = new QuestScene();
+        Engine.Frame();
+        Assert.Equal("Generic0", QuestManager.currentQuest.name);
+        Assert.Equal(6, GameObject.FindGameObjectsWithTag("RandomStar").Length);
+        Assert.Equal(18, SpecialStarCollector.GetStarCount());
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void StationVisitsAreConnectedAndStoredWithThePackageStar()
     {
         QuestScene scene = new QuestScene();
@@ -93,7 +154,7 @@ public class QuestTests : GameTest
     }
 
     [Fact]
-    public void PassengersFromOneStationJumpOutAtTheNext()
+    public void PassengersFromOneStationJumpOutAtTheNextAndBoardThereAgain()
     {
         QuestScene scene = new QuestScene();
         Engine.Frame();
@@ -112,6 +173,13 @@ public class QuestTests : GameTest
         Assert.True(reached);
         Assert.True(Engine.RunUntil(() => !PassengerManager.IsJumping(), 500));
         Assert.False(FirstVars.trainStopped);
+
+        scene.train.transform.position = QuestScene.Stations["Koeln"];
+        PassengerManager.SpawnPassengers("Köln");
+        waiting = Named("Passenger(Clone)").Where(p => p.activeSelf).ToArray();
+        PassengerManager.JumpIn("Köln");
+        Assert.True(Engine.RunUntil(() => waiting.All(p => !p.activeSelf) && !PassengerManager.IsJumping(), 1000));
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]

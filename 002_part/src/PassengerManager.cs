@@ -230,18 +230,20 @@ public class PassengerManager : MonoBehaviour {
 		
 		// Passengers start one after another, jumpPassengerTime (1.7 s) apart, so four passengers
 		// take about 6.8 s before the loop ends.
+		List<GameObject> jumped = new List<GameObject>();
 		foreach(KeyValuePair<GameObject, string> passengerPair in passengersInStation){
 			if(passengerPair.Value == station){
 				GameObject passenger = passengerPair.Key;
+				jumped.Add(passenger);
 				StartCoroutine(JumpInPassenger(passenger));
 				yield return new WaitForSeconds(jumpPassengerTime);
 			}
 		}
 		
-		// JumpInPassenger appends to passengersInTrain, which is why station entries are removed
-		// here after the enumeration ends; removing inside the loop above would invalidate the
-		// dictionary enumerator.
-		foreach(GameObject passenger in passengersInTrain){
+		// The station entries of every passenger that jumped are removed here after the
+		// enumeration ends; removing inside the loop above would invalidate the dictionary
+		// enumerator.
+		foreach(GameObject passenger in jumped){
 			passengersInStation.Remove(passenger);
 		}
 		

@@ -53,6 +53,8 @@ public class QuestObjectiveConnectOneStation : QuestMainObjective
 		{
 			station = bin.ReadString();
 		}
+		SetQuestMark( station, true );
+		HighlightStation( station, true );
 		return true;
 	}
 

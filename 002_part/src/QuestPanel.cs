@@ -35,6 +35,7 @@ public class QuestPanel : MonoBehaviour
 			try {QuestDescription.text = CSVFile.GetText(214, null); } catch {}
 			return;
 		} else {
+			QuestTitle.text = QuestManager.currentQuest.GetTitleText();
 			string descText = QuestManager.currentQuest.GetDescriptionText();
 			QuestDescription.text = descText;
 		}
