@@ -38,9 +38,9 @@ public class TutorialTests : GameTest
     [Fact]
     public void StepTutorialAdvancesOnEachConditionThenLoadsItsLevel()
     {
-        GameObject straight = new GameObject("Button_Straight");
-        straight.AddComponent<BoxCollider>().enabled = false;
-        straight.AddComponent<UIButton>();
+        TrackScene scene = new TrackScene();
+        GameObject straight = scene.buttons["TracksH2"].gameObject;
+        straight.GetComponent<Collider>().enabled = false;
         GameObject bumper = new GameObject("Bumper"), train = new GameObject("Train");
         bumper.transform.position = new Vector3(40, 0, -28);
         Make<CStationDemo1Tutorial>("Tutorial", t => { t.Label = label; t.NextLevel = "StationDemo2"; t.Bumper = bumper; t.Train = train; t.StraightButton = straight; });
@@ -50,13 +50,11 @@ public class TutorialTests : GameTest
         Assert.True(straight.GetComponent<UIButton>().isEnabled);
         Assert.Equal(Text(206), label.text);
 
-        GameObject wrong = new GameObject("Track") { tag = "Track" };
-        wrong.transform.position = new Vector3(20, 0, -28);
-        Click();
+        scene.Place("TracksH2", 20, -28);
+        Engine.Frame();
         Assert.Equal(Text(210), label.text);
-        GameObject right = new GameObject("Track") { tag = "Track" };
-        right.transform.position = new Vector3(4, 0, -28);
-        Click();
+        scene.Place("TracksH2", 4, -28);
+        Engine.Frame();
         Assert.Equal(Text(208), label.text);
         Engine.Run(3.1f);
         Assert.Equal(Text(212), label.text);
@@ -66,6 +64,62 @@ public class TutorialTests : GameTest
         Engine.Run(3.2f);
         Engine.Run(1.1f);
         Assert.Equal(6, Application.loadedLevel);
+    }
+
+    [Fact]
+    public void CurveStepTutorialTakesACurveLaidAfterTheMisplacedOneWasRemoved()
+    {
+        TrackScene scene = new TrackScene();
+        GameObject bumper = new GameObject("Bumper"), train = new GameObject("Train");
+        bumper.transform.position = new Vector3(4, 0, -7);
+        Make<CStationDemo2Tutorial>("Tutorial", t => { t.Label = label; t.NextLevel = "StationDemo3"; t.Bumper = bumper; t.Train = train; });
+        Engine.Frame();
+        Assert.Equal(Text(216), label.text);
+        scene.Place("TracksC3", 12, -12);
+        Engine.Frame();
+        Assert.Equal(Text(220), label.text);
+        scene.Move(12, -12, scene.DeleteButtonOnScreen);
+        scene.Place("TracksC3", 4, -12);
+        Engine.Frame();
+        Assert.Equal(Text(218), label.text);
+        Engine.Run(3.1f);
+        Assert.Equal(Text(222), label.text);
+        train.transform.position = bumper.transform.position;
+        Engine.Run(4.2f);
+        Assert.Equal("StationDemo3", Application.loadedLevelName);
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void JunctionStepTutorialTakesBothCurvesAndEndsOnTheTrainButton()
+    {
+        TrackScene scene = new TrackScene();
+        GameObject[] bumpers = { new GameObject("Bumper1"), new GameObject("Bumper2") };
+        bumpers[0].transform.position = new Vector3(-1, 0, -12);
+        bumpers[1].transform.position = new Vector3(4, 0, -17);
+        GameObject train = new GameObject("Train"), trainButton = new GameObject("Button_Train");
+        trainButton.AddComponent<BoxCollider>().enabled = false;
+        trainButton.AddComponent<UIButton>();
+        Make<CStationDemo3Tutorial>("Tutorial", t => { t.Label = label; t.Bumper = bumpers.ToList(); t.Train = train; t.TrainButton = trainButton; });
+        Engine.Frame();
+        Assert.Equal(Text(224), label.text);
+        scene.Place("TracksC1", 4, -12);
+        Engine.Frame();
+        Assert.Equal(Text(224), label.text);
+        scene.Place("TracksC3", 4, -12);
+        Engine.Frame();
+        Assert.Equal(Text(226), label.text);
+        Engine.Run(3.1f);
+        Assert.Equal(Text(230), label.text);
+        foreach (GameObject bumper in bumpers)
+        {
+            train.transform.position = bumper.transform.position;
+            Engine.Frame();
+        }
+        Engine.Run(7.2f);
+        Assert.Equal(Text(234), label.text);
+        Assert.True(trainButton.GetComponent<UIButton>().isEnabled);
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]

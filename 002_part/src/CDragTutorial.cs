@@ -28,16 +28,13 @@ public class CDragTutorial : CTutorial
     {
         List<GameObject> tracks = new List<GameObject>(GameObject.FindGameObjectsWithTag(m_sFindObject));
 
-        // Only a larger count is checked, so a piece added while another is removed goes
-        // unnoticed; if several are new, the last one found wins.
-        if (tracks.Count > m_lgTracks.Count)
+        // Any piece not in the snapshot is new, also one laid after another was removed; if
+        // several are new, the last one found wins.
+        for (int i = 0; i < tracks.Count; i++)
         {
-            for (int i = 0; i < tracks.Count; i++)
+            if (!m_lgTracks.Exists(x => x == tracks[i]))
             {
-                if (!m_lgTracks.Exists(x => x == tracks[i]))
-                {
-                    m_gNewTrack = tracks[i];
-                }
+                m_gNewTrack = tracks[i];
             }
         }
 

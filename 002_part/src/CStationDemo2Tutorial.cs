@@ -11,7 +11,7 @@ public class CStationDemo2Tutorial : CTutorialHandler
         // Step 0 has previous -1, so it is the starting step; a misplaced piece goes to step 3, a
         // second drag attempt.
         CTutorialStandards TutStandards = new CTutorialStandards(216, new int[3] { -1, 2, 3 }, m_lTutorials);
-        m_lTutorials.Add(() => { return new CDragTutorial(TutStandards, new Vector3(0f, 0f, -12f), "Track"); });
+        m_lTutorials.Add(() => { return new CDragTutorial(TutStandards, new Vector3(4f, 0f, -12f), "Track"); });
 
         // Next is 4, skipping the timer at step 2, which instead comes from a loose drop in step
         // 0.
@@ -22,7 +22,7 @@ public class CStationDemo2Tutorial : CTutorialHandler
         m_lTutorials.Add(() => { return new CTutorialTimer(TutStandards2, 3f); });
 
         CTutorialStandards TutStandards3 = new CTutorialStandards(220, new int[3] { 0, 2, 3 }, m_lTutorials);
-        m_lTutorials.Add(() => { return new CDragTutorial(TutStandards3, new Vector3(0f, 0f, -12f), "Track"); });
+        m_lTutorials.Add(() => { return new CDragTutorial(TutStandards3, new Vector3(4f, 0f, -12f), "Track"); });
 
         CTutorialStandards TutStandards4 = new CTutorialStandards(222, new int[3] { 1, -1, -1 }, m_lTutorials);
         m_lTutorials.Add(() => { return new CTutorialTimer(TutStandards4, 1f); });

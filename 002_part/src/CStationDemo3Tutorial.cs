@@ -13,14 +13,14 @@ public class CStationDemo3Tutorial : CTutorialHandler
         Debug.Log("#############################################################################");
         Debug.Log("#############################################################################");
 
-        // Step 0 is the start; a piece at (0,0,-12) leads to step 1, a drop elsewhere to step 4.
+        // Step 0 is the start; a piece at (4,0,-12) leads to step 1, a drop elsewhere to step 4.
         CTutorialStandards TutStandards = new CTutorialStandards(224, new int[3] { -1, 1, 4 }, m_lTutorials);
-        m_lTutorials.Add(() => { return new CDragTutorial(TutStandards, new Vector3(0f, 0f, -12f), "Track"); });
+        m_lTutorials.Add(() => { return new CDragTutorial(TutStandards, new Vector3(4f, 0f, -12f), "Track"); });
 
         CTutorialStandards TutStandards1 = new CTutorialStandards(224, new int[3] { 0, 3, 4 }, m_lTutorials);
-        // The second piece targets (2,0,-11); success goes to step 3, the timer, which then
-        // returns to step 2.
-        m_lTutorials.Add(() => { return new CDragTutorial(TutStandards1, new Vector3(2f, 0f, -11f), "Track"); });
+        // The second piece joins the first on (4,0,-12); success goes to step 3, the timer, which
+        // then returns to step 2.
+        m_lTutorials.Add(() => { return new CDragTutorial(TutStandards1, new Vector3(4f, 0f, -12f), "Track"); });
 
         CTutorialStandards TutStandards2 = new CTutorialStandards(230, new int[3] { 0, 5, -1 }, m_lTutorials);
         // The whole Bumper list must be reached by the train before this finishes; success goes to
@@ -33,7 +33,7 @@ public class CStationDemo3Tutorial : CTutorialHandler
         // A loose drop here loops back to this same step 3, so the player retries until the piece
         // lands on target.
         CTutorialStandards TutStandards4 = new CTutorialStandards(228, new int[3] { 0, 3, 3 }, m_lTutorials);
-        m_lTutorials.Add(() => { return new CDragTutorial(TutStandards4, new Vector3(0f, 0f, -12f), "Track"); });
+        m_lTutorials.Add(() => { return new CDragTutorial(TutStandards4, new Vector3(4f, 0f, -12f), "Track"); });
 
         CTutorialStandards TutStandards5 = new CTutorialStandards(230, new int[3] { 2, 6, -1 }, m_lTutorials);
         m_lTutorials.Add(() => { return new CTutorialTimer(TutStandards5, 1f); });
