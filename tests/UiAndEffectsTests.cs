@@ -81,17 +81,26 @@ public class UiAndEffectsTests : GameTest
             Input.SetMouseButton(0, true);
             Engine.Frame();
             Input.SetMouseButton(0, false);
-            foreach (char typed in "Tomx\b19903\n")
+            foreach (string typed in new[] { "\b", "To", "mx", "\b", "1990", "3" })
             {
-                Input.inputString = typed.ToString();
+                Input.inputString = typed;
                 Engine.Frame();
+                if (field is CPasswordInput) Assert.Matches("^\\**\\|?$", field.Text.text);
             }
+            int blinks = 0;
+            bool shown = field.Text.text.EndsWith("|");
+            for (int frame = 0; frame < 60; frame++, Engine.Frame())
+                if (field.Text.text.EndsWith("|") != shown) { blinks++; shown = !shown; }
+            Assert.Equal(field is CYearInput ? 0 : 2, blinks);
+            Input.inputString = "\n";
+            Engine.Frame();
             Engine.Frame();
         }
         Assert.Equal("Tom19903", fields[0].Text.text);
         Assert.Equal("Tom19903", fields[0].GetText());
         Assert.Equal("********", fields[1].Text.text);
         Assert.Equal("1990", fields[2].Text.text);
+        Assert.Empty(Engine.Errors);
     }
 
     class Listener : MonoBehaviour

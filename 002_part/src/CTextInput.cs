@@ -60,9 +60,9 @@ public class CTextInput : MonoBehaviour
         if (m_bWorkMode)
         {
             m_sEnteredString = ProcessWorkMode();
-            // The label shows the entered text with the blinking cursor; the subclasses overwrite
-            // it with their own form.
-            Text.text = Cursor(CursorString(m_sEnteredString));
+            // A plain field's label shows the entered text with the blinking cursor; the
+            // subclasses show their own form and blink their own cursor.
+            if (GetType() == typeof(CTextInput)) Text.text = Cursor(CursorString(m_sEnteredString));
         }
         else
         {
@@ -105,9 +105,9 @@ public class CTextInput : MonoBehaviour
             // cursor is appended again so it stays last.
             if (charac == "\b"[0])
             {
-                // The check is on the label, not on the working string, so an empty label turns
-                // backspace into a no-op.
-                if (Text.text.Length != 0)
+                // The check is on the working string without the cursor, so backspace on an
+                // empty field is a no-op.
+                if (CursorString(entered_string, false).Length != 0)
                 {
                     int length = (m_bCursor ? 1 + m_sCursor.Length : 1);
                     entered_string = entered_string.Substring(0, entered_string.Length - length);
@@ -124,12 +124,9 @@ public class CTextInput : MonoBehaviour
             }
             else
             {
-                // Trimming to the cursor-free length before appending keeps typed characters in
-                // front of the cursor, e.g. "Tom|" plus 'y' gives "Tomy|".
-                if (m_bCursor)
-                {
-                    entered_string = entered_string.Substring(0, m_iEnteredStringLength);
-                }
+                // Stripping the cursor before appending keeps typed characters in front of it,
+                // e.g. "Tom|" plus 'y' gives "Tomy|".
+                entered_string = CursorString(entered_string, false);
 
                 entered_string += charac;
 
