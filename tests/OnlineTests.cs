@@ -62,6 +62,7 @@ public class OnlineTests : GameTest, IDisposable
     {
         server.AddAccount("kim@example.com", "secret");
         server.Find("kim@example.com").city = "Bonn";
+        server.Find("kim@example.com").name = "Kim";
         PlayerPrefs.SetString("P3_OnlineEmail", "taken@example.com");
         MessageBox box = Box();
         LoginButton login = LoginForm(box, "kim@example.com", "wrong");
@@ -89,8 +90,9 @@ public class OnlineTests : GameTest, IDisposable
         Assert.Equal(server.Find("kim@example.com").userId, FirstVars.onlineId);
         Assert.Equal("kim@example.com", PlayerPrefs.GetString("LastEmail"));
         Assert.Equal("secret", PlayerPrefs.GetString("OnlinePassword"));
-        Assert.Equal(1, Application.loadedLevel);
-        Assert.True(Engine.RunUntil(() => PlayerPrefs.GetString("City") == "Bonn"));
+        Assert.Equal(2, Application.loadedLevel);
+        Assert.Equal("Kim", Globals.AvatarName);
+        Assert.Equal("Bonn", PlayerPrefs.GetString("City"));
         Assert.Empty(Engine.Errors);
     }
 
@@ -145,6 +147,29 @@ public class OnlineTests : GameTest, IDisposable
         Assert.Equal(3, PlayerPrefs.GetInt("P2_Hat"));
         Assert.Equal(-1, PlayerPrefs.GetInt("P2_TrainBack"));
         Assert.False(PlayerPrefs.HasKey("P2_AvatarBoyTimeStamp"));
+    }
+
+    [Fact]
+    public void LogoutOnTheMapPushesTheQuestUnderTheLoggedInId()
+    {
+        GameServer.Account account = server.AddAccount("kim@example.com", "secret");
+        FirstVars.tutorialOver = true;
+        FirstVars.trainOnStation = false;
+        Quest.activeStations.Clear();
+        LogInCurrentProfile();
+        Application.LoadLevel("StationTestFinal");
+        Engine.Frame();
+        QuestScene scene = new QuestScene();
+        Assert.True(Engine.RunUntil(() => account.data.ContainsKey("CurrentQuest") && OnlineManager.saveSemaphore == 0 && OnlineManager.timeStampSemaphore == 0));
+        account.timestamps.Clear();
+        scene.Enter("Frankfurt");
+
+        Make<LogoutButton>("Button_Logout").SendMessage("OnClick");
+        Assert.True(Engine.RunUntil(() => !account.loggedIn));
+        Assert.Equal("Quest 1", account.data["CurrentQuest"]);
+        Assert.Equal("Frankfurt", account.data["LastStation"]);
+        Assert.True(account.timestamps.ContainsKey("StationTestFinal"));
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]
@@ -241,7 +266,7 @@ public class OnlineTests : GameTest, IDisposable
         GameServer.Account account = server.AddAccount("kim@example.com", "secret");
         account.score = 150;
         LogInCurrentProfile();
-        Engine.RunUntil(() => OnlineManager.saveSemaphore == 0 && OnlineManager.timeStampSemaphore == 0, 500);
+        Assert.True(Engine.RunUntil(() => OnlineManager.saveSemaphore == 0 && OnlineManager.timeStampSemaphore == 0));
         OnlineManager.UpdateExperience();
         Assert.True(Engine.RunUntil(() => Globals.currentXP == 150));
         Assert.Equal(150, PlayerPrefs.GetInt("Experience"));
@@ -251,7 +276,7 @@ public class OnlineTests : GameTest, IDisposable
         PlayerPrefs.SetInt("TrainDecal", 2);
         PlayerPrefs.SetFloat("TrainSkinR", 0.5f);
         GameObject.Find("Globals").SendMessage("SaveCurrentLevelInst");
-        Assert.True(Engine.RunUntil(() => account.intData.ContainsKey("TrainDecal") && account.timestamps.ContainsKey("TrainEditor2"), 500));
+        Assert.True(Engine.RunUntil(() => account.intData.ContainsKey("TrainDecal") && account.timestamps.ContainsKey("TrainEditor2") && OnlineManager.saveSemaphore == 0));
         Assert.Equal(2, account.intData["TrainDecal"]);
         Assert.Equal("0.5,0,0,0", account.data["TrainSkin"]);
     }

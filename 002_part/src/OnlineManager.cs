@@ -446,6 +446,8 @@ public class OnlineManager : MonoBehaviour {
 	
 	IEnumerator SaveHigherQuestCR(string questName)
 	{
+		// A logout may zero the ids while this waits, so the quest goes out under the id it began with.
+		int userId = FirstVars.onlineId;
 		UpdateDataInst("CurrentQuest", string.Empty, false);	
 		//wait until load is complete
 		while(saveSemaphore > 0)
@@ -476,7 +478,10 @@ public class OnlineManager : MonoBehaviour {
 		PlayerPrefs.SetString(FirstVars.currentProfile + "CurrentQuest", questName);
 		if (save)
 		{
+			int currentId = FirstVars.onlineId;
+			FirstVars.onlineId = userId;
 			SaveQuestInst(questName);
+			FirstVars.onlineId = currentId;
 		}
 	}
 	
@@ -592,6 +597,9 @@ public class OnlineManager : MonoBehaviour {
 
 	IEnumerator LoadEverythingCR()
 	{
+		// Held for the whole load, so a wait on the semaphores also covers the gap between the
+		// timestamps and the data loads.
+		saveSemaphore++;
 		LoadTimeStamps();
 
 		while(timeStampSemaphore > 0)
@@ -634,6 +642,7 @@ public class OnlineManager : MonoBehaviour {
 		{
 			LoadQuestInst();
 		}
+		saveSemaphore--;
 	}
 
 	void SaveClothingColor(string key)
