@@ -31,6 +31,32 @@ public class BootTests : GameTest
     }
 
     [Fact]
+    public void QuitInTheMenuKeepsTheSavedLayoutOfThePickedProfile()
+    {
+        FirstVars.currentProfile = "P2_";
+        TrackRecorder.ResetAllTracks();
+        TrackRecorder.AddTrack("TracksH2", 4, -28);
+        FirstVars.currentTracksPossible = 650;
+        SaveLoadManager.SaveTracks();
+        PlayerPrefs.SetString("P2_AvatarName", "Paula");
+        PlayerPrefs.SetInt("P2_LastScene", 8);
+        string layout = PlayerPrefs.GetString("P2_Tracks");
+        PlayerPrefs.Save();
+        Engine.Reset();
+        FirstVars.currentProfile = "";
+        FirstVars.currentTracksPossible = 700;
+        TrackRecorder.ResetAllTracks();
+
+        InitializeGame menu = BuildIntro();
+        Engine.Frame();
+        Make<SelectProfile>("Profile2", s => { s.profileNumber = 2; s.menuNoSave = menu.menuNoSave; s.menuExistingSave = menu.menuExistingSave; }).SendMessage("OnClick");
+        Engine.Quit();
+        Engine.Reset();
+        Assert.Equal(650, PlayerPrefs.GetInt("P2_NumberOfTracks"));
+        Assert.Equal(layout, PlayerPrefs.GetString("P2_Tracks"));
+    }
+
+    [Fact]
     public void SavedProfileShowsExistingSaveMenu()
     {
         PlayerPrefs.SetString("P2_AvatarName", "Paula");

@@ -38,6 +38,7 @@ public abstract class GameTest : IDisposable
         Time.timeScale = 1;
         SetStatic(typeof(Globals), "m_currentXP", 0);
         SetStatic(typeof(Globals), "m_currentLevel", 0);
+        SetStatic(typeof(SaveLoadManager), "tracksProfile", null);
     }
 
     static FieldInfo Static(Type type, string name)

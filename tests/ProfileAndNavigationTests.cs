@@ -118,7 +118,8 @@ public class ProfileAndNavigationTests : GameTest
         Make<DelayedGoToLevel>("Button_Play").SendMessage("OnClick");
         Engine.Run(0.5f);
         Assert.Equal(1, Application.loadedLevel);
-        Assert.True(PlayerPrefs.HasKey("LastScene"));
+        Engine.Reset();
+        Assert.Equal(8, PlayerPrefs.GetInt("LastScene"));
     }
 
     [Fact]
@@ -152,8 +153,10 @@ public class ProfileAndNavigationTests : GameTest
         Assert.Equal(0, Time.timeScale);
         Make<ClosePauseMenu>("Button_Close", b => b.TopCamera = top).SendMessage("OnClick");
         Assert.Equal(1, Time.timeScale);
+        pause.SendMessage("OnClick");
         Make<ButtonPauseMenuBack>("Button_Back").SendMessage("OnClick");
         Engine.Frame();
         Assert.Equal(0, Application.loadedLevel);
+        Assert.Equal(1, Time.timeScale);
     }
 }

@@ -44,6 +44,15 @@ public class TextAndVoiceTests : GameTest
         Assert.Null(handler.GetAudioSource());
         Engine.Run(1);
         Assert.Null(handler.GetAudioSource());
+
+        Quest quest = new Quest { name = "Quest 3" };
+        quest.questObjectives.connectOneStation = new QuestObjectiveConnectOneStation { station = "Atlantis" };
+        quest.questObjectives.OnLoad();
+        QuestManager.currentQuest = quest;
+        handler.AddVoiceOver(305);
+        handler.AddVoiceOver(201);
+        handler.PlayQueue();
+        Assert.True(Engine.RunUntil(() => handler.GetAudioSource() != null && handler.GetAudioSource().clip.name == "VO_201", 200));
         Assert.Empty(Engine.Errors);
     }
 }

@@ -5,6 +5,10 @@ public class SaveLoadManager : MonoBehaviour
     // static properties
 
     private static SaveLoadManager instance;
+    /// <summary>
+    /// The profile whose layout LoadTracks put in memory; a quit saves the tracks only over it.
+    /// </summary>
+    private static string tracksProfile;
 
     /// <summary>
     /// Created on first access when none exists. After OnApplicationQuit clears the field, the next
@@ -48,7 +52,7 @@ public class SaveLoadManager : MonoBehaviour
     {
         // SaveTracks writes track data into PlayerPrefs and SaveLocal then flushes PlayerPrefs to
         // disk. Swapping them would leave the final track state unflushed.
-        SaveTracks();
+        if (tracksProfile == FirstVars.currentProfile) SaveTracks();
         SaveLocal();
 
         instance = null;
@@ -227,6 +231,7 @@ public class SaveLoadManager : MonoBehaviour
     {
         // load number of possible tracks
         FirstVars.currentTracksPossible = PlayerPrefs.GetInt(FirstVars.currentProfile + "NumberOfTracks", FirstVars.maxTracksPossible);
+        tracksProfile = FirstVars.currentProfile;
         Debug.Log("Tracks left to build: " + FirstVars.currentTracksPossible);
 
         TrackRecorder.LoadTracks();

@@ -254,6 +254,11 @@ public class CVoiceOverHandler : MonoBehaviour
                         Debug.Log("VO not existing or changed. Can't stop it.");
                     }
                 }
+                else {
+                    // A voice-over whose clip could not be loaded is dropped, so the queue goes
+                    // on with the next one.
+                    ActualVoiceOver = null;
+                }
             }
         }
         else {

@@ -92,11 +92,11 @@ namespace UnityEngine
             Input.EndFrame();
         }
 
-        /// <summary>Runs frames for the given seconds of game time.</summary>
+        /// <summary>Runs frames for the given seconds of real (unscaled) time, as the player runs frames while timeScale is 0.</summary>
         public static void Run(float seconds, float dt = 0.02f)
         {
-            float end = Time.time + seconds;
-            while (Time.time < end - 1e-5f) Frame(dt);
+            float end = Time.realtimeSinceStartup + seconds;
+            while (Time.realtimeSinceStartup < end - 1e-5f) Frame(dt);
         }
 
         /// <summary>Runs frames until the condition holds (waiting in real time for web requests), at most maxFrames.</summary>
