@@ -33,6 +33,29 @@ public class AvatarAndProgressTests : GameTest
     }
 
     [Fact]
+    public void SwitchingProfilesGivesNoNoticeAndEachKeepsItsOwnWaitingItems()
+    {
+        PlayerPrefs.SetInt("Experience", 150);
+        PlayerPrefs.SetString("UnlockedItemsTrain", "Spoiler|item_ICE_Spoiler");
+        PlayerPrefs.SetString("P2_AvatarName", "Paula");
+        PlayerPrefs.SetInt("P2_LastScene", 8);
+        PlayerPrefs.SetInt("P2_Experience", 400);
+        PlayerPrefs.SetString("P2_UnlockedItemsBoy", "All:Boy_Hat_Base_1|item_male_cap01");
+        Globals.Initialize();
+        Engine.Frame();
+        Assert.Equal(3, Globals.currentLevel);
+        Make<SelectProfile>("Profile2", s => s.profileNumber = 2).SendMessage("OnClick");
+        Assert.Equal(4, Globals.currentLevel);
+        Assert.False(PlayerPrefs.HasKey("P2_UnlockedItemsTrain"));
+
+        Globals.AddExperience(200);
+        Assert.Equal(5, Globals.currentLevel);
+        Assert.Equal("", PlayerPrefs.GetString("P2_UnlockedItemsTrain"));
+        Assert.StartsWith("All:Boy_Hat_Base_1|item_male_cap01|", PlayerPrefs.GetString("P2_UnlockedItemsBoy"));
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
     public void WaitingUnlocksShowInTheEditorsAndPulseOnTheMap()
     {
         PlayerPrefs.SetString("UnlockedItemsBoy", "Boy_Cloths:Boy_Shirt_Plain|item_male_shirt_plain");
@@ -100,6 +123,7 @@ public class AvatarAndProgressTests : GameTest
     [Fact]
     public void AvatarControlsStoreTheirChoiceAndReloadersApplyIt()
     {
+        PlayerPrefs.SetFloat("SkinA", 0.698f);
         GameObject[] hats = { new GameObject("Hat0"), new GameObject("Hat1") };
         ChangeAttribute attribute = Make<ChangeAttribute>("Button_Hat1", a => { a.attributeName = "Glasses"; a.attributes = hats; a.attributeToShow = 1; });
         Material skin = new Material();
@@ -119,7 +143,7 @@ public class AvatarAndProgressTests : GameTest
         Engine.Frame();
         Assert.False(hats[0].activeSelf);
         Assert.True(hats[1].activeSelf);
-        Assert.Equal(0.6f, reloaded.color.b);
+        Assert.Equal(new Color(0.2f, 0.4f, 0.6f), reloaded.color);
 
         GameObject[] trainBacks = { new GameObject("Back0"), new GameObject("Back1"), new GameObject("Back2") };
         ListItemHandler locked = Make<ListItemHandler>("Item_Locked", l => { l.attributeName = "TrainBack"; l.attributes = trainBacks; l.attributeToShow = 2; l.unlockLevel = 5; });
@@ -133,7 +157,7 @@ public class AvatarAndProgressTests : GameTest
         open.SendMessage("OnClick");
         Assert.Equal(1, PlayerPrefs.GetInt("TrainBack"));
         Assert.True(trainBacks[1].activeSelf && !trainBacks[2].activeSelf);
-        Assert.NotEqual(120, FirstVars.maxTrainSpeed);
+        Assert.Equal(4.0f, FirstVars.maxTrainSpeed);
 
         GameObject rocket = new GameObject("Rocket");
         Make<AddRocket>("Train", a => a.rocket = rocket);

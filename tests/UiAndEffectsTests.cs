@@ -253,22 +253,26 @@ public class UiAndEffectsTests : GameTest
         Assert.Equal(CameraClearFlags.Nothing, ui.clearFlags);
 
         GameObject target = new GameObject("StarTarget");
-        target.transform.position = new Vector3(0, 0, 0);
         ParticleStars stars = Make<ParticleStars>("ParticleStars", p =>
         {
             p.gameObject.AddComponent<ParticleSystem>();
             p.starTargetObject = target; p.GUICamera = new GameObject("GUICam").AddComponent<Camera>(); p.MainCamera = new GameObject("MainCam").AddComponent<Camera>();
             p.initialVelocityToTarget = 1; p.maxSpeed = 10; p.speedUpToTarget = 1;
         });
-        stars.triggerStarsFromPos(new Vector3(5, 5, 20), 12);
-        Assert.Equal(12, stars.GetComponent<ParticleSystem>().emissionRate);
-        Assert.True(stars.GetComponent<ParticleSystem>().isPlaying);
+        GameObject train = new GameObject("Train");
+        train.transform.position = new Vector3(6, 0, 20);
+        Make<StopTheTrain>("StopTheTrain", t => { t.train = train; t.transform.position = new Vector3(6, 0, 20); });
         Engine.Frame();
-        Assert.NotEqual(new Vector3(5, 5, 20), stars.transform.position);
+        Assert.True(stars.GetComponent<ParticleSystem>().isPlaying);
+        Assert.Equal(new Vector3(6, 0, 20), stars.transform.position);
+        Assert.True(Engine.RunUntil(() => !stars.GetComponent<ParticleSystem>().isPlaying, 200));
+        Assert.True(Vector3.Distance(new Vector3(0, 0, 20), stars.transform.position) < 1);
 
         Texture ramp = new Texture();
-        ColorCorrectionEffect effect = Make<ColorCorrectionEffect>("Effect", e => e.textureRamp = ramp);
-        effect.SendMessage("OnRenderImage", new RenderTexture());
+        ColorCorrectionEffect effect = Make<ColorCorrectionEffect>("Effect", e => { e.gameObject.AddComponent<Camera>(); e.textureRamp = ramp; });
+        Engine.Frame();
+        Material material = (Material)typeof(ImageEffectBase).GetProperty("material", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(effect);
+        Assert.Same(ramp, material.GetTexture("_RampTex"));
         Assert.Empty(Engine.Errors);
     }
 }

@@ -288,7 +288,7 @@ public class ItemUnlockNotifier : MonoBehaviour
 		PlayerPrefs.SetString(FirstVars.currentProfile + prefsName, result);
 	}
 	
-	private void LoadUnlockedItems()
+	public void LoadUnlockedItems()
 	{
 		LoadUnlockedItem(unlockedItemsBoy, "UnlockedItemsBoy");
 		LoadUnlockedItem(unlockedItemsGirl, "UnlockedItemsGirl");

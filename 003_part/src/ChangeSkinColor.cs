@@ -40,6 +40,7 @@ public class ChangeSkinColor : MonoBehaviour {
 		PlayerPrefs.SetFloat(FirstVars.currentProfile + skinName +"R", skinColor.r);
 		PlayerPrefs.SetFloat(FirstVars.currentProfile + skinName +"G", skinColor.g);
 		PlayerPrefs.SetFloat(FirstVars.currentProfile + skinName +"B", skinColor.b);
+		PlayerPrefs.SetFloat(FirstVars.currentProfile + skinName +"A", skinColor.a);
 	}
 	
 	public virtual void checkReloader() {

@@ -4,7 +4,8 @@ using Object = UnityEngine.Object;
 using Random = System.Random;
 
 /// <summary>
-/// Moves the emitter toward starTargetObject until within one unit, then stops the particle system.
+/// Moves the emitter toward starTargetObject, mapped into the main camera's world, until within one
+/// unit of it, then stops the particle system.
 /// </summary>
 [Serializable]
 public class ParticleStars : MonoBehaviour
@@ -51,9 +52,17 @@ public class ParticleStars : MonoBehaviour
 		}
 		else
 		{
-			// Flight ends once within one world unit of the target; at that point the stars are
-			// stopped.
-			if (Vector3.Distance(transform.position, starTargetObject.transform.position) >= 1)
+			// The target is mapped through GUICamera's viewport into MainCamera's world at the
+			// emitter's own depth, so a GUI-space target lines up on screen.
+			Vector3 worldLocation = new Vector3(starTargetObject.transform.position.x, starTargetObject.transform.position.y, transform.position.z);
+			Vector3 vectorCoords = GUICamera.WorldToViewportPoint(worldLocation);
+			Vector3 worldUnits = new Vector3(vectorCoords.x, vectorCoords.y, transform.position.z - MainCamera.transform.position.z);
+			Vector3 worldCoord = MainCamera.ViewportToWorldPoint(worldUnits);
+			// Only x and y are taken; z is kept so the depth used in the mapping stays fixed.
+			Vector3 mappedTarget = new Vector3(worldCoord.x, worldCoord.y, transform.position.z);
+			// Flight ends once within one world unit of the mapped target; at that point the stars
+			// are stopped.
+			if (Vector3.Distance(transform.position, mappedTarget) >= 1)
 			{
 				currentYVelocity -= currentYVelocity * slowDown * Time.deltaTime;
 				// Movement waits delayMoveToTarget seconds after each trigger before following the
@@ -66,17 +75,11 @@ public class ParticleStars : MonoBehaviour
 						// grow; the trigger step keeps the start above zero.
 						currentVelocityToTarget += currentVelocityToTarget * speedUpToTarget * Time.deltaTime;
 					}
-					directionVector = starTargetObject.transform.position - transform.position;
+					directionVector = mappedTarget - transform.position;
+					// The step never goes past the mapped target.
+					float step = Mathf.Min(currentVelocityToTarget * Time.deltaTime, directionVector.magnitude);
 					directionVector.Normalize();
-					// The target is mapped through GUICamera's viewport into MainCamera's world at
-					// the emitter's own depth, so a GUI-space target lines up on screen.
-					Vector3 worldLocation = new Vector3(starTargetObject.transform.position.x, starTargetObject.transform.position.y, transform.position.z);
-					Vector3 vectorCoords = GUICamera.WorldToViewportPoint(worldLocation);
-					Vector3 worldUnits = new Vector3(vectorCoords.x, vectorCoords.y, transform.position.z - MainCamera.transform.position.z);
-					Vector3 worldCoord = MainCamera.ViewportToWorldPoint(worldUnits);
-					// Only x and y are replaced; z is kept so the depth used in the mapping stays
-					// fixed.
-					transform.position = new Vector3(worldCoord.x, worldCoord.y, transform.position.z);
+					transform.position += directionVector * step;
 				}
 				else
 				{

@@ -98,6 +98,11 @@ public class StopTheTrain : MonoBehaviour
 			{
 				global.SendMessage("AddStarExperienceInst", "ScorePackage", SendMessageOptions.DontRequireReceiver);
 			}
+			// The stars burst from the goal and fly to their target.
+			if ((bool)(linkToParticleStarsScript))
+			{
+				linkToParticleStarsScript.triggerStarsFromPos(transform.position, 10);
+			}
 			// With demo3 the level change waits 14 seconds for its message; with demo alone, no
 			// level change is scheduled here.
 			if ((bool)(demo3))

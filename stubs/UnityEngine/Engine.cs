@@ -1,6 +1,7 @@
 // Stand-in for the Unity engine's player loop. The start, the tests and tries call Engine.Frame to run
-// frames: Start, FixedUpdate, Update, coroutines and Invoke, LateUpdate, then end-of-frame destroys and
-// level loads, advancing Time. Messages are found by reflection, public or not, as Unity does.
+// frames: Start, FixedUpdate, Update, coroutines and Invoke, LateUpdate, OnRenderImage for the image effects
+// on active cameras (plain textures, no renderer), then end-of-frame destroys and level loads, advancing
+// Time. Messages are found by reflection, public or not, as Unity does.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -88,6 +89,7 @@ namespace UnityEngine
                 Call(i.owner, i.method, null);
             }
             foreach (MonoBehaviour b in Live()) if (b.started && b.live) Call(b, "LateUpdate", null);
+            RenderImages();
             EndOfFrame();
             Input.EndFrame();
         }
@@ -109,6 +111,19 @@ namespace UnityEngine
                 Frame(dt);
             }
             return condition();
+        }
+
+        // After an active camera renders, the image effects on its object get OnRenderImage(source, destination).
+        static void RenderImages()
+        {
+            foreach (MonoBehaviour b in Live())
+            {
+                Camera cam = b.GetComponent<Camera>();
+                MethodInfo m = b.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                if (cam == null || !cam.enabled || m == null) continue;
+                try { m.Invoke(b, new object[] { new RenderTexture(), new RenderTexture() }); }
+                catch (TargetInvocationException e) { Report(e.InnerException); }
+            }
         }
 
         static void EndOfFrame()
