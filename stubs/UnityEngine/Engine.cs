@@ -116,14 +116,14 @@ namespace UnityEngine
         // After an active camera renders, the image effects on its object get OnRenderImage(source, destination).
         static void RenderImages()
         {
-            foreach (MonoBehaviour b in Live())
-            {
-                Camera cam = b.GetComponent<Camera>();
-                MethodInfo m = b.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-                if (cam == null || !cam.enabled || m == null) continue;
-                try { m.Invoke(b, new object[] { new RenderTexture(), new RenderTexture() }); }
-                catch (TargetInvocationException e) { Report(e.InnerException); }
-            }
+            foreach (Camera cam in SceneObjects().Where(g => g.activeInHierarchy).SelectMany(g => g.components).OfType<Camera>().Where(c => c.enabled).ToList())
+                foreach (MonoBehaviour b in cam.gameObject.components.OfType<MonoBehaviour>().Where(b => b.live).ToList())
+                {
+                    MethodInfo m = b.GetType().GetMethod("OnRenderImage", BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+                    if (m == null) continue;
+                    try { m.Invoke(b, new object[] { new RenderTexture(), new RenderTexture() }); }
+                    catch (TargetInvocationException e) { Report(e.InnerException); }
+                }
         }
 
         static void EndOfFrame()

@@ -258,10 +258,13 @@ namespace UnityEngine
                 PropertyInfo property = c.GetType().GetProperty(member);
                 Type type = field != null ? field.FieldType : property.PropertyType;
                 Action<object> set = v => { if (field != null) field.SetValue(c, v); else property.SetValue(c, v); };
-                float[] xyz = text.Split(',').Select(v => float.TryParse(v, NumberStyles.Float, CultureInfo.InvariantCulture, out float f) ? f : 0).ToArray();
                 if (text.StartsWith("@")) references.Add(() => set((text.Length == 1 ? root.transform : root.transform.Find(text.Substring(1))).GetComponent(type)));
-                else if (type == typeof(Vector3)) set(new Vector3(xyz[0], xyz[1], xyz[2]));
-                else if (type == typeof(Quaternion)) set(Quaternion.Euler(xyz[0], xyz[1], xyz[2]));
+                else if (type == typeof(Vector3) || type == typeof(Quaternion))
+                {
+                    float[] xyz = text.Split(',').Select(v => float.Parse(v, CultureInfo.InvariantCulture)).ToArray();
+                    Vector3 v3 = new Vector3(xyz[0], xyz[1], xyz[2]);
+                    set(type == typeof(Vector3) ? (object)v3 : Quaternion.Euler(v3));
+                }
                 else set(Convert.ChangeType(text, type, CultureInfo.InvariantCulture));
             }
         }
