@@ -4,14 +4,12 @@ using Xunit;
 
 public class DrivingAndCameraTests : GameTest
 {
-    const int MarkerLayer = 12, BumperLayer = 11;
-
     static void Markers(float fromX, float toX, float z)
     {
         for (float x = fromX; x <= toX; x += 4)
         {
             GameObject m = new GameObject("Marker");
-            m.layer = MarkerLayer;
+            m.layer = TrackScene.MarkerLayer;
             m.transform.position = new Vector3(x, 0, z);
             m.transform.rotation = Quaternion.Euler(0, 90, 0);
             m.AddComponent<BoxCollider>();
@@ -19,22 +17,11 @@ public class DrivingAndCameraTests : GameTest
         }
     }
 
-    static GoNextTargetBendy Train(Vector3 position, float yaw)
-    {
-        return Make<GoNextTargetBendy>("Train", t =>
-        {
-            t.transform.position = position;
-            t.transform.rotation = Quaternion.Euler(0, yaw, 0);
-            t.hiddenTrackLayerMask = 1 << MarkerLayer;
-            t.bumperLayerMask = 1 << BumperLayer;
-        });
-    }
-
     [Fact]
     public void TrainKeepsToTheMarkersAndAdvancesBySpeedTimesTime()
     {
         Markers(0, 200, 0);
-        GoNextTargetBendy train = Train(Vector3.zero, 90);
+        GoNextTargetBendy train = TrackScene.Train(Vector3.zero, 90);
         Engine.Frame();
         FirstVars.trainSpeed = 10;
         Engine.Run(2);
@@ -49,13 +36,13 @@ public class DrivingAndCameraTests : GameTest
     {
         GameObject bumper = new GameObject("Bumper(Clone)");
         bumper.tag = "Bumper";
-        bumper.layer = BumperLayer;
+        bumper.layer = TrackScene.BumperLayer;
         bumper.transform.position = new Vector3(1.5f, 0, 0);
         bumper.AddComponent<BoxCollider>();
         GameObject flip = new GameObject("Flipmode");
         flip.transform.parent = bumper.transform;
         flip.AddComponent<Renderer>();
-        GoNextTargetBendy train = Train(Vector3.zero, 90);
+        GoNextTargetBendy train = TrackScene.Train(Vector3.zero, 90);
         Engine.Frame();
         FirstVars.trainSpeed = 5;
         Engine.Run(1.5f);
