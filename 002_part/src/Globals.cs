@@ -119,11 +119,8 @@ public class Globals : MonoBehaviour {
 
     public static void UpdateExperience()
     {
-        // Loading a profile gives no notice, as at startup, and the notifier waits with that
-        // profile's items.
+        // Loading a profile gives no notice, as at startup.
         m_currentLevel = 0;
-        ItemUnlockNotifier.Instance.ResetUnlockedItems();
-        ItemUnlockNotifier.Instance.LoadUnlockedItems();
         currentXP = PlayerPrefs.GetInt(FirstVars.currentProfile + "Experience", 0);
         UpdateCurrentLevel();
     }

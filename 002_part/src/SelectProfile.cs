@@ -89,6 +89,9 @@ public class SelectProfile : MonoBehaviour
 		}
 
 
+		// The notifier waits with the selected profile's items, as it loaded the first one's in Awake.
+		ItemUnlockNotifier.Instance.ResetUnlockedItems();
+		ItemUnlockNotifier.Instance.LoadUnlockedItems();
 		Globals.UpdateExperience ();
 
 		// Any negative stored step means the tutorial is finished. With no key stored,
