@@ -3,8 +3,9 @@ using UnityEngine;
 
 /// <summary>
 /// The main map's objects as scene 8 holds them: station colliders with their quest marks and
-/// passenger points, minimap labels, the train, cameras, the speed knob and "GlobalScripts" with
-/// the quest, passenger and star managers and the passenger prefabs.
+/// passenger points, minimap labels, the editor buttons, the train, cameras, the speed knob and "GlobalScripts" with
+/// the quest manager first, then the passenger and star managers and the passenger prefabs, and the
+/// tutorial box that shows the free-play hint.
 /// </summary>
 public class QuestScene
 {
@@ -18,6 +19,7 @@ public class QuestScene
     public Collider middle, sprinter;
     public QuestManager quests;
     public PassengerManager passengers;
+    public ShowTutorial hint;
     public CameraController cameras;
 
     public static GameObject PassengerPrefab(string name)
@@ -36,6 +38,9 @@ public class QuestScene
         stationColliders = new GameObject("Station Colliders");
         GameObject ui = new GameObject("UI_Root_Track_Editor");
         GameObject labels = GameTest.Child(GameTest.Child(GameTest.Child(ui, "UICamera"), "Anchor_Quest"), "MinimapLabels");
+        GameObject menu = GameTest.Child(GameTest.Child(ui.transform.Find("UICamera").gameObject, "Anchor_Left"), "Menu_UI_Panel");
+        GameTest.Child(menu, "Button_Avatar_Editor").AddComponent<TweenAlpha>();
+        GameTest.Child(menu, "Button_Train_Editor").AddComponent<TweenAlpha>();
         foreach (KeyValuePair<string, Vector3> s in Stations)
         {
             GameObject station = GameTest.Child(stationColliders, s.Key);
@@ -86,6 +91,7 @@ public class QuestScene
 
         globalScripts = new GameObject("GlobalScripts");
         globalScripts.SetActive(false);
+        quests = globalScripts.AddComponent<QuestManager>();
         globalScripts.AddComponent<QuestStarCollector>();
         globalScripts.AddComponent<SpecialStarCollector>();
         globalScripts.AddComponent<RandomStarCollector>();
@@ -94,7 +100,6 @@ public class QuestScene
         passengers.avatarPrefabs = new[] { PassengerPrefab("AvatarBoy"), PassengerPrefab("AvatarGirl") };
         passengers.stationColliders = stationColliders.transform;
         passengers.train = train.transform;
-        quests = globalScripts.AddComponent<QuestManager>();
         quests.questPanel = questPanel;
         quests.questHideButtons = new GameObject[0];
         quests.endQuestPanel = endQuestPanel;
@@ -102,7 +107,13 @@ public class QuestScene
         quests.speedKnob = speed;
         quests.tutorialAnchor = new GameObject("TutorialAnchor");
         quests.tutorialAnchor.SetActive(false);
-        quests.tutorialLabel = GameTest.Child(quests.tutorialAnchor, "Label").AddComponent<UILabel>();
+        hint = quests.tutorialAnchor.AddComponent<ShowTutorial>();
+        hint.initialSide = 0;
+        hint.textBackdrop = GameTest.Child(quests.tutorialAnchor, "Backdrop");
+        hint.textAnchor = hint.textBackdrop.AddComponent<UIAnchor>();
+        hint.boxFrame = GameTest.Child(hint.textBackdrop, "Frame").AddComponent<UISprite>();
+        hint.textItself = GameTest.Child(quests.tutorialAnchor, "Label");
+        quests.tutorialLabel = hint.textLabel = hint.textItself.AddComponent<UILabel>();
         quests.cameraController = cameras;
         globalScripts.SetActive(true);
     }

@@ -128,7 +128,6 @@ public class QuestTests : GameTest
         Engine.Frame();
         Assert.Equal("Generic0", QuestManager.currentQuest.name);
         Assert.Equal(6, GameObject.FindGameObjectsWithTag("RandomStar").Length);
-        Assert.Equal(18, SpecialStarCollector.GetStarCount());
         Assert.Empty(Engine.Errors);
     }
 
@@ -182,29 +181,75 @@ public class QuestTests : GameTest
         Assert.Empty(Engine.Errors);
     }
 
-    [Fact]
-    public void CollectedSpecialStarIsStoredAndNotSpawnedAgain()
+    static (float, float)[] SpecialStars() { return GameObject.FindGameObjectsWithTag("SpecialStar").Select(s => (s.transform.position.x, s.transform.position.z)).OrderBy(p => p).ToArray(); }
+
+    static QuestScene LoadMap(string quest)
     {
-        QuestScene scene = new QuestScene();
-        UILabel info = Make<UILabel>("StarInfo", l => l.gameObject.AddComponent<UpdateStarInfo>());
-        scene.globalScripts.GetComponent<SpecialStarCollector>().starInfoScript = info.GetComponent<UpdateStarInfo>();
-        SpecialStarCollector.AddStar(60, 12);
-        SpecialStarCollector.AddStar(-20, 44);
-        SpecialStarCollector.UpdateStars();
-        GameObject[] stars = GameObject.FindGameObjectsWithTag("SpecialStar");
-        Assert.Equal(2, stars.Length);
-        GameObject first = stars.First(s => s.transform.position.x == 60);
-        scene.Reach(first.transform.position);
+        PlayerPrefs.SetString("CurrentQuest", quest);
+        QuestScene scene = null;
+        Engine.SceneLoaded = level => scene = new QuestScene();
+        Application.LoadLevel("StationTestFinal");
+        Engine.Frame();
+        Engine.Frame();
+        return scene;
+    }
+
+    [Fact]
+    public void CollectedSpecialStarStaysCollectedAndOpenOnesStayWhenTheMapLoadsAgain()
+    {
+        QuestScene scene = LoadMap("Quest 2");
+        Assert.Equal(new[] { (-20f, 44f), (60f, 12f) }, SpecialStars());
+        scene.Reach(new Vector3(60, 0, 12));
         Assert.True(PlayerPrefs.HasKey("CollectedSpecialStars"));
         Engine.Run(3.5f);
-        Assert.False(first);
+        Assert.Equal(new[] { (-20f, 44f) }, SpecialStars());
 
-        PlayerPrefs.Save();
-        Engine.Reset();
-        scene = new QuestScene();
-        Engine.Frame();
-        Assert.Equal(new[] { -20f }, GameObject.FindGameObjectsWithTag("SpecialStar").Select(s => s.transform.position.x).Where(x => x != 60).Take(5).ToArray());
-        Assert.DoesNotContain(GameObject.FindGameObjectsWithTag("SpecialStar"), s => s.transform.position.x == 60 && s.activeSelf);
+        LoadMap("Quest 2");
+        Assert.Equal(new[] { (-20f, 44f) }, SpecialStars());
+        Assert.Equal(2, SpecialStarCollector.GetStarCount());
+
+        LoadMap("Quest 3");
+        Assert.Equal(19, SpecialStars().Length);
+        Assert.Contains((-20f, 44f), SpecialStars());
+        Assert.DoesNotContain((60f, 12f), SpecialStars());
+        Assert.Equal(20, SpecialStarCollector.GetStarCount());
+        Assert.Empty(Engine.Errors);
+    }
+
+    [Fact]
+    public void StoryEndsWithOneFreePlayHintAndTheGenericQuestsPlaceNoStarAgain()
+    {
+        PlayerPrefs.SetString("ConnectedCities", "Frankfurt, Koeln");
+        QuestScene scene = LoadMap("Quest 2");
+        int hints = 0;
+        System.Func<string, bool> next = quest =>
+        {
+            bool shown = false;
+            return Engine.RunUntil(() =>
+            {
+                if (scene.hint.textItself.activeInHierarchy && !shown) hints++;
+                shown = scene.hint.textItself.activeInHierarchy;
+                return QuestManager.currentQuest.name == quest && !scene.endQuestPanel.activeSelf;
+            }, 2000);
+        };
+        scene.Reach(new Vector3(60, 0, 12));
+        scene.quests.EndQuest();
+        Assert.True(next("Quest 3"));
+        scene.Reach(new Vector3(100, 0, 60));
+        scene.Enter("Bonn");
+        Assert.True(next("Generic0"));
+        Assert.Equal(1, hints);
+        foreach (string quest in new[] { "Generic1", "Generic2", "Generic1" })
+        {
+            scene.quests.EndQuest();
+            Assert.True(next(quest));
+        }
+        Assert.Equal(1, hints);
+        Assert.Equal(18, SpecialStars().Length);
+        Assert.Equal(18, SpecialStars().Distinct().Count());
+        Assert.DoesNotContain((100f, 60f), SpecialStars());
+        Assert.Equal(20, SpecialStarCollector.GetStarCount());
+        Assert.Empty(Engine.Errors);
     }
 
     [Fact]

@@ -238,6 +238,7 @@ public class UiAndEffectsTests : GameTest
         Engine.Run(1);
         Assert.True(score.transform.localPosition.y > 10);
         Assert.True(score.color.a < 0.5f);
+        Object.Destroy(score.gameObject);
         Assert.Equal(7, ball.velocity.y);
         Assert.NotEqual(0, water.material.mainTextureOffset.x);
         Assert.Equal(0.25f, life.material.GetFloat("_Cutoff"));

@@ -72,6 +72,12 @@ public class SpecialStarCollector : MonoBehaviour
 	HashSet<StarStructure> collectedStars = new HashSet<StarStructure>();
 	public UpdateStarInfo starInfoScript;
 
+	void Awake()
+	{
+		addedStars = LoadStars ("AddedSpecialStars");
+		collectedStars = LoadStars ("CollectedSpecialStars");
+	}
+
 	void Start()	
 	{
 		UpdateStarsInst();
@@ -236,7 +242,8 @@ public class SpecialStarCollector : MonoBehaviour
 	public void AddStarInst(float x, float z, bool dontSave)
 	{
 		StarStructure newStar = new StarStructure (x, z);
-		addedStars.Add (newStar);
+		if(!collectedStars.Contains (newStar))
+			addedStars.Add (newStar);
 
 		// Callers that add several stars in a row can pass dontSave and save once afterwards with
 		// SaveAddedStars.

@@ -159,10 +159,21 @@ namespace UnityEngine
             invokes.RemoveAll(r => r.owner == c);
         }
 
+        /// <summary>As the engine does: every behaviour of the object and its children is disabled while all
+        /// components are still there, then destroyed, then they go.</summary>
         static void DestroyNow(GameObject g)
         {
             if (g.destroyed) return;
-            foreach (Transform child in g.transform.children.ToList()) DestroyNow(child.gameObject);
+            List<Behaviour> all = g.GetComponentsInChildren<Behaviour>(true).Where(b => !b.destroyed).ToList();
+            foreach (Behaviour b in all) if (b.live) { b.live = false; Call(b, "OnDisable", null); }
+            foreach (Behaviour b in all) if (b.awoken) { b.awoken = false; Call(b, "OnDestroy", null); }
+            RemoveNow(g);
+        }
+
+        static void RemoveNow(GameObject g)
+        {
+            if (g.destroyed) return;
+            foreach (Transform child in g.transform.children.ToList()) RemoveNow(child.gameObject);
             foreach (Component c in g.components.ToList()) if (!(c is Transform)) DestroyComponent(c);
             g.destroyed = true;
             g.transform.destroyed = true;
