@@ -70,6 +70,20 @@ public abstract class GameTest : IDisposable
         return go;
     }
 
+    /// <summary>A tutorial box on the holder, with its backdrop, text and frame as children.</summary>
+    internal static ShowTutorial TutorialBox(GameObject holder)
+    {
+        ShowTutorial box = holder.AddComponent<ShowTutorial>();
+        box.textBackdrop = Child(holder, "Backdrop");
+        box.textItself = Child(holder, "Text");
+        box.textLabel = box.textItself.AddComponent<UILabel>();
+        box.textAnchor = box.textBackdrop.AddComponent<UIAnchor>();
+        box.boxFrame = Child(holder, "Frame").AddComponent<UISprite>();
+        box.boxWidth = 600;
+        box.boxHeigth = 200;
+        return box;
+    }
+
     public void Dispose()
     {
         Engine.Reset();

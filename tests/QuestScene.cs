@@ -37,8 +37,9 @@ public class QuestScene
     {
         stationColliders = new GameObject("Station Colliders");
         GameObject ui = new GameObject("UI_Root_Track_Editor");
-        GameObject labels = GameTest.Child(GameTest.Child(GameTest.Child(ui, "UICamera"), "Anchor_Quest"), "MinimapLabels");
-        GameObject menu = GameTest.Child(GameTest.Child(ui.transform.Find("UICamera").gameObject, "Anchor_Left"), "Menu_UI_Panel");
+        GameObject uiCamera = GameTest.Child(ui, "UICamera");
+        GameObject labels = GameTest.Child(GameTest.Child(uiCamera, "Anchor_Quest"), "MinimapLabels");
+        GameObject menu = GameTest.Child(GameTest.Child(uiCamera, "Anchor_Left"), "Menu_UI_Panel");
         GameTest.Child(menu, "Button_Avatar_Editor").AddComponent<TweenAlpha>();
         GameTest.Child(menu, "Button_Train_Editor").AddComponent<TweenAlpha>();
         foreach (KeyValuePair<string, Vector3> s in Stations)
@@ -107,13 +108,9 @@ public class QuestScene
         quests.speedKnob = speed;
         quests.tutorialAnchor = new GameObject("TutorialAnchor");
         quests.tutorialAnchor.SetActive(false);
-        hint = quests.tutorialAnchor.AddComponent<ShowTutorial>();
+        hint = GameTest.TutorialBox(quests.tutorialAnchor);
         hint.initialSide = 0;
-        hint.textBackdrop = GameTest.Child(quests.tutorialAnchor, "Backdrop");
-        hint.textAnchor = hint.textBackdrop.AddComponent<UIAnchor>();
-        hint.boxFrame = GameTest.Child(hint.textBackdrop, "Frame").AddComponent<UISprite>();
-        hint.textItself = GameTest.Child(quests.tutorialAnchor, "Label");
-        quests.tutorialLabel = hint.textLabel = hint.textItself.AddComponent<UILabel>();
+        quests.tutorialLabel = hint.textLabel;
         quests.cameraController = cameras;
         globalScripts.SetActive(true);
     }

@@ -15,19 +15,6 @@ public class TutorialTests : GameTest
 
     static string Text(int id) { return CSVFile.GetText(id); }
 
-    static ShowTutorial TutorialBox(GameObject camera)
-    {
-        ShowTutorial box = camera.AddComponent<ShowTutorial>();
-        box.textBackdrop = new GameObject("Backdrop");
-        box.textItself = new GameObject("Text");
-        box.textLabel = box.textItself.AddComponent<UILabel>();
-        box.textAnchor = box.textBackdrop.AddComponent<UIAnchor>();
-        box.boxFrame = new GameObject("Frame").AddComponent<UISprite>();
-        box.boxWidth = 600;
-        box.boxHeigth = 200;
-        return box;
-    }
-
     static StopTheTrain Goal(GameObject train, Vector3 at, System.Action<StopTheTrain> setup)
     {
         return Make<StopTheTrain>("StopTheTrain", s => { s.train = train; s.transform.position = at; setup(s); });
