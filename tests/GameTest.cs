@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -20,6 +21,7 @@ public abstract class GameTest : IDisposable
         Directory.CreateDirectory(dataPath);
         Environment.SetEnvironmentVariable("GAME_DATA_PATH", dataPath);
         Engine.Reset();
+        CultureInfo.CurrentCulture = CultureInfo.InvariantCulture;
         FirstVars.currentProfile = "";
         FirstVars.onlineId = 0;
         FirstVars.loginId = 0;

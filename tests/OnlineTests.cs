@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using UnityEngine;
 using Object = UnityEngine.Object;
@@ -116,6 +117,7 @@ public class OnlineTests : GameTest, IDisposable
     [Fact]
     public void SelectingAProfileLogsInAgainAndLoadsWhatTheServerHoldsNewer()
     {
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         GameServer.Account account = server.AddAccount("kim@example.com", "secret");
         account.name = "Kim"; account.female = 1; account.tutorialStep = -1; account.city = "Köln";
         account.data["Skin"] = "0.25,0.5,0.75,1";
@@ -230,6 +232,7 @@ public class OnlineTests : GameTest, IDisposable
         register.year.text = "1990";
         register.city.text = "Bonn";
         register.SendMessage("OnClick");
+        Assert.False(register.GetComponent<UIButton>().isEnabled);
         Assert.True(Engine.RunUntil(() => box.gameObject.activeSelf));
         Assert.Equal("Fast geschafft! Wir haben eine E-Mail an kim@example.com geschickt.", box.textLabel.text);
         Assert.True(loginPanel.activeSelf);
@@ -275,6 +278,7 @@ public class OnlineTests : GameTest, IDisposable
         Engine.Frame();
         PlayerPrefs.SetInt("TrainDecal", 2);
         PlayerPrefs.SetFloat("TrainSkinR", 0.5f);
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         GameObject.Find("Globals").SendMessage("SaveCurrentLevelInst");
         Assert.True(Engine.RunUntil(() => account.intData.ContainsKey("TrainDecal") && account.timestamps.ContainsKey("TrainEditor2") && OnlineManager.saveSemaphore == 0));
         Assert.Equal(2, account.intData["TrainDecal"]);
@@ -303,7 +307,10 @@ public class OnlineTests : GameTest, IDisposable
         Assert.True(mailButton.activeSelf);
         Assert.True(pulse.enabled);
 
-        Make<CloseMail>("Button_Close", c => { c.mailButtonAnim = pulse; c.showOnClicking = new GameObject[0]; c.hideOnClicking = new GameObject[0]; }).SendMessage("OnClick");
+        GameObject mails = new GameObject("Mails");
+        mails.SetActive(false);
+        Make<CloseMail>("Button_Close", c => { c.mailButtonAnim = pulse; c.showOnClicking = new[] { null, mails }; c.hideOnClicking = new GameObject[0]; }).SendMessage("OnClick");
+        Assert.True(mails.activeSelf);
         Assert.Equal(5, PlayerPrefs.GetInt("LastMailSeen"));
         Assert.False(pulse.enabled);
         DBMessage message = Make<DBMessage>("Mail", m =>
@@ -327,6 +334,7 @@ public class OnlineTests : GameTest, IDisposable
 
         SetStatic(typeof(UH_Singleton<UpdateHintManager>), "isDestroyed", false);
         SetStatic(typeof(UH_Singleton<UpdateHintManager>), "_instance", null);
+        UpdateHintManager placed = Make<UpdateHintManager>("UpdateHintManager");
         Make<UpdateHintTrigger>("Trigger");
         Engine.Frame();
         Engine.Frame();
@@ -338,6 +346,12 @@ public class OnlineTests : GameTest, IDisposable
         UpdateHintManager.Instance.ShowDialog();
         Engine.Frame();
         Assert.Empty(Object.FindObjectsOfType(typeof(UpdateHintDialog)));
+        Application.LoadLevel(1);
+        Engine.Frame();
+        Assert.True(placed);
+        Make<UpdateHintTrigger>("Trigger");
+        Engine.Frame();
+        Assert.Empty(Engine.Errors);
 
         GameObject panel = new GameObject("Panel");
         Make<OpenAppStore>("Button_Store", o => o.panel = panel).SendMessage("OnClick");

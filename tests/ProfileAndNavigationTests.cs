@@ -138,6 +138,10 @@ public class ProfileAndNavigationTests : GameTest
         Assert.True(FirstVars.tutorialOver);
         Assert.Equal(-1, PlayerPrefs.GetInt("TutorialStep"));
         Assert.Equal(8, PlayerPrefs.GetInt("LastScene"));
+        Application.loadedLevel = 6;
+        Make<InitializeScene>("SceneAgain");
+        Engine.Frame();
+        Assert.Equal(-1, PlayerPrefs.GetInt("TutorialStep"));
         Assert.Empty(Engine.Errors);
     }
 

@@ -50,6 +50,21 @@ public class QuestTests : GameTest
         Assert.True(scene.Marked("Duesseldorf"));
         Assert.False(scene.Marked("Koeln"));
         Assert.Equal("Frankfurt, Koeln", PlayerPrefs.GetString("ConnectedCities"));
+
+        // Two bridges where the quest asks for one still earn the bridge reward with the quest's.
+        foreach (float x in new[] { 40f, 44f })
+        {
+            GameObject bridge = new GameObject("Bridge");
+            bridge.transform.position = new Vector3(x, 0, 80);
+            bridge.AddComponent<BoxCollider>();
+            bridge.AddComponent<ItemTrigger>();
+            scene.Reach(bridge.transform.position);
+        }
+        scene.Enter("Duesseldorf");
+        Assert.True(Engine.RunUntil(() => !PassengerManager.IsJumping(), 1000));
+        int experience = PlayerPrefs.GetInt("Experience"), level = Globals.currentLevel;
+        scene.Enter("Koeln");
+        Assert.True(PlayerPrefs.GetInt("Experience") > experience + level * 10 * 2);
         Assert.Empty(Engine.Errors.Select(e => e.ToString()));
     }
 
@@ -61,15 +76,47 @@ public class QuestTests : GameTest
         scene.Enter("Frankfurt");
         scene.globalScripts.SendMessage("SaveQuestState");
         Assert.True(PlayerPrefs.HasKey("QuestState"));
+        scene = Load();
+        Assert.False(scene.Marked("Frankfurt"));
+        Assert.True(scene.Marked("Koeln"));
+        Assert.False(PlayerPrefs.HasKey("QuestState"));
+
+        // Three stations: the start is marked for the return only once both others are served.
+        PlayerPrefs.SetString("ConnectedCities", "Frankfurt, Bonn, Berlin");
+        PlayerPrefs.SetString("CurrentQuest", "Generic0");
+        scene = Load();
+        QuestObjectiveTransportPassengers transport = Transport();
+        scene.Enter(transport.stationA);
+        scene.Enter(transport.stationC);
+        FirstVars.trainOnStation = false;
+        scene.globalScripts.SendMessage("SaveQuestState");
+        scene = Load();
+        Assert.False(scene.Marked(Transport().stationA));
+        Assert.True(scene.Marked(Transport().stationB));
+        scene.Enter(Transport().stationB);
+        FirstVars.trainOnStation = false;
+        scene.globalScripts.SendMessage("SaveQuestState");
+        scene = Load();
+        Assert.True(scene.Marked(Transport().stationA));
+        Assert.Empty(Engine.Errors);
+    }
+
+    static QuestObjectiveTransportPassengers Transport() { return (QuestObjectiveTransportPassengers)QuestManager.currentQuest.questObjectives.allMainObjectives[0]; }
+
+    /// <summary>The game starts again on the map with what was saved.</summary>
+    static QuestScene Load()
+    {
         PlayerPrefs.Save();
         Engine.Reset();
         Quest.activeStations.Clear();
         QuestManager.currentQuest = null;
-        scene = new QuestScene();
+        CSVFile.Table.Clear();
+        CSVFile.Texts.Clear();
+        CSVFile.VoiceOvers.Clear();
+        Clear(typeof(CSVFile), "Indexes");
+        QuestScene scene = new QuestScene();
         Engine.Frame();
-        Assert.False(scene.Marked("Frankfurt"));
-        Assert.True(scene.Marked("Koeln"));
-        Assert.False(PlayerPrefs.HasKey("QuestState"));
+        return scene;
     }
 
     [Fact]
@@ -80,11 +127,7 @@ public class QuestTests : GameTest
         Engine.Frame();
         Assert.True(scene.Marked("Bonn"));
         scene.globalScripts.SendMessage("SaveQuestState");
-        PlayerPrefs.Save();
-        Engine.Reset();
-        Quest.activeStations.Clear();
-        scene = new QuestScene();
-        Engine.Frame();
+        scene = Load();
         Assert.Equal("Quest 3", QuestManager.currentQuest.name);
         Assert.True(scene.Marked("Bonn"));
         Assert.Single(Quest.activeStations);
@@ -164,7 +207,9 @@ public class QuestTests : GameTest
         Assert.Equal(4, waiting.Length);
         scene.train.transform.position = QuestScene.Stations["Koeln"];
         PassengerManager.JumpIn("Köln");
-        Assert.True(Engine.RunUntil(() => waiting.All(p => !p.activeSelf) && !PassengerManager.IsJumping(), 1000));
+        Assert.True(Engine.RunUntil(() => waiting.Any(p => !p.activeSelf), 1000));
+        Assert.True(Engine.RunUntil(() => !PassengerManager.IsJumping(), 1000));
+        Assert.True(waiting.All(p => !p.activeSelf));
         scene.train.transform.position = QuestScene.Stations["Duesseldorf"];
         PassengerManager.JumpOut("Düsseldorf");
         bool reached = false;
@@ -213,6 +258,11 @@ public class QuestTests : GameTest
         Assert.Contains((-20f, 44f), SpecialStars());
         Assert.DoesNotContain((60f, 12f), SpecialStars());
         Assert.Equal(20, SpecialStarCollector.GetStarCount());
+
+        SpecialStarCollector.AddStar(-0.5f, 4);
+        LoadMap("Quest 3");
+        Assert.Contains((-1f, 4f), SpecialStars());
+        Assert.Equal(21, SpecialStarCollector.GetStarCount());
         Assert.Empty(Engine.Errors);
     }
 
@@ -292,7 +342,8 @@ public class QuestTests : GameTest
         GameObject trainIcon = new GameObject("TrainIcon");
         trainIcon.AddComponent<MoveTopCamera>();
         scene.train.transform.position = new Vector3(100, 0, 20);
-        Make<MiniMap>("MiniMap", m => { m.targets = icons; m.trainIcon = trainIcon; m.train = scene.train.transform; });
+        MiniMap minimap = Make<MiniMap>("MiniMap", m => { m.targets = icons; m.trainIcon = trainIcon; m.train = scene.train.transform; });
+        foreach (GameObject icon in icons) icon.transform.parent = minimap.transform;
         Engine.Frame();
         Assert.True(icons[0].activeSelf && icons[1].activeSelf);
         Assert.Equal(Quest.activeStations[0].gameObject, icons[0].GetComponent<MoveTopCamera>().Target);
@@ -305,11 +356,21 @@ public class QuestTests : GameTest
         {
             r.targets = radarIcons; r.trainIcon = new GameObject("RadarTrain"); r.train = scene.train.transform;
             r.cameraPos = scene.cameras.TopCam.transform; r.trainCam1 = scene.cameras.TrainCam; r.trainCam2 = scene.cameras.TrainCam2;
+            foreach (GameObject icon in radarIcons) icon.transform.parent = r.transform;
         });
         scene.Enter("Frankfurt");
         Engine.Frame();
         Assert.Single(Quest.activeStations);
         Assert.True(radarIcons[0].activeSelf);
         Assert.False(radarIcons[1].activeSelf);
+
+        Quest quest = QuestManager.currentQuest;
+        QuestManager.currentQuest = null;
+        Engine.Frame();
+        Assert.False(icons[0].activeInHierarchy || radarIcons[0].activeInHierarchy);
+        QuestManager.currentQuest = quest;
+        Engine.Frame();
+        Assert.True(icons[0].activeInHierarchy && radarIcons[0].activeInHierarchy);
+        Assert.Empty(Engine.Errors);
     }
 }

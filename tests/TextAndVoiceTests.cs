@@ -44,6 +44,7 @@ public class TextAndVoiceTests : GameTest
         Assert.Null(handler.GetAudioSource());
         Engine.Run(1);
         Assert.Null(handler.GetAudioSource());
+        handler.AddVoiceOver(305);
 
         Quest quest = new Quest { name = "Quest 3" };
         quest.questObjectives.connectOneStation = new QuestObjectiveConnectOneStation { station = "Atlantis" };

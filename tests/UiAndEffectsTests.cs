@@ -71,6 +71,7 @@ public class UiAndEffectsTests : GameTest
             CTextInput input = i == 0 ? field.AddComponent<CTextInput>() : i == 1 ? field.AddComponent<CPasswordInput>() : (CTextInput)field.AddComponent<CYearInput>();
             input.Camera = cam;
             input.Text = label;
+            input.BadWordFilter = new TextAsset { text = "Idiot\r\nTom19903\r\n" };
             fields.Add(input);
         }
         Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
@@ -98,6 +99,7 @@ public class UiAndEffectsTests : GameTest
         }
         Assert.Equal("Tom19903", fields[0].Text.text);
         Assert.Equal("Tom19903", fields[0].GetText());
+        Assert.False(fields[0].ValidText());
         Assert.Equal("********", fields[1].Text.text);
         Assert.Equal("1990", fields[2].Text.text);
         Assert.Empty(Engine.Errors);
@@ -274,6 +276,19 @@ public class UiAndEffectsTests : GameTest
         Engine.Frame();
         Material material = (Material)typeof(ImageEffectBase).GetProperty("material", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(effect);
         Assert.Same(ramp, material.GetTexture("_RampTex"));
+
+        Animation animal = Make<Animation>("Animal", a =>
+        {
+            a.AddClip(new AnimationClip { length = 0.5f }, "Idle");
+            a.AddClip(new AnimationClip { length = 0.5f }, "Pause");
+            a.gameObject.AddComponent<AnimalIdleHandler>();
+        });
+        Engine.Frame();
+        Assert.Equal("Pause", animal.clip.name);
+        animal.GetComponent<AnimalIdleHandler>().StopIdle();
+        bool idled = false;
+        for (int frame = 0; frame < 400; frame++, Engine.Frame()) idled |= animal.clip.name == "Idle";
+        Assert.False(idled);
         Assert.Empty(Engine.Errors);
     }
 }

@@ -110,6 +110,9 @@ public class AnimalIdleHandler : MonoBehaviour {
 		if (gameObject.GetComponent<Animation>()) {
 			gameObject.GetComponent<Animation>().Stop();
 		}
+		// A running pause or a scheduled change would start the next idle clip.
+		StopAllCoroutines();
+		CancelInvoke("ChangeIdle");
 		isIdling = false;
 	}
 }

@@ -71,6 +71,8 @@ public class AvatarIdleHandler : MonoBehaviour
         {
             gameObject.GetComponent<Animation>().Stop();
         }
+        // A pending change would start a second chain on the next StartIdle.
+        CancelInvoke("ChangeIdle");
         isIdling = false;
     }
 }

@@ -134,10 +134,11 @@ public static class CSVFile
             // passenger text. Umlauts are spelled out (ü to ue) to match clip file names.
             if (path[i][0] == '%')
             {
-                string text = quest.GetSpecialName(path[i]);
+                string text = null;
 
                 try
                 {
+                    text = quest.GetSpecialName(path[i]);
                     pathName = Texts[Indexes[text]](null);
                     pathName = pathName.Replace("ü", "ue");
                     pathName = pathName.Replace("ä", "ae");
@@ -169,9 +170,9 @@ public static class CSVFile
             }
 
         }
-        if (play)
+        // Only a first clip that loaded has an AudioSource to play.
+        if (play && obj[0].GetComponent<AudioSource>() != null)
         {
-            // Playing needs the first clip to have loaded, otherwise it has no AudioSource.
             GameObject.Destroy(obj[0], obj[0].GetComponent<AudioSource>().clip.length);
             obj[0].GetComponent<AudioSource>().Play();
         }

@@ -40,6 +40,8 @@ public class CTextInput : MonoBehaviour
         // preference.
         m_iNextLevel = PlayerPrefs.GetInt(FirstVars.currentProfile + "Gender");
         m_sEnteredString = Text.text;
+        // The filter asset lists one word a line.
+        if (BadWordFilter) m_lsBadWordFilter.AddRange(BadWordFilter.text.Split(new[] { '\r', '\n' }, System.StringSplitOptions.RemoveEmptyEntries));
     }
 
 	public virtual void Update()

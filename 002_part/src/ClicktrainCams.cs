@@ -30,14 +30,14 @@ public class  ClickTrainCams : MonoBehaviour {
 					Debug.Log("Toggle Switch");
 					
 					Transform[] switchTrackRenderers = hit.transform.gameObject.GetComponentsInChildren<Transform>();
-					// ToggleSwitch is sent once for every visible renderer under the switch, so a
-					// switch with two visible parts receives it twice.
+					// ToggleSwitch is sent once, when the switch has a visible renderer.
 					foreach(Transform t in switchTrackRenderers) {
 						if(t.GetComponent<Renderer>() && t.GetComponent<Renderer>().enabled) {
 							if(switchSFX && switchSFX.GetComponent<AudioSource>()) {
 								switchSFX.GetComponent<AudioSource>().Play();
 							}
 							hit.transform.gameObject.SendMessage("ToggleSwitch", SendMessageOptions.DontRequireReceiver);
+							break;
 						}
 					}
 					

@@ -40,16 +40,16 @@ public class CloseMail : MonoBehaviour
 
 		for (int i=0; i < showOnClicking.Length; i++)
 		{
-			Debug.Log ("Name " + i + ": " +showOnClicking[i].name);
 			if (showOnClicking [i]) 
 			{
+				Debug.Log ("Name " + i + ": " +showOnClicking[i].name);
 				showOnClicking [i].SetActive (true);
 				// OnStart is optional on the receiver, so objects without it do not raise an
 				// error.
 				showOnClicking [i].SendMessage ("OnStart", SendMessageOptions.DontRequireReceiver);
 			}
 		}
-		if (showOnClicking.Length > 0)
+		if (showOnClicking.Length > 0 && showOnClicking [0])
 		{
 			Debug.Log ("Name: " + showOnClicking [0].name + " Active: " + showOnClicking [0].activeSelf);
 		}

@@ -78,9 +78,11 @@ public class InitializeScene : MonoBehaviour//InitializeScene.cs
 			
 			break;
 		case 9:
-			// Scenes 9, 4, 6 and 7 write their step even after the tutorial, which overwrites a
-			// stored -1 with a positive step.
-			PlayerPrefs.SetInt(FirstVars.currentProfile + "TutorialStep", 3);
+			// Like the other scenes, only while the tutorial runs, so a finished profile keeps its -1.
+			if(FirstVars.tutorialOver == false)
+			{
+				PlayerPrefs.SetInt(FirstVars.currentProfile + "TutorialStep", 3);
+			}
 			PlayerPrefs.SetInt(FirstVars.currentProfile + "LastScene", Application.loadedLevel);
 			PlayerPrefs.SetString(FirstVars.currentProfile + "LastSceneName", Application.loadedLevelName);
 			
@@ -93,7 +95,10 @@ public class InitializeScene : MonoBehaviour//InitializeScene.cs
 			
 			// Scene 4 writes step 4, scene 6 writes step 5 and scene 7 writes step 6; the step
 			// does not follow the scene number.
-			PlayerPrefs.SetInt(FirstVars.currentProfile + "TutorialStep", 4);
+			if(FirstVars.tutorialOver == false)
+			{
+				PlayerPrefs.SetInt(FirstVars.currentProfile + "TutorialStep", 4);
+			}
 			PlayerPrefs.SetInt(FirstVars.currentProfile + "LastScene", Application.loadedLevel);
 			PlayerPrefs.SetString(FirstVars.currentProfile + "LastSceneName", Application.loadedLevelName);
 			break;
@@ -103,7 +108,10 @@ public class InitializeScene : MonoBehaviour//InitializeScene.cs
 			// Maximale Anzahl an Gebäuden
 			FirstVars.currentTracksPossible = FirstVars.maxTracksPossible;
 			
-			PlayerPrefs.SetInt(FirstVars.currentProfile + "TutorialStep", 5);
+			if(FirstVars.tutorialOver == false)
+			{
+				PlayerPrefs.SetInt(FirstVars.currentProfile + "TutorialStep", 5);
+			}
 			PlayerPrefs.SetInt(FirstVars.currentProfile + "LastScene", Application.loadedLevel);
 			PlayerPrefs.SetString(FirstVars.currentProfile + "LastSceneName", Application.loadedLevelName);
 			break;
@@ -113,7 +121,10 @@ public class InitializeScene : MonoBehaviour//InitializeScene.cs
 			// Maximale Anzahl an Gebäuden
 			FirstVars.currentTracksPossible = FirstVars.maxTracksPossible;
 			
-			PlayerPrefs.SetInt(FirstVars.currentProfile + "TutorialStep", 6);
+			if(FirstVars.tutorialOver == false)
+			{
+				PlayerPrefs.SetInt(FirstVars.currentProfile + "TutorialStep", 6);
+			}
 			PlayerPrefs.SetInt(FirstVars.currentProfile + "LastScene", Application.loadedLevel);
 			PlayerPrefs.SetString(FirstVars.currentProfile + "LastSceneName", Application.loadedLevelName);
 			break;

@@ -17,7 +17,8 @@ public class MiniMap : MonoBehaviour
 	void Update ()
 	{
 		if(QuestManager.currentQuest != null) {
-			this.gameObject.SetActive(true);
+			// Its parts are shown and hidden, not the object itself, so Update keeps running.
+			foreach(Transform part in transform) part.gameObject.SetActive(true);
 			
 			for(int i = 0; i <= 1; i++) {
 				if(i < Quest.activeStations.Count) {
@@ -29,7 +30,7 @@ public class MiniMap : MonoBehaviour
 			SetIconPosition(trainIcon, train.gameObject, center, 0.0f, zoom);
 			
 		} else {
-			this.gameObject.SetActive(false);
+			foreach(Transform part in transform) part.gameObject.SetActive(false);
 		}
 	}
 	

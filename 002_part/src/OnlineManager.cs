@@ -2,6 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System;
+using System.Globalization;
 
 public class OnlineManager : MonoBehaviour {
 
@@ -149,14 +150,14 @@ public class OnlineManager : MonoBehaviour {
 		FirstVars.loginId = 0;
 	}
 
-	void OnApplicationPause()
+	void OnApplicationPause(bool paused)
 	{
-		UpdateTimePlayed(false, false);
+		UpdateTimePlayed(!paused, false);
 	}
 
-	void OnApplicationFocus()
+	void OnApplicationFocus(bool focused)
 	{
-		UpdateTimePlayed(true, false);
+		UpdateTimePlayed(focused, false);
 	}
 
 
@@ -263,8 +264,8 @@ public class OnlineManager : MonoBehaviour {
 		}
 		else
 		{
-			int newXP = int.Parse(web.text);
-			Globals.AddExperience(newXP - Globals.currentXP);
+			int newXP;
+			if (int.TryParse(web.text, out newXP)) Globals.AddExperience(newXP - Globals.currentXP);
 		}
 		saveSemaphore--;
 	}
@@ -305,7 +306,7 @@ public class OnlineManager : MonoBehaviour {
 			
 				Globals.AvatarName = keys[0];
 			int gender = -1;
-			if (int.TryParse(keys[1], out gender))
+			if (keys.Length > 1 && int.TryParse(keys[1], out gender))
 			{
 				if (gender == 0 || gender == 1)
 				{
@@ -313,7 +314,7 @@ public class OnlineManager : MonoBehaviour {
 				}
 			}
 			int tutorialStep = 0;
-			int.TryParse(keys[2], out tutorialStep);
+			if (keys.Length > 2) int.TryParse(keys[2], out tutorialStep);
 
 				int localTutorialStep = PlayerPrefs.GetInt(FirstVars.currentProfile + "TutorialStep", 0);
 				//-1 is local only
@@ -674,7 +675,7 @@ public class OnlineManager : MonoBehaviour {
 			clothingColor.b = PlayerPrefs.GetFloat(FirstVars.currentProfile + key + "B", 0f);
 			clothingColor.a = PlayerPrefs.GetFloat(FirstVars.currentProfile + key + "A", 0f);
 		
-			dataString = clothingColor.r.ToString() + "," + clothingColor.g.ToString() + "," + clothingColor.b.ToString() + "," + clothingColor.a.ToString();
+			dataString = clothingColor.r.ToString(CultureInfo.InvariantCulture) + "," + clothingColor.g.ToString(CultureInfo.InvariantCulture) + "," + clothingColor.b.ToString(CultureInfo.InvariantCulture) + "," + clothingColor.a.ToString(CultureInfo.InvariantCulture);
 		}
 		
 		WWWForm form = new WWWForm();
@@ -701,7 +702,7 @@ public class OnlineManager : MonoBehaviour {
 			float g;
 			float b;
 			float a;
-			if (colors.Length == 4 && float.TryParse(colors[0], out r) && float.TryParse(colors[1], out g) && float.TryParse(colors[2], out b) && float.TryParse(colors[3], out a))
+			if (colors.Length == 4 && float.TryParse(colors[0], NumberStyles.Float, CultureInfo.InvariantCulture, out r) && float.TryParse(colors[1], NumberStyles.Float, CultureInfo.InvariantCulture, out g) && float.TryParse(colors[2], NumberStyles.Float, CultureInfo.InvariantCulture, out b) && float.TryParse(colors[3], NumberStyles.Float, CultureInfo.InvariantCulture, out a))
 			{
 				PlayerPrefs.SetFloat(FirstVars.currentProfile + key + "R", r);
 				PlayerPrefs.SetFloat(FirstVars.currentProfile + key + "G", g);

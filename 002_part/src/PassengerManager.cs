@@ -246,6 +246,10 @@ public class PassengerManager : MonoBehaviour {
 		foreach(GameObject passenger in jumped){
 			passengersInStation.Remove(passenger);
 		}
+		// The last jump outlasts the wait above; boarding ends once every passenger is aboard.
+		while(!jumped.TrueForAll(passengersInTrain.Contains)){
+			yield return null;
+		}
 		
 		jumpingIn = false;	// allow passenger to jump
 		FirstVars.trainStopped = false;

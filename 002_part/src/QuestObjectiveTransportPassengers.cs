@@ -139,7 +139,7 @@ public class QuestObjectiveTransportPassengers : QuestMainObjective
 				HighlightStation( stationC, true );
 				PassengerManager.SpawnPassengers(stationC);
 			}
-			else if(stationBEntered == false)
+			else if(stationBEntered == true)
 			{
 				SetQuestMark( stationA, true );
 			}

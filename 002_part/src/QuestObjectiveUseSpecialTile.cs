@@ -25,8 +25,7 @@ public class QuestObjectiveUseSpecialTile : QuestSecondaryObjective
 
 	public override void OnQuestComplete()
 	{
-		// Rewarded only when the count equals Number exactly, so collecting more than required
-		// gives no reward.
-		if(currentCount == number) Quest.GiveReward(reward);
+		// Rewarded once the count reaches Number; collecting more than required still counts.
+		if(currentCount >= number) Quest.GiveReward(reward);
 	}
 }

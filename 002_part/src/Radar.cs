@@ -22,7 +22,8 @@ public class Radar : MonoBehaviour
 	void Update ()
 	{
 		if(QuestManager.currentQuest != null) {
-			this.gameObject.SetActive(true);
+			// Its parts are shown and hidden, not the object itself, so Update keeps running.
+			foreach(Transform part in transform) part.gameObject.SetActive(true);
 			
 			Vector3 center;
 			float rotation = 0.0f;
@@ -48,7 +49,7 @@ public class Radar : MonoBehaviour
 			}
 			SetIconPosition(trainIcon, train.position, center, rotation, currentZoom);
 		} else {
-			this.gameObject.SetActive(false);
+			foreach(Transform part in transform) part.gameObject.SetActive(false);
 		}
 	}
 	

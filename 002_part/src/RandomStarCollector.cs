@@ -41,7 +41,7 @@ public class RandomStarCollector : MonoBehaviour
 			bin.Write(starList[i].x);
 			bin.Write(starList[i].z);
 		}
-		// -1 ends the list for LoadStars; a star at x = -1 would be read as this end marker.
+		// -1 ends the list for LoadStars, where only zeros follow it.
 		bin.Write(-1);
 		try
 		{
@@ -80,7 +80,7 @@ public class RandomStarCollector : MonoBehaviour
 				{
 					i = i + 4;
 					int x = bin.ReadInt32();
-					if(x == -1) break;
+					if(x == -1 && Array.FindIndex(save.ToArray(), (int)save.Position, b => b != 0) < 0) break;
 					StarStructure star = new StarStructure();
 					star.x = x;
 					star.z = bin.ReadInt32();

@@ -128,10 +128,10 @@ public class RegisterManager : MonoBehaviour, IBase
         else
         {
             messageBox.ShowMessage(1018, MessageBoxType.SIMPLE);
+            // Re-enabled only when the form is refused; a sent form keeps it off until the reply
+            // arrives.
+            currentUIButton.isEnabled = true;
         }
-        // Re-enabled right away; on success the coroutine has already disabled it again and keeps
-        // it off until the reply arrives.
-        currentUIButton.isEnabled = true;
     }
 
     IEnumerator RegisterOnWeb()

@@ -103,7 +103,7 @@ public class SpecialStarCollector : MonoBehaviour
 
 	/// <summary>
 	/// Format: pairs of Int32 x and z, then a -1 terminator. GetBuffer can return more bytes than
-	/// were written, and the reader stops at the terminator.
+	/// were written, all zero, and the reader stops at the terminator, a -1 with only zeros after it.
 	/// </summary>
 	void SaveStars(string key, HashSet<StarStructure> starSet) 
 	{
@@ -153,9 +153,9 @@ public class SpecialStarCollector : MonoBehaviour
 				for(int i = (int)binReader.BaseStream.Length, length=0; length < i; length+=sizeof(System.Int32), length+=sizeof(System.Int32)) 
 				{
 					int x = binReader.ReadInt32();
-					// An x of -1 marks the end, so a star whose floored x is -1 could not be read
-					// back after saving.
-					if(x == -1)
+					// An x of -1 followed by zeros alone is the end; a star at x -1 is followed by
+					// its z and the terminator.
+					if(x == -1 && Array.FindIndex(memoryStream.ToArray(), (int)memoryStream.Position, b => b != 0) < 0)
 						break;
 
 					StarStructure p = new StarStructure();

@@ -32,8 +32,8 @@ public class UH_Singleton<T> : MonoBehaviour where T : MonoBehaviour
 						_instance = singleton.AddComponent<T>();
 					}
 				} 
-				// Reads the parent transform; a root instance passes null here.
-				if (_instance != null) DontDestroyOnLoad (_instance.transform.parent);
+				// Keeps the instance's root object, the instance itself when it has no parent.
+				if (_instance != null) DontDestroyOnLoad (_instance.transform.root);
 				
 				return _instance;
 			}

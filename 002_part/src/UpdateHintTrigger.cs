@@ -5,9 +5,8 @@ public class UpdateHintTrigger : MonoBehaviour {
 	// Use this for initialization
 	void Start () {
 
-		// Instance can be null after the manager is destroyed, which would make the next call
-		// throw.
+		// Instance is null after the manager is destroyed, e.g. while the game quits.
 		var manager = UpdateHintManager.Instance;
-		manager.ShowDialog ();
+		if (manager != null) manager.ShowDialog ();
 	}
 }

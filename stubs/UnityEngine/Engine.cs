@@ -78,7 +78,7 @@ namespace UnityEngine
             foreach (Coroutine c in coroutines.ToList())
             {
                 if (c.owner.destroyed || !c.owner.gameObject.activeInHierarchy) { coroutines.Remove(c); continue; }
-                if (Ready(c)) Advance(c);
+                if (!c.done && Ready(c)) Advance(c);
                 if (c.done) coroutines.Remove(c);
             }
             foreach (Invocation i in invokes.ToList())
