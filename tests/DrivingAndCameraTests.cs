@@ -74,6 +74,9 @@ public class DrivingAndCameraTests : GameTest
     {
         GameObject gui;
         CameraController cameras = Cameras(out gui);
+        FirstVars.trainSpeed = 5;
+        Assert.Equal(2, cameras.CurrentCamera);
+        FirstVars.trainSpeed = 0;
         GameObject knob = new GameObject("Knob");
         ChangeSpeed lever = Make<ChangeSpeed>("Button_Gaspedal", c => { c.knob = knob; c.cameraController = cameras; });
         Engine.Frame();

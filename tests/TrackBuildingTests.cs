@@ -103,6 +103,8 @@ public class TrackBuildingTests : GameTest
         SaveLoadManager.LoadTracks();
         Assert.Equal(2, TrackRecorder.tracks.Count);
         Assert.Equal(after, SwitchAt(4, -28).switchDirection);
+        foreach (GameObject s in GameObject.FindGameObjectsWithTag("Switch")) s.SendMessage("ToggleSwitch");
+        Assert.DoesNotContain(GridManager.tiles[GridManager.getGridPosX(4), GridManager.getGridPosY(-28)].switches, s => s.switchDirection == SwitchDirectionEnum.NONE);
 
         foreach (GameObject t in GameObject.FindGameObjectsWithTag("Track")) Object.Destroy(t);
         Engine.Frame();

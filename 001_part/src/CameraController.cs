@@ -17,12 +17,11 @@ public class CameraController : MonoBehaviour {
 		// Registered in Awake so that FirstVars.trainSpeed can switch cameras before any Start
 		// runs.
 		FirstVars.cameraController = this;
+		topCameraController = TopCam.GetComponent<TopCameraController>();
 	}
 
 	// Use this for initialization
 	void Start () {
-		topCameraController = TopCam.GetComponent<TopCameraController>();
-
 		TopCamGUI.SetActive(true);
 
 		CurrentCamera = 0;

@@ -1218,6 +1218,8 @@ public static class GridManager
                     }
                     break;
             }
+            // A side with a single route keeps it.
+            if (forceDirection == SwitchDirectionEnum.NONE) forceDirection = switchStructure.switchDirection;
         }
 
         // This also records the direction that SaveSwitches writes out and getSwitchRotation

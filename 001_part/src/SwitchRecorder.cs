@@ -67,8 +67,10 @@ public static class SwitchRecorder
         trs.gridPosX = oldX;
         trs.gridPosY = oldY;
 
-        // The probe object itself is re-added with the new coordinates, so the moved switch ends
-        // up last in the list.
+        // The probe object itself is re-added with the new coordinates and the removed record's
+        // direction, so the moved switch ends up last in the list.
+        int found = switches.IndexOf(trs);
+        if (found >= 0) trs.switchDirection = switches[found].switchDirection;
         switches.Remove(trs);
 
         trs.gridPosX = newX;
