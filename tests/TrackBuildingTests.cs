@@ -41,13 +41,15 @@ public class TrackBuildingTests : GameTest
     {
         FirstVars.currentTracksPossible = 1;
         TrackScene scene = new TrackScene();
+        UILabel info = Make<UILabel>("TileInfo", l => l.gameObject.AddComponent<UpdateTrackTileInfo>());
+        Engine.Frame();
+        Assert.Equal("1/700", info.text);
         scene.Place("TracksV", 4, -28);
         Assert.Equal(0, FirstVars.currentTracksPossible);
         Assert.All(scene.dragger.trackButtons, b => Assert.False(b.GetComponent<UIButton>().isEnabled));
         Assert.True(scene.dragger.messageBox.activeSelf);
-        UILabel info = Make<UILabel>("TileInfo", l => l.gameObject.AddComponent<UpdateTrackTileInfo>());
         Engine.Frame();
-        Assert.Equal("700/700", info.text);
+        Assert.Equal("0/700", info.text);
     }
 
     [Fact]
@@ -112,6 +114,28 @@ public class TrackBuildingTests : GameTest
         Engine.Frame();
         Assert.Equal(new Vector3(4, 0, -28), GameObject.Find("TracksC1(Clone)").transform.position);
         Assert.Equal(new Vector3(4, 0, -28), GameObject.Find("TracksC3(Clone)").transform.position);
+
+        // The older builder clears the switches and puts one beside each curve end again; a
+        // switch there shows its variants once a second neighbour joins the first.
+        GameObject oldSwitch = Engine.Prefab("OldSwitch");
+        oldSwitch.tag = "Switch";
+        Make<CreateSwitches>("CreateSwitches", c => c.theSwitch = oldSwitch).buildSwitch();
+        Engine.Frame();
+        Assert.Equal(3, GameObject.FindGameObjectsWithTag("Switch").Length);
+        @switch variants = Make<@switch>("Variants", v =>
+        {
+            v.transform.position = new Vector3(200, 0, 200);
+            v.i1 = Child(v.gameObject, "i1"); v.i2 = Child(v.gameObject, "i2"); v.i3 = Child(v.gameObject, "i3");
+        });
+        foreach (GameObject part in new[] { variants.i1, variants.i2, variants.i3 }) part.AddComponent<Renderer>();
+        foreach (string neighbour in new[] { "TracksC2", "TracksH2" })
+        {
+            GameObject piece = new GameObject(neighbour + "(Clone)");
+            piece.tag = "Track";
+            piece.transform.position = new Vector3(201, 0, 200);
+            variants.switchit();
+        }
+        Assert.True(variants.i1.GetComponent<Renderer>().enabled && variants.i3.GetComponent<Renderer>().enabled);
         Assert.Empty(Engine.Errors);
     }
 
@@ -207,5 +231,13 @@ public class OlderBumperTests : GameTest
         Engine.Frame();
         Assert.Equal(2, GameObject.FindGameObjectsWithTag("Bumper").Length);
         Assert.False(stray);
+
+        // A level starts by clearing the bumpers that lead to no track.
+        stray = (GameObject)Object.Instantiate(Resources.Load("Bumper"), new Vector3(80, 0, 80), Quaternion.identity);
+        new TrackScene();
+        Engine.Frame();
+        Assert.False(stray);
+        Assert.Equal(2, GameObject.FindGameObjectsWithTag("Bumper").Length);
+        Assert.Empty(Engine.Errors);
     }
 }

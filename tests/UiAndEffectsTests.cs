@@ -134,6 +134,19 @@ public class UiAndEffectsTests : GameTest
         Engine.Frame();
         Assert.Equal(new[] { "Over", "Down", "StillDown", "Up", "Leave" }, button.heard);
 
+        Camera camera = GameObject.Find("Camera").GetComponent<Camera>();
+        Listener other = Make<Listener>("Other", l => { l.transform.position = camera.ScreenPointToRay(Vector3.zero).GetPoint(10); l.gameObject.AddComponent<BoxCollider>(); });
+        Input.mousePosition = new Vector3(Screen.width / 2, Screen.height / 2, 0);
+        Engine.Frame();
+        Input.SetButton("Fire1", true);
+        Engine.Frame();
+        Input.mousePosition = Vector3.zero;
+        Engine.Frame();
+        Input.SetButton("Fire1", false);
+        Engine.Frame();
+        Assert.DoesNotContain("Up", other.heard);
+        Assert.Equal("Leave", button.heard[button.heard.Count - 1]);
+
         OpenCloseButton open = GameObject.Find("OpenButton").GetComponent<OpenCloseButton>();
         open.SendMessage("xMouseDown");
         Assert.Equal(new Vector3(0.9f, 0.9f, 0.9f), open.transform.localScale);
@@ -158,7 +171,7 @@ public class UiAndEffectsTests : GameTest
         Assert.False(buttons[1].activeSelf);
 
         UISprite icon = Make<UISprite>("Icon", s => s.spriteName = "music_inactive");
-        ChangeButtonState state = Make<ChangeButtonState>("Button_Music", c => { c.childBackground = icon; c.stateChangeable = true; });
+        ChangeButtonState state = Make<ChangeButtonState>("Button_Music", c => { c.childIcon = icon; c.stateChangeable = true; });
         state.SendMessage("OnClick");
         Assert.Equal("music_active", icon.spriteName);
         state.SendMessage("OnClick");
@@ -241,6 +254,11 @@ public class UiAndEffectsTests : GameTest
         Assert.True(score.transform.localPosition.y > 10);
         Assert.True(score.color.a < 0.5f);
         Object.Destroy(score.gameObject);
+        UILabel still = Make<UILabel>("Still", l => { l.gameObject.AddComponent<GoUp>(); l.transform.localPosition = new Vector3(0, 5, 0); });
+        Color shown = still.color;
+        still.gameObject.SetActive(false);
+        Assert.Equal(new Vector3(0, 5, 0), still.transform.localPosition);
+        Assert.Equal(shown, still.color);
         Assert.Equal(7, ball.velocity.y);
         Assert.NotEqual(0, water.material.mainTextureOffset.x);
         Assert.Equal(0.25f, life.material.GetFloat("_Cutoff"));

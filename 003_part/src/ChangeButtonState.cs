@@ -34,8 +34,8 @@ public class ChangeButtonState : MonoBehaviour {
 			return;
 		}
 		buttonActivated = !buttonActivated;
-		// The flag flips even without a background, but then neither sprite is updated.
-		if (childBackground) {
+		// The sprites follow the flag when the button has a background or an icon.
+		if (childBackground || childIcon) {
 			if(buttonActivated == true) {
 				MakeActive();
 			}

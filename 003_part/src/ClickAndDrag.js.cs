@@ -359,7 +359,7 @@ public class ClickAndDrag : MonoBehaviour
                 else
                 {
                     // A release with nothing being dragged is treated as a tap. Every switch under
-                    // the pointer toggles once for each of its enabled renderers.
+                    // the pointer with an enabled renderer toggles once.
                     RaycastHit[] switchHits = Physics.RaycastAll(this.cameraComponent.ScreenPointToRay(Input.mousePosition), (float)1000, (int)this.trackLayerMask);
                     for (int i = 0; i < switchHits.Length; i++)
                     {
@@ -378,6 +378,7 @@ public class ClickAndDrag : MonoBehaviour
 										((AudioSource) this.switchSFX.GetComponent<AudioSource>()).Play();
                                     
                                     ((Component)switchHit.transform).gameObject.SendMessage("ToggleSwitch", SendMessageOptions.DontRequireReceiver);
+                                    break;
                                 }
                             }
                         }
@@ -605,6 +606,7 @@ public class ClickAndDrag : MonoBehaviour
         if (this.willtestbumpers)
 		{
             this.willtestbumpers = false;
+            this.testAllBumpers();
 		}
     }
 

@@ -17,8 +17,8 @@ public class CreateSwitches : MonoBehaviour
     private bool shouldBuild;
 
     /// <summary>
-    /// Destroys every object tagged "Switch" and raises shouldBuild, which LateUpdate clears on the
-    /// next frame without building anything.
+    /// Destroys every object tagged "Switch" and raises shouldBuild, on which LateUpdate builds them
+    /// again.
     /// </summary>
     public virtual void deleteUnnecessarySwitches()
     {
@@ -26,6 +26,8 @@ public class CreateSwitches : MonoBehaviour
         int index = 0;
         for (; index < AllSwitches.Length; index++)
         {
+            // Hidden at once, so the rebuild this frame does not take them for existing switches.
+            AllSwitches[index].SetActive(false);
             UnityEngine.Object.Destroy(AllSwitches[index]);
         }
 
@@ -67,6 +69,7 @@ public class CreateSwitches : MonoBehaviour
         if (shouldBuild)
         {
             shouldBuild = false;
+            buildSwitches();
         }
     }
 

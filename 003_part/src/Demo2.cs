@@ -115,6 +115,8 @@ public class Demo2 : MonoBehaviour
             // the controls again.
             currentstep = 0;
             controls.SetActive(false);
+            // A finalStep still pending from the curve is called off.
+            CancelInvoke("finalStep");
         }
 
         if (currentstep < 2)

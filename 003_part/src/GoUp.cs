@@ -56,13 +56,15 @@ public class GoUp : MonoBehaviour {
 	}
 
 	public virtual void Play() {
+		// A Play while the effect runs keeps the start point and colour the first one stored.
+		bool replay = triggerEffect;
 		triggerEffect = true;	
 		// Stores the start point so ResetObject can put the object back.
-		originalPosition = transform.localPosition;
+		if (!replay) originalPosition = transform.localPosition;
 		currentSpeed = speed;
 		switch (objectType){
 			case "UILabel":
-				defaultColor = ((UILabel)(GetComponent(typeof(UILabel)))).color;
+				if (!replay) defaultColor = ((UILabel)(GetComponent(typeof(UILabel)))).color;
 				break;
 			case "Star":
 				ParticleSystem psys = null;
@@ -96,10 +98,11 @@ public class GoUp : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// Resetting on disable lets playOnActive replay from the original place next time.
+	/// Resetting on disable lets playOnActive replay from the original place next time; an effect
+	/// that never ran has nothing to reset.
 	/// </summary>
 	public virtual void OnDisable() {
-		ResetObject();
+		if (triggerEffect) ResetObject();
 	}
 
 	public virtual void OnEnable() {

@@ -38,7 +38,8 @@ public class OnTouchDown : MonoBehaviour
         else if (Input.GetButton("Fire1") && Input.touchCount <= 1)
         {
             ray = GetComponent<Camera>().ScreenPointToRay(Input.mousePosition);
-            if (Physics.Raycast(ray, out hit))
+            // Held over another object, the press is cancelled like held over nothing.
+            if (Physics.Raycast(ray, out hit) && hit.transform.gameObject == tapTarget)
             {
                 tapTarget = hit.transform.gameObject;
                 tapTarget.transform.gameObject.SendMessage("xMouseStillDown", SendMessageOptions.DontRequireReceiver);

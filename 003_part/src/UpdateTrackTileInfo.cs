@@ -23,7 +23,7 @@ public class UpdateTrackTileInfo : MonoBehaviour
 	public virtual void Update()
 	{
 		// Shows the remaining count over the maximum, for example 3/10.
-		int nowAvailable = FirstVars.maxTracksPossible - FirstVars.currentTracksPossible;
+		int nowAvailable = FirstVars.currentTracksPossible;
 		// The label is only rewritten when the count changes. The first update can be skipped when
 		// the count is zero, because currentCount also starts at zero.
 		if (nowAvailable != currentCount)

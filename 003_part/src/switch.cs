@@ -129,5 +129,10 @@ public class @switch : MonoBehaviour {
 			i2.GetComponent<Renderer>().enabled = false;
 			i3.GetComponent<Renderer>().enabled = false;
 		}
+		else {
+			i1.GetComponent<Renderer>().enabled = true;
+			i2.GetComponent<Renderer>().enabled = true;
+			i3.GetComponent<Renderer>().enabled = true;
+		}
 	}
 }
