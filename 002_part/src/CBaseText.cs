@@ -8,6 +8,7 @@ public class CBaseText
 
 	public CBaseText(int _id, string _text)
 	{
+		ID = _id;
 		// Text is split on braces. A segment that exactly matches "%" plus an ESpecialType name
 		// becomes that type; everything else is plain text.
 		string[] str = _text.Split(new char[] { '{', '}' });

@@ -62,9 +62,8 @@ public class CCredits : MonoBehaviour
 
 		//Calculate Distance where to stop the Credits
 		Bounds rect = NGUIMath.CalculateAbsoluteWidgetBounds(Label.transform);
-		// The scroll length is the label's vertical extent, taken as the sum of the absolute min
-		// and max y of its bounds.
-		m_fDistance = Mathf.Abs(rect.min.y) + Mathf.Abs(rect.max.y);
+		// The scroll length is the label's vertical extent, from the min to the max y of its bounds.
+		m_fDistance = rect.max.y - rect.min.y;
 
 		Debug.Log ("Start");
 	}

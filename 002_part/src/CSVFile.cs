@@ -31,8 +31,8 @@ public static class CSVFile
     {
         if (File.Exists(path))
         {
-            StreamReader reader = new StreamReader(path);
-            LoadCSV(reader);
+            using (StreamReader reader = new StreamReader(path))
+                LoadCSV(reader);
         }
         else
         {

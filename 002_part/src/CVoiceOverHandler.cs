@@ -198,6 +198,10 @@ public class CVoiceOverHandler : MonoBehaviour
         if(startNextVO) {
             StartCoroutine(StartNextVoiceOverCR());
         }
+        if (GetAudioSource() != null && GetAudioSource().isPlaying)
+        {
+            playedTime += Time.deltaTime;
+        }
     }
 
     private IEnumerator StartNextVoiceOverCR()

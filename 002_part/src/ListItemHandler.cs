@@ -226,7 +226,7 @@ public class ListItemHandler : MonoBehaviour {
                 }
             }
         }
-        else if (hats[hatToShow] && addonParent)
+        else if (hatToShow < hats.Length && hats[hatToShow] && addonParent)
         {
 
             if (hairToShow >= 0 && hairs.Length > 0 && hairToShow < hairs.Length && hatToShow >= 0 && hats.Length > 0 && hatToShow < hats.Length)

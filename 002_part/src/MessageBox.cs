@@ -41,6 +41,8 @@ public class MessageBox : MonoBehaviour
 			if(newGameButton) newGameButton.SetActive(true);
 			break;
 		case MessageBoxType.ITEMUNLOCK:
+			if(forgetPasswordButton) forgetPasswordButton.SetActive(false);
+			if(newGameButton) newGameButton.SetActive(false);
 			ChangeSprite(itemUnlockLabel,message);
 			break;
 		default:

@@ -81,9 +81,9 @@ public class QuestStarCollector : MonoBehaviour
                 for (int i = 0; i < streamLength; i += sizeof(int), i += sizeof(int))
                 {
                     int val = deserializer.ReadInt32();
-                    // An x of -1 ends the list, so a star at x = -1 cannot be told apart from the
-                    // end marker.
-                    if (val == -1) break;
+                    // An x of -1 followed by zeros alone ends the list; a star at x = -1 is followed
+                    // by its z and the end marker.
+                    if (val == -1 && Array.FindIndex(ms.ToArray(), (int)ms.Position, b => b != 0) < 0) break;
                     StarStructure star = new StarStructure();
                     star.x = val;
                     star.z = deserializer.ReadInt32();

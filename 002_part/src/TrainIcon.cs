@@ -19,8 +19,8 @@ public class TrainIcon : MonoBehaviour
 
 		rewind = false;
 		// The pulse speed scales with the base size. For example, a base of 4 gives 4 × 2 = 8
-		// units per second. The division is integer division, so a base of 1 gives a speed of 0.
-		increaseScale *= initialGlowScale / 2;
+		// units per second, and a base of 1 gives 2.
+		increaseScale *= initialGlowScale / 2f;
 	}
 	
 	// Update is called once per frame
