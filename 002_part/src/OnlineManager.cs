@@ -7,7 +7,7 @@ using System.Globalization;
 public class OnlineManager : MonoBehaviour {
 
 	private static OnlineManager instance;
-	public static string website = "http://backend.game-server.example";
+	public static string website = "https://backend.game-server.example";
 
 	public static OnlineManager Instance
 	{
