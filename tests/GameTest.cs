@@ -30,10 +30,7 @@ public abstract class GameTest : IDisposable
         FirstVars.trainOnStation = true;
         FirstVars.cameraController = null;
         FirstVars.currentTracksPossible = 700;
-        CSVFile.Table.Clear();
-        CSVFile.Texts.Clear();
-        CSVFile.VoiceOvers.Clear();
-        Clear(typeof(CSVFile), "Indexes");
+        ClearTexts();
         QuestManager.currentQuest = null;
         OnlineManager.website = "http://127.0.0.1:1";
         OnlineManager.saveSemaphore = OnlineManager.timeStampSemaphore = OnlineManager.mailSemaphore = 0;
@@ -49,6 +46,15 @@ public abstract class GameTest : IDisposable
     }
     protected static void SetStatic(Type type, string name, object value) { Static(type, name).SetValue(null, value); }
     protected static void Clear(Type type, string name) { ((System.Collections.IDictionary)Static(type, name).GetValue(null)).Clear(); }
+
+    /// <summary>The texts and voice-overs are loaded again by the next Globals, as in a new run.</summary>
+    protected static void ClearTexts()
+    {
+        CSVFile.Table.Clear();
+        CSVFile.Texts.Clear();
+        CSVFile.VoiceOvers.Clear();
+        Clear(typeof(CSVFile), "Indexes");
+    }
 
     /// <summary>An object as a scene would hold it: built inactive, fields set, then enabled.</summary>
     protected static T Make<T>(string name, Action<T> setup = null, GameObject parent = null) where T : Component

@@ -110,10 +110,7 @@ public class QuestTests : GameTest
         Engine.Reset();
         Quest.activeStations.Clear();
         QuestManager.currentQuest = null;
-        CSVFile.Table.Clear();
-        CSVFile.Texts.Clear();
-        CSVFile.VoiceOvers.Clear();
-        Clear(typeof(CSVFile), "Indexes");
+        ClearTexts();
         QuestScene scene = new QuestScene();
         Engine.Frame();
         return scene;

@@ -8,6 +8,7 @@ public class MiniMap : MonoBehaviour
 	
 	private Vector3 center = new Vector3(100.0f,0,20.0f);
 	private float zoom = 0.6f;
+	private bool partsHidden = false;
 	
 	void Start ()
 	{
@@ -17,8 +18,12 @@ public class MiniMap : MonoBehaviour
 	void Update ()
 	{
 		if(QuestManager.currentQuest != null) {
-			// Its parts are shown and hidden, not the object itself, so Update keeps running.
-			foreach(Transform part in transform) part.gameObject.SetActive(true);
+			// Its parts are hidden and shown again, not the object itself, so Update keeps running;
+			// they are switched only when a quest comes or goes.
+			if(partsHidden) {
+				foreach(Transform part in transform) part.gameObject.SetActive(true);
+				partsHidden = false;
+			}
 			
 			for(int i = 0; i <= 1; i++) {
 				if(i < Quest.activeStations.Count) {
@@ -29,8 +34,9 @@ public class MiniMap : MonoBehaviour
 			}
 			SetIconPosition(trainIcon, train.gameObject, center, 0.0f, zoom);
 			
-		} else {
+		} else if(!partsHidden) {
 			foreach(Transform part in transform) part.gameObject.SetActive(false);
+			partsHidden = true;
 		}
 	}
 	

@@ -17,13 +17,18 @@ public class Radar : MonoBehaviour
 	public float scaleZoom = 0.02f;
 	
 	private float maxDistance = 140.0f;
+	private bool partsHidden = false;
 	
 	// Update is called once per frame
 	void Update ()
 	{
 		if(QuestManager.currentQuest != null) {
-			// Its parts are shown and hidden, not the object itself, so Update keeps running.
-			foreach(Transform part in transform) part.gameObject.SetActive(true);
+			// Its parts are hidden and shown again, not the object itself, so Update keeps running;
+			// they are switched only when a quest comes or goes.
+			if(partsHidden) {
+				foreach(Transform part in transform) part.gameObject.SetActive(true);
+				partsHidden = false;
+			}
 			
 			Vector3 center;
 			float rotation = 0.0f;
@@ -48,8 +53,9 @@ public class Radar : MonoBehaviour
 				}
 			}
 			SetIconPosition(trainIcon, train.position, center, rotation, currentZoom);
-		} else {
+		} else if(!partsHidden) {
 			foreach(Transform part in transform) part.gameObject.SetActive(false);
+			partsHidden = true;
 		}
 	}
 	
