@@ -120,9 +120,9 @@ public static class SwitchRecorder
             // there is data to read.
             if (savestr.Length != 0)
             {
-                MemoryStream writer = new MemoryStream(Convert.FromBase64String(savestr));
+                MemoryStream mem = new MemoryStream(Convert.FromBase64String(savestr));
 
-                BinaryReader br = new BinaryReader(writer);
+                BinaryReader br = new BinaryReader(mem);
 
                 switches.Clear();
 
@@ -130,18 +130,16 @@ public static class SwitchRecorder
                 // terminator.
                 for (int count = 0; count < br.BaseStream.Length; count += 10)
                 {
-                    byte typeTrack = br.ReadByte();
-                    if (typeTrack == 255)
+                    byte typeSwitch = br.ReadByte();
+                    if (typeSwitch == 255)
                         break;
 
                     SwitchRecorderStructure trs = new SwitchRecorderStructure();
 
-                    trs.switchType = (SwitchTypeEnum)typeTrack;
+                    trs.switchType = (SwitchTypeEnum)typeSwitch;
                     trs.gridPosX = br.ReadInt32();
                     trs.gridPosY = br.ReadInt32();
-
-                    byte tempDirection = br.ReadByte();
-                    trs.switchDirection = (SwitchDirectionEnum)tempDirection;
+                    trs.switchDirection = (SwitchDirectionEnum)br.ReadByte();
 
                     // Each loaded switch is applied to the grid before it is recorded again.
                     GridManager.ToggleSwitch(trs.switchType, trs.gridPosX, trs.gridPosY, trs.switchDirection);

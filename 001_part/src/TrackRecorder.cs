@@ -94,7 +94,7 @@ public static class TrackRecorder
 
         for (int index = 0; index < tracks.Count; index++)
         {
-            bw.Write((byte)(int)tracks[index].trackType);
+            bw.Write((byte)tracks[index].trackType);
             bw.Write(tracks[index].x);
             bw.Write(tracks[index].z);
         }
