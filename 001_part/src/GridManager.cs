@@ -41,35 +41,35 @@ public static class GridManager
     /// </summary>
     public static void Initialize()
     {
-        GameObject[] array = GameObject.FindGameObjectsWithTag("NRTrack");
+        GameObject[] trackObjects = GameObject.FindGameObjectsWithTag("NRTrack");
 
-        for (int i = 0; i < array.Length; i++)
+        for (int i = 0; i < trackObjects.Length; i++)
         {
-            if (array[i] != null)
+            if (trackObjects[i] != null)
             {
-                if (array[i].name == "NRTracksH2")
+                if (trackObjects[i].name == "NRTracksH2")
                 {
-                    AddTrack("TracksH2", (int)Math.Round(array[i].transform.position.x), (int)Math.Round(array[i].transform.position.z));
+                    AddTrack("TracksH2", (int)Math.Round(trackObjects[i].transform.position.x), (int)Math.Round(trackObjects[i].transform.position.z));
                 }
-                else if (array[i].name == "NRTracksV")
+                else if (trackObjects[i].name == "NRTracksV")
                 {
-                    AddTrack("TracksV", (int)Math.Round(array[i].transform.position.x), (int)Math.Round(array[i].transform.position.z));
+                    AddTrack("TracksV", (int)Math.Round(trackObjects[i].transform.position.x), (int)Math.Round(trackObjects[i].transform.position.z));
                 }
-                else if (array[i].name == "NRTracksC1")
+                else if (trackObjects[i].name == "NRTracksC1")
                 {
-                    AddTrack("TracksC1", (int)Math.Round(array[i].transform.position.x), (int)Math.Round(array[i].transform.position.z));
+                    AddTrack("TracksC1", (int)Math.Round(trackObjects[i].transform.position.x), (int)Math.Round(trackObjects[i].transform.position.z));
                 }
-                else if (array[i].name == "NRTracksC2")
+                else if (trackObjects[i].name == "NRTracksC2")
                 {
-                    AddTrack("TracksC2", (int)Math.Round(array[i].transform.position.x), (int)Math.Round(array[i].transform.position.z));
+                    AddTrack("TracksC2", (int)Math.Round(trackObjects[i].transform.position.x), (int)Math.Round(trackObjects[i].transform.position.z));
                 }
-                else if (array[i].name == "NRTracksC3")
+                else if (trackObjects[i].name == "NRTracksC3")
                 {
-                    AddTrack("TracksC3", (int)Math.Round(array[i].transform.position.x), (int)Math.Round(array[i].transform.position.z));
+                    AddTrack("TracksC3", (int)Math.Round(trackObjects[i].transform.position.x), (int)Math.Round(trackObjects[i].transform.position.z));
                 }
-                else if (array[i].name == "NRTracksC4")
+                else if (trackObjects[i].name == "NRTracksC4")
                 {
-                    AddTrack("TracksC4", (int)Math.Round(array[i].transform.position.x), (int)Math.Round(array[i].transform.position.z));
+                    AddTrack("TracksC4", (int)Math.Round(trackObjects[i].transform.position.x), (int)Math.Round(trackObjects[i].transform.position.z));
                 }
             }
 
@@ -248,7 +248,6 @@ public static class GridManager
             return Quaternion.identity;
         }
 
-        GameObject obj = switchStructure.switchObject;
         Debug.Log(switchStructure.switchDirection);
         switch (switchStructure.switchDirection)
         {
@@ -277,14 +276,14 @@ public static class GridManager
         int gridPosX = ((trackPosX - 4) / 8) - minX;
         int gridPosY = ((trackPosZ - 4) / 8) - minY;
 
-        int trackType = -1;
+        int trackIndex = -1;
         TrackType type = GetTrackType(trackName);
 
         // Check grid bounds & if track is not same as existing
         if (GridManager.isPosInGrid(gridPosX, gridPosY))
         {
-            trackType = GridManager.getTrackTypeOnTile(type, gridPosX, gridPosY);
-            if (trackType < 0)
+            trackIndex = GridManager.getTrackTypeOnTile(type, gridPosX, gridPosY);
+            if (trackIndex < 0)
             {
                 // Create tile if it doesn't exist
                 if (tiles[gridPosX, gridPosY] == null)
@@ -322,16 +321,16 @@ public static class GridManager
         int gridPosX = ((trackPosX - 4) / 8) - minX;
         int gridPosY = ((trackPosZ - 4) / 8) - minY;
 
-        int trackType = -1;
+        int trackIndex = -1;
         TrackType type = GetTrackType(trackName);
 
         // Check grid bounds & if track is same as existing
         if (GridManager.isPosInGrid(gridPosX, gridPosY))
         {
-            trackType = GridManager.getTrackTypeOnTile(type, gridPosX, gridPosY);
+            trackIndex = GridManager.getTrackTypeOnTile(type, gridPosX, gridPosY);
 
             // remove track if track exist, remove track
-            if (trackType >= 0)
+            if (trackIndex >= 0)
             {
                 // remove track from grid tile
                 tiles[gridPosX, gridPosY].tracks.Remove(type);
@@ -1064,7 +1063,7 @@ public static class GridManager
         // True only when a route other than the chosen one also exists on this side. In that case
         // the switch is a real junction, and its active mesh is made visible. With a single route,
         // the mesh is activated but its renderer stays off.
-        bool direction = false;
+        bool isJunction = false;
 
         // Only a user flip (NONE) cycles. A forced direction from AddSwitch or
         // SelectCorrectSwitchDirection is stored as given.
@@ -1237,19 +1236,19 @@ public static class GridManager
                         // alternative to C1.
                         if (isTrackH2 || isTrackC3)
                         {
-                            direction = true;
+                            isJunction = true;
                         }
                         break;
                     case SwitchDirectionEnum.STRAIGHT:
                         if (isTrackC1 || isTrackC3)
                         {
-                            direction = true;
+                            isJunction = true;
                         }
                         break;
                     case SwitchDirectionEnum.RIGHT:
                         if (isTrackH2 || isTrackC1)
                         {
-                            direction = true;
+                            isJunction = true;
                         }
                         break;
                 }
@@ -1261,19 +1260,19 @@ public static class GridManager
                     case SwitchDirectionEnum.LEFT:
                         if (isTrackH2 || isTrackC4)
                         {
-                            direction = true;
+                            isJunction = true;
                         }
                         break;
                     case SwitchDirectionEnum.STRAIGHT:
                         if (isTrackC2 || isTrackC4)
                         {
-                            direction = true;
+                            isJunction = true;
                         }
                         break;
                     case SwitchDirectionEnum.RIGHT:
                         if (isTrackH2 || isTrackC2)
                         {
-                            direction = true;
+                            isJunction = true;
                         }
                         break;
                 }
@@ -1284,19 +1283,19 @@ public static class GridManager
                     case SwitchDirectionEnum.LEFT:
                         if (isTrackV || isTrackC1)
                         {
-                            direction = true;
+                            isJunction = true;
                         }
                         break;
                     case SwitchDirectionEnum.STRAIGHT:
                         if (isTrackC4 || isTrackC1)
                         {
-                            direction = true;
+                            isJunction = true;
                         }
                         break;
                     case SwitchDirectionEnum.RIGHT:
                         if (isTrackV || isTrackC4)
                         {
-                            direction = true;
+                            isJunction = true;
                         }
                         break;
                 }
@@ -1308,19 +1307,19 @@ public static class GridManager
                     case SwitchDirectionEnum.LEFT:
                         if (isTrackV || isTrackC2)
                         {
-                            direction = true;
+                            isJunction = true;
                         }
                         break;
                     case SwitchDirectionEnum.STRAIGHT:
                         if (isTrackC3 || isTrackC2)
                         {
-                            direction = true;
+                            isJunction = true;
                         }
                         break;
                     case SwitchDirectionEnum.RIGHT:
                         if (isTrackV || isTrackC3)
                         {
-                            direction = true;
+                            isJunction = true;
                         }
                         break;
                 }
@@ -1340,7 +1339,7 @@ public static class GridManager
                                 t.gameObject.SetActive(true);
                                 if (t.gameObject.GetComponent<Renderer>())
                                 {
-                                    t.gameObject.GetComponent<Renderer>().enabled = direction;
+                                    t.gameObject.GetComponent<Renderer>().enabled = isJunction;
                                 }
                                 break;
                             case "Empty_Mesh_1":
@@ -1367,7 +1366,7 @@ public static class GridManager
                                 t.gameObject.SetActive(true);
                                 if (t.gameObject.GetComponent<Renderer>())
                                 {
-                                    t.gameObject.GetComponent<Renderer>().enabled = direction;
+                                    t.gameObject.GetComponent<Renderer>().enabled = isJunction;
                                 }
                                 break;
                             case "Empty_Mesh":
@@ -1394,7 +1393,7 @@ public static class GridManager
                                 t.gameObject.SetActive(true);
                                 if (t.gameObject.GetComponent<Renderer>())
                                 {
-                                    t.gameObject.GetComponent<Renderer>().enabled = direction;
+                                    t.gameObject.GetComponent<Renderer>().enabled = isJunction;
                                 }
                                 break;
                             case "Empty_Mesh_1":
