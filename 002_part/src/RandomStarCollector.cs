@@ -119,9 +119,9 @@ public class RandomStarCollector : MonoBehaviour
 		starsToAdd.ExceptWith(stars);
 		starsToAdd.ExceptWith(collectedStars);
 		UnityEngine.Object star = Resources.Load("RandomStar");
-		foreach(StarStructure collectedStar in starsToAdd)
+		foreach(StarStructure starToAdd in starsToAdd)
 		{
-			Instantiate(star, new Vector3(collectedStar.x, 0.0f, collectedStar.z), Quaternion.identity);
+			Instantiate(star, new Vector3(starToAdd.x, 0.0f, starToAdd.z), Quaternion.identity);
 		}
 		HashSet<StarStructure> starsToDelete = new HashSet<StarStructure>(stars);
 		starsToDelete.IntersectWith(collectedStars);
@@ -179,7 +179,7 @@ public class RandomStarCollector : MonoBehaviour
 				newX++;
 				break;
 			}
-			addedStars.Add(new StarStructure((float)newX, (float)newZ));
+			addedStars.Add(new StarStructure(newX, newZ));
 		}
 		starDate = DateTime.Now.Date;
 		SaveStars("AddedRandomStars", addedStars);

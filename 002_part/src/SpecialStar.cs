@@ -140,7 +140,7 @@ public class SpecialStarCollector : MonoBehaviour
 
 		if (PlayerPrefs.HasKey (FirstVars.currentProfile + key)) 
 		{
-			string s = (string)PlayerPrefs.GetString(FirstVars.currentProfile + key);
+			string s = PlayerPrefs.GetString(FirstVars.currentProfile + key);
 			
 			if(s.Length > 0)
 			{
@@ -150,7 +150,7 @@ public class SpecialStarCollector : MonoBehaviour
 				
 				// Each step reads one x,z pair, so the counter moves forward 8 bytes. The loop
 				// ends at the -1 terminator or at the end of the stream.
-				for(int i = (int)binReader.BaseStream.Length, length=0; length < i; length+=sizeof(System.Int32), length+=sizeof(System.Int32)) 
+				for(int length = (int)binReader.BaseStream.Length, i=0; i < length; i+=sizeof(System.Int32), i+=sizeof(System.Int32)) 
 				{
 					int x = binReader.ReadInt32();
 					// An x of -1 followed by zeros alone is the end; a star at x -1 is followed by
@@ -205,7 +205,7 @@ public class SpecialStarCollector : MonoBehaviour
 		
 		foreach (var star in missingStars) 
 		{
-			Instantiate(go, new Vector3((float)star.x,0.0f,(float)star.z), Quaternion.identity);
+			Instantiate(go, new Vector3(star.x,0.0f,star.z), Quaternion.identity);
 		}
 		
 		// Collected stars that are still placed in the scene are removed, so they do not reappear
@@ -278,9 +278,9 @@ public class SpecialStarCollector : MonoBehaviour
 		
 		for (int i = 0; i < arr.Length; i++) 
 		{	
-			StarStructure component = new StarStructure(arr[i].transform.position.x, arr[i].transform.position.z);
+			StarStructure star = new StarStructure(arr[i].transform.position.x, arr[i].transform.position.z);
 			
-			set.Add(component);
+			set.Add(star);
 		}
 		
 		return set;
