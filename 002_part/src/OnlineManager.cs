@@ -281,12 +281,12 @@ public class OnlineManager : MonoBehaviour {
 	{
 		saveSemaphore++;
 		string url = website + "/gameupdatename.php";
-		string testName = Globals.AvatarName;
-		int testGender = PlayerPrefs.GetInt(FirstVars.currentProfile + "Gender", 2) - 2;
+		string avatarName = Globals.AvatarName;
+		int female = PlayerPrefs.GetInt(FirstVars.currentProfile + "Gender", 2) - 2;
 	    WWWForm form = new WWWForm();
 	    form.AddField("userId", FirstVars.onlineId);
-	    form.AddField("name", testName);
-	    form.AddField("female", testGender);
+	    form.AddField("name", avatarName);
+	    form.AddField("female", female);
 		form.AddField("tutorialStep", PlayerPrefs.GetInt(FirstVars.currentProfile + "TutorialStep", 0));
 	    WWW web = new WWW(url, form);
 		yield return web;
@@ -522,7 +522,7 @@ public class OnlineManager : MonoBehaviour {
 			{
 				if (isFloat)
 				{
-					PlayerPrefs.SetFloat(FirstVars.currentProfile + key, ((float)number)/100f);
+					PlayerPrefs.SetFloat(FirstVars.currentProfile + key, number/100f);
 				}
 				else
 				{

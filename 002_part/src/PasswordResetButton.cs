@@ -14,10 +14,10 @@ public class PasswordResetButton : MonoBehaviour, IBase
 	}
 	
 	void OnClick () {
-		StartCoroutine(Login());
+		StartCoroutine(RequestPasswordReset());
 	}
 	
-	IEnumerator Login () {
+	IEnumerator RequestPasswordReset () {
 		string url = OnlineManager.website + "/gameForgotPassword.php";
 	    WWWForm form = new WWWForm();
 	    form.AddField( "email", emailText.text );

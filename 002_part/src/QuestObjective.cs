@@ -22,8 +22,8 @@ public class QuestObjective
             {
                 // The stored value is an enum name list such as "Berlin, Hamburg"; the default
                 // "None" parses to no cities.
-                string tmp = PlayerPrefs.GetString(FirstVars.currentProfile+"ConnectedCities", "None");
-                connectedCities = (ECitiesFlags)System.Enum.Parse(typeof(ECitiesFlags), tmp);
+                string citiesString = PlayerPrefs.GetString(FirstVars.currentProfile+"ConnectedCities", "None");
+                connectedCities = (ECitiesFlags)System.Enum.Parse(typeof(ECitiesFlags), citiesString);
             }
             return connectedCities;
         }

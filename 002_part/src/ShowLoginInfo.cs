@@ -18,10 +18,10 @@ public class ShowLoginInfo : MonoBehaviour
 		GameObject myGlobals = GameObject.Find ("Globals");
 
 		// The stored flag makes the message show only once per profile; a missing key reads as 0.
-		int num = PlayerPrefs.GetInt(FirstVars.currentProfile + "LoginInfo", 0);
+		int loginInfo = PlayerPrefs.GetInt(FirstVars.currentProfile + "LoginInfo", 0);
 
 		// The message appears only after Globals exists and the player has reached level 5.
-		if(myGlobals && num <= 0 && Globals.currentLevel >= 5)
+		if(myGlobals && loginInfo <= 0 && Globals.currentLevel >= 5)
 		{
 			for (int i = 0; i < gameObject.transform.childCount; ++i)
 			{
