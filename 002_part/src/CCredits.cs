@@ -77,15 +77,14 @@ public class CCredits : MonoBehaviour
 		Label.transform.position = new Vector3(x, y, z);
 
 		//Check if the Distance is reached or any Touch is happened
-		Vector3 NewPos = Label.transform.position;
-		bool distance = Vector3.Distance(NewPos, m_vLabelStartPosition) > m_fDistance;
+		bool distanceReached = Vector3.Distance(Label.transform.position, m_vLabelStartPosition) > m_fDistance;
 		
 		bool touch = false;
 		// Any touch ends the credits early.
 		if(Input.touchCount >= 1)
 			touch = true;
 		
-		if(distance || touch)
+		if(distanceReached || touch)
 		{
 			for (int i = 0; i < m_lsSceneObjects.Count; i++)
 			{

@@ -12,13 +12,11 @@ public class  CreateTracks : MonoBehaviour {
 		TrackRecorder.tracks = new List<TrackStructure>(hashSetTracks);
 		
 		foreach(TrackStructure t in TrackRecorder.tracks) {
-			int typeTemp = (int)(t.trackType);
+			int typeTemp = (int)t.trackType;
 			// Types 6 and above have no prefab here and are skipped, so tracksObjects needs six
 			// entries.
 			if(typeTemp < 6) {
-				GameObject go = tracksObjects[typeTemp];
-				Vector3 posTemp = new Vector3(t.x, 0, t.z);
-				Instantiate(go, posTemp, Quaternion.identity);
+				Instantiate(tracksObjects[typeTemp], new Vector3(t.x, 0, t.z), Quaternion.identity);
 			}
 		}
 	}	

@@ -92,9 +92,9 @@ public class ObjectRotation : MonoBehaviour
                     // A drag across half the screen width gives 180°; e.g. 480 px on a 1920 px
                     // screen gives 90°.
                     degree = (m_vClickedPoint.x - Input.mousePosition.x) / (Screen.width / 2.0f) * 180.0f;//360 full turn
-                    Quaternion ExtremeObjectLimitation = Quaternion.Euler(0, m_vStartEulerAngle.y + degree, 0);
+                    Quaternion targetRotation = Quaternion.Euler(0, m_vStartEulerAngle.y + degree, 0);
                     // Slerp by deltaTime*6 eases toward the target instead of snapping.
-                    this.transform.rotation = Quaternion.Slerp(this.transform.rotation, ExtremeObjectLimitation, Time.deltaTime * 6);//maximum turn
+                    this.transform.rotation = Quaternion.Slerp(this.transform.rotation, targetRotation, Time.deltaTime * 6);//maximum turn
 
                     // A movement over 1 pixel counts as a drag, so a plain tap still reaches the
                     // buttons.

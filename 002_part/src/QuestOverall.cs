@@ -138,7 +138,7 @@ public class Quest : IBase
         string s = string.Empty;
         if (descriptionSID != -1)
         {
-			 s += CSVFile.Texts[descriptionSID](this) + "\r\n\r\n";;
+			 s += CSVFile.Texts[descriptionSID](this) + "\r\n\r\n";
         }
 
 		 s += questObjectives.GetObjectiveText(this);
