@@ -117,8 +117,7 @@ public class QuestObjectives
 	}
 	
 	/// <summary>
-	/// Every main objective's CheckObjectives is still called after one fails because of the
-	/// &amp;&amp; order; rewards for all objectives, secondary included, are handed out only once
+	/// Once one main objective fails, the &amp;&amp; skips the CheckObjectives of the rest; rewards for all objectives, secondary included, are handed out only once
 	/// all main ones are cleared.
 	/// </summary>
 	public bool CheckObjectives()
