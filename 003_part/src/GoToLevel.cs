@@ -65,7 +65,7 @@ public class GoToLevel : MonoBehaviour {
 	public virtual  void  xMouseUp (){
 		if(doNothing)return;
 		if(newLevel == -2){
-			newLevel = PlayerPrefs.GetInt(((string)(FirstVars.currentProfile + "Gender")));
+			newLevel = PlayerPrefs.GetInt(FirstVars.currentProfile + "Gender");
 		}
 		else if(FirstVars.tutorialOver && newLevelTutorialOver>0){
 			newLevel = newLevelTutorialOver;
@@ -84,8 +84,8 @@ public class GoToLevel : MonoBehaviour {
 		int levelOn = Application.loadedLevel;
 		if(levelOn==0){
 			newLevel = 1;
-			if(PlayerPrefs.HasKey(((string)(FirstVars.currentProfile + "LastScene")))){
-				newLevel = PlayerPrefs.GetInt(((string)(FirstVars.currentProfile + "LastScene")));
+			if(PlayerPrefs.HasKey(FirstVars.currentProfile + "LastScene")){
+				newLevel = PlayerPrefs.GetInt(FirstVars.currentProfile + "LastScene");
 			}
 			// Saved scenes 2, 3 and 8 resume at the Gender scene when one is stored; 5 does so
 			// only after the tutorial; unknown values fall back to 1.
@@ -93,8 +93,8 @@ public class GoToLevel : MonoBehaviour {
 				case 2:
 				case 3:
 				case 8:
-					if(PlayerPrefs.HasKey(((string)(FirstVars.currentProfile + "Gender")))){
-						newLevel = PlayerPrefs.GetInt(((string)(FirstVars.currentProfile + "Gender")));
+					if(PlayerPrefs.HasKey(FirstVars.currentProfile + "Gender")){
+						newLevel = PlayerPrefs.GetInt(FirstVars.currentProfile + "Gender");
 					}
 					break;
 				case 4:
@@ -103,8 +103,8 @@ public class GoToLevel : MonoBehaviour {
 				case 9:
 					break;
 				case 5:
-					if(FirstVars.tutorialOver && PlayerPrefs.HasKey(((string)(FirstVars.currentProfile + "Gender")))){
-						newLevel = PlayerPrefs.GetInt(((string)(FirstVars.currentProfile + "Gender")));
+					if(FirstVars.tutorialOver && PlayerPrefs.HasKey(FirstVars.currentProfile + "Gender")){
+						newLevel = PlayerPrefs.GetInt(FirstVars.currentProfile + "Gender");
 					}
 					break;
 				default:
@@ -114,8 +114,8 @@ public class GoToLevel : MonoBehaviour {
 		}
 		else if(levelOn==2 || levelOn==3){
 			if(!FirstVars.tutorialOver){
-				if(PlayerPrefs.HasKey(((string)(FirstVars.currentProfile + "LastScene")))){
-					newLevel = PlayerPrefs.GetInt(((string)(FirstVars.currentProfile + "LastScene")));
+				if(PlayerPrefs.HasKey(FirstVars.currentProfile + "LastScene")){
+					newLevel = PlayerPrefs.GetInt(FirstVars.currentProfile + "LastScene");
 				}
 				// Before the tutorial ends, scenes below 4 and scenes 5 and 8 are redirected to 9.
 				if(newLevel <4 || newLevel==5 || newLevel==8)newLevel=9;
@@ -126,8 +126,8 @@ public class GoToLevel : MonoBehaviour {
 		}
 		else if(levelOn==8){
 			if(newLevel != 5){
-				if(PlayerPrefs.HasKey(((string)(FirstVars.currentProfile + "Gender")))){				
-					newLevel = PlayerPrefs.GetInt(((string)(FirstVars.currentProfile + "Gender")));
+				if(PlayerPrefs.HasKey(FirstVars.currentProfile + "Gender")){				
+					newLevel = PlayerPrefs.GetInt(FirstVars.currentProfile + "Gender");
 				}
 				else{
 					newLevel = 5;
@@ -145,9 +145,9 @@ public class GoToLevel : MonoBehaviour {
 					of = GameObject.Find("Train");
 					if(of){
 						GoNextTargetBendy currentSprinter = GameObject.Find("Train").GetComponent<GoNextTargetBendy>();
-						PlayerPrefs.SetFloat(((string)(FirstVars.currentProfile + "LastTrainPosX")), of.transform.position.x);
-						PlayerPrefs.SetFloat(((string)(FirstVars.currentProfile + "LastTrainPosZ")), of.transform.position.z);
-						PlayerPrefs.SetFloat(((string)(FirstVars.currentProfile + "LastTrainPosRot")), currentSprinter.GetRotation().eulerAngles.y);
+						PlayerPrefs.SetFloat(FirstVars.currentProfile + "LastTrainPosX", of.transform.position.x);
+						PlayerPrefs.SetFloat(FirstVars.currentProfile + "LastTrainPosZ", of.transform.position.z);
+						PlayerPrefs.SetFloat(FirstVars.currentProfile + "LastTrainPosRot", currentSprinter.GetRotation().eulerAngles.y);
 					}
 				}
 			}

@@ -70,7 +70,7 @@ public class GoUp : MonoBehaviour {
 				ParticleSystem psys = null;
 				psys = (ParticleSystem)(GetComponentInChildren(typeof(ParticleSystem)));
 				if(psys)psys.Play();
-				float sfxVolume = PlayerPrefs.GetFloat(((string)(FirstVars.currentProfile + "SFXVolume")),0.5f);
+				float sfxVolume = PlayerPrefs.GetFloat(FirstVars.currentProfile + "SFXVolume",0.5f);
 				GetComponent<AudioSource>().volume = sfxVolume;
 				GetComponent<AudioSource>().Play();
 				break;

@@ -26,8 +26,8 @@ public class OptionsManager : MonoBehaviour {
 				case "VoiceVolume":
 					slider = (UISlider)(GetComponent(typeof(UISlider)));
 					if(slider){
-						if(PlayerPrefs.HasKey(((string)(FirstVars.currentProfile + option)))){
-							slider.sliderValue = PlayerPrefs.GetFloat(((string)(FirstVars.currentProfile + option)));
+						if(PlayerPrefs.HasKey(FirstVars.currentProfile + option)){
+							slider.sliderValue = PlayerPrefs.GetFloat(FirstVars.currentProfile + option);
 						} else {
 							slider.sliderValue = 0.5f;
 						}
@@ -46,13 +46,13 @@ public class OptionsManager : MonoBehaviour {
 			GameObject musicObject;
 			musicObject = GameObject.Find("GameMusic");
 			if(musicObject) musicObject.GetComponent<AudioSource>().volume = volume;
-			if(!string.IsNullOrEmpty(option))PlayerPrefs.SetFloat(((string)(FirstVars.currentProfile + option)),volume);
+			if(!string.IsNullOrEmpty(option))PlayerPrefs.SetFloat(FirstVars.currentProfile + option,volume);
 		}
 	}
 
 	public virtual void OnSFXVolumeChange(float volume) {
 		if((!string.IsNullOrEmpty(option)) && initialized){
-			PlayerPrefs.SetFloat(((string)(FirstVars.currentProfile + option)),volume);
+			PlayerPrefs.SetFloat(FirstVars.currentProfile + option,volume);
 			if(volume == 0){
 				// -80 dB is used for silence because the linear mapping below never reaches it.
 				audioMixer.SetFloat("SFXVolume",-80);
@@ -66,7 +66,7 @@ public class OptionsManager : MonoBehaviour {
 
 	public virtual void OnVoiceVolumeChange(float volume) {
 		if((!string.IsNullOrEmpty(option)) && initialized){
-			PlayerPrefs.SetFloat(((string)(FirstVars.currentProfile + option)),volume);
+			PlayerPrefs.SetFloat(FirstVars.currentProfile + option,volume);
 			if(volume == 0){
 				audioMixer.SetFloat("VoiceVolume",-80);
 			} else{

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = System.Random;
 
 /// <summary>
 /// Moves the emitter toward starTargetObject, mapped into the main camera's world, until within one

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = System.Random;
 
 /// <summary>
 /// Drives the material's _Cutoff from currentAmount.

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = System.Random;
 
 [Serializable]
 public class StopTheTrain : MonoBehaviour
@@ -69,18 +67,18 @@ public class StopTheTrain : MonoBehaviour
 	{
 		// demo01 takes priority: it advances its step and skips everything else, including
 		// stopping the train.
-		if ((bool)(demo01))
+		if (demo01)
 		{
 			demo01.currentStep = 2;
 			demo01.SendMessage("test", SendMessageOptions.DontRequireReceiver);
 			return;
 		}
-		if ((bool)(demo))
+		if (demo)
 		{
 			demo.currentStep = 4;
 			demo.SendMessage("test", SendMessageOptions.DontRequireReceiver);
 		}
-		if ((bool)(demo2))
+		if (demo2)
 		{
 			demo2.SendMessage("finalTest", SendMessageOptions.DontRequireReceiver);
 		}
@@ -94,31 +92,31 @@ public class StopTheTrain : MonoBehaviour
 		else
 		{
 			GameObject global = GameObject.Find("Globals");
-			if ((bool)(global))
+			if (global)
 			{
 				global.SendMessage("AddStarExperienceInst", "ScorePackage", SendMessageOptions.DontRequireReceiver);
 			}
 			// The stars burst from the goal and fly to their target.
-			if ((bool)(linkToParticleStarsScript))
+			if (linkToParticleStarsScript)
 			{
 				linkToParticleStarsScript.triggerStarsFromPos(transform.position, 10);
 			}
 			// With demo3 the level change waits 14 seconds for its message; with demo alone, no
 			// level change is scheduled here.
-			if ((bool)(demo3))
+			if (demo3)
 			{
 				demo3.SendMessage("LevelUpMessage", SendMessageOptions.DontRequireReceiver);
 				Invoke("goNext", 14f);
 			}
 			else
 			{
-				if (!(bool)(demo))
+				if (!demo)
 				{
 					Invoke("goNext", 5f);
 					Debug.Log("Trigger Level change");
 				}
 			}
-			if ((bool)(finalTextUI))
+			if (finalTextUI)
 			{
 				finalTextUI.text = finalText;
 			}
@@ -131,7 +129,7 @@ public class StopTheTrain : MonoBehaviour
 	public virtual void goNext()
 	{
 		GameObject global = GameObject.Find("Globals");
-		if ((bool)(global))
+		if (global)
 		{
 			// The level is saved before the scene changes.
 			global.SendMessage("SaveCurrentLevelInst");

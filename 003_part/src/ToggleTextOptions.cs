@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = System.Random;
 
 /// <summary>
 /// Cycles a UILabel through textOptions and keeps the next and previous buttons enabled only where
@@ -31,14 +29,14 @@ public class ToggleTextOptions : MonoBehaviour
 		textLabel = (UILabel)GetComponent(typeof(UILabel));
 		// Text is only shown when currentOption is a valid index; otherwise the label is left as
 		// is.
-		if ((bool)(textLabel) && (textOptions != null && currentOption < textOptions.Length) && currentOption >= 0)
+		if (textLabel && (textOptions != null && currentOption < textOptions.Length) && currentOption >= 0)
 		{
 			textLabel.text = textOptions[currentOption];
-			if ((bool)(nextButton))
+			if (nextButton)
 			{
 				nextButton.isEnabled = IsNextTextOption();
 			}
-			if ((bool)(prevButton))
+			if (prevButton)
 			{
 				prevButton.isEnabled = IsPrevTextOption();
 			}
@@ -47,17 +45,17 @@ public class ToggleTextOptions : MonoBehaviour
 	
 	public virtual void NextTextOption()
 	{
-		if ((bool)(textLabel))
+		if (textLabel)
 		{
 			// No bounds check here; callers rely on the buttons being disabled at either end of
 			// the list.
 			currentOption++;
 			textLabel.text = textOptions[currentOption];
-			if ((bool)(nextButton))
+			if (nextButton)
 			{
 				nextButton.isEnabled = IsNextTextOption();
 			}
-			if ((bool)(prevButton))
+			if (prevButton)
 			{
 				prevButton.isEnabled = IsPrevTextOption();
 			}
@@ -66,15 +64,15 @@ public class ToggleTextOptions : MonoBehaviour
 	
 	public virtual void PrevTextOption()
 	{
-		if ((bool)(textLabel))
+		if (textLabel)
 		{
 			currentOption--;
 			textLabel.text = textOptions[currentOption];
-			if ((bool)(nextButton))
+			if (nextButton)
 			{
 				nextButton.isEnabled = IsNextTextOption();
 			}
-			if ((bool)(prevButton))
+			if (prevButton)
 			{
 				prevButton.isEnabled = IsPrevTextOption();
 			}

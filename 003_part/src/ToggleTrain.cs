@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = System.Random;
 
 /// <summary>
 /// Holds scene references only; it has no behaviour of its own.

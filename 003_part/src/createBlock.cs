@@ -1,7 +1,6 @@
 using System;
 using UnityEngine;
 using Object = UnityEngine.Object;
-using Random = System.Random;
 
 [Serializable]
 public class createBlock : MonoBehaviour
@@ -51,7 +50,7 @@ public class createBlock : MonoBehaviour
 		}
 		doNothing = false;
 		UIButton myButton = (UIButton)gameObject.GetComponent(typeof(UIButton));
-		if ((bool)(myButton))
+		if (myButton)
 		{
 			myButton.isEnabled = true;
 		}
@@ -61,7 +60,7 @@ public class createBlock : MonoBehaviour
 	{
 		doNothing = true;
 		UIButton myButton = (UIButton)gameObject.GetComponent(typeof(UIButton));
-		if ((bool)(myButton))
+		if (myButton)
 		{
 			myButton.isEnabled = false;
 		}
@@ -163,7 +162,7 @@ public class createBlock : MonoBehaviour
 			dragger.cursor = (GUITexture)clone2.GetComponent(typeof(GUITexture));
 			dragger.resetLastPosition();
 			dragger.activateProxy();
-			if ((bool)(GetComponent<AudioSource>()))
+			if (GetComponent<AudioSource>())
 			{
 				GetComponent<AudioSource>().Play();
 			}

@@ -1,7 +1,5 @@
 using System;
 using UnityEngine;
-using Object = UnityEngine.Object;
-using Random = System.Random;
 
 [Serializable]
 public class showNames : MonoBehaviour
@@ -19,11 +17,11 @@ public class showNames : MonoBehaviour
 	public virtual void Start()
 	{
 		GameObject myGameMusicGO = GameObject.Find("GameMusic");
-		if ((bool)(myGameMusicGO))
+		if (myGameMusicGO)
 		{
 			linkToGameMusicScript = (GameMusic)GameObject.Find("GameMusic").GetComponent(typeof(GameMusic));
 		}
-		if ((bool)(nameLabel))
+		if (nameLabel)
 		{
 			// Names are stored under the profile key followed by AvatarName (Globals.AvatarName).
 			nameLabel.text = PlayerPrefs.GetString(FirstVars.currentProfile + "AvatarName");
@@ -35,7 +33,7 @@ public class showNames : MonoBehaviour
 		// Escape returns to the scene before this one by build index and picks its music first.
 		if (Input.GetKeyDown(KeyCode.Escape))
 		{
-			if ((bool)(linkToGameMusicScript))
+			if (linkToGameMusicScript)
 			{
 				linkToGameMusicScript.SelectMusicByScene(Application.loadedLevel - 1);
 			}
