@@ -13,7 +13,7 @@ public class EditorStart : MonoBehaviour
 {
     public ColorSetups[] colors;
     public int profileNumber = -1;
-    object currentProfile;
+    string currentProfile;
 
     /// <summary>
     /// profileNumber 1 to 3 picks that profile's prefix; any other value, including the default -1,
@@ -21,16 +21,15 @@ public class EditorStart : MonoBehaviour
     /// </summary>
     public virtual void Start()
     {
-        int _switch = profileNumber;
-        if (_switch == 1)
+        if (profileNumber == 1)
         {
             currentProfile = FirstVars.profile1Prefix;
         }
-        else if (_switch == 2)
+        else if (profileNumber == 2)
         {
             currentProfile = FirstVars.profile2Prefix;
         }
-        else if (_switch == 3)
+        else if (profileNumber == 3)
         {
             currentProfile = FirstVars.profile3Prefix;
         }
@@ -38,16 +37,16 @@ public class EditorStart : MonoBehaviour
         {
             currentProfile = FirstVars.currentProfile;
         }
-        for (int i = 0; i < ((System.Array)colors).Length; i++)
+        for (int i = 0; i < colors.Length; i++)
         {
             // Defaults to opaque white, so a channel with no saved key stays at 1.
             Color tempColor = new Color32(255, 255, 255, 255);
             // Key is prefix + colorName + channel, e.g. a colour named "Body" reads keys ending in
             // "BodyR", "BodyG", "BodyB" and "BodyA".
-            tempColor.r = PlayerPrefs.GetFloat(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(currentProfile, colors[i].colorName), "R"), tempColor.r);
-            tempColor.g = PlayerPrefs.GetFloat(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(currentProfile, colors[i].colorName), "G"), tempColor.g);
-            tempColor.b = PlayerPrefs.GetFloat(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(currentProfile, colors[i].colorName), "B"), tempColor.b);
-            tempColor.a = PlayerPrefs.GetFloat(Boo.Lang.Runtime.RuntimeServices.op_Addition(Boo.Lang.Runtime.RuntimeServices.op_Addition(currentProfile, colors[i].colorName), "A"), tempColor.a);
+            tempColor.r = PlayerPrefs.GetFloat(currentProfile + colors[i].colorName + "R", tempColor.r);
+            tempColor.g = PlayerPrefs.GetFloat(currentProfile + colors[i].colorName + "G", tempColor.g);
+            tempColor.b = PlayerPrefs.GetFloat(currentProfile + colors[i].colorName + "B", tempColor.b);
+            tempColor.a = PlayerPrefs.GetFloat(currentProfile + colors[i].colorName + "A", tempColor.a);
             // Sets the shared material asset directly, so every object using it changes colour.
             colors[i].material.color = tempColor;
         }

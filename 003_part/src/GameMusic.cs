@@ -6,7 +6,7 @@ using UnityEngine;
 public class GameMusic : MonoBehaviour
 {
     [NonSerialized]
-    private static object instance;
+    private static GameMusic instance;
     [NonSerialized]
     private static Hashtable musicTracksHash;
     private int currentMusicTrack;
@@ -35,7 +35,7 @@ public class GameMusic : MonoBehaviour
 
     public virtual void Awake()
     {
-        if (!Boo.Lang.Runtime.RuntimeServices.EqualityOperator(instance, null) && !Boo.Lang.Runtime.RuntimeServices.EqualityOperator(instance, this))
+        if (instance != null && instance != this)
         {
             //if instance is already active, and that's not what we are, destroy it
             Destroy(gameObject);
@@ -67,12 +67,11 @@ public class GameMusic : MonoBehaviour
         {
             // start the music. For now this is hardcoded by track number, could be changed to refer to an array of music tracks at some point, or even the hashtable
             // something else worth noting, we are checking for 1 as a track number, because 0 is no music. so the first track is 1, no 0.
-            int _switch2 = trackNumber;
-            if (_switch2 == 1)
+            if (trackNumber == 1)
             {
                 GetComponent<AudioSource>().clip = menuMusic;
             }
-            else if (_switch2 == 2)
+            else if (trackNumber == 2)
             {
                 GetComponent<AudioSource>().clip = ingameMusic;
             }
@@ -85,8 +84,7 @@ public class GameMusic : MonoBehaviour
     public virtual void SelectMusicByScene(int sceneNumber)
     {
         //based on the scene number, select the proper track
-        int _switch3 = sceneNumber;
-        if (_switch3 == 4 || _switch3 == 6 || _switch3 == 7 || _switch3 == 8)
+        if (sceneNumber == 4 || sceneNumber == 6 || sceneNumber == 7 || sceneNumber == 8)
         {
             ChangeTrack(2);
         }

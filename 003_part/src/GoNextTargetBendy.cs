@@ -104,53 +104,51 @@ public class GoNextTargetBendy : MonoBehaviour {
 	public virtual void LoadProfile() {
 		float x;
 		Vector3 o_t;
-		float tmpF;
-		x = PlayerPrefs.GetFloat(((string)(FirstVars.currentProfile + "LastTrainPosX")));
+		x = PlayerPrefs.GetFloat(FirstVars.currentProfile + "LastTrainPosX");
 		{
 			o_t = transform.position;
 			{
-				o_t.x = tmpF = x;
+				o_t.x = x;
 				transform.position = o_t;
 			}
 		}
-		x = PlayerPrefs.GetFloat(((string)(FirstVars.currentProfile + "LastTrainPosZ")));
+		x = PlayerPrefs.GetFloat(FirstVars.currentProfile + "LastTrainPosZ");
 		{
 			o_t = transform.position;
 			{
-				o_t.z = tmpF = x;
+				o_t.z = x;
 				transform.position = o_t;
 			}
 		}
-		SetRotation(Quaternion.Euler(0f, PlayerPrefs.GetFloat(((string)(FirstVars.currentProfile + "LastTrainPosRot"))), 0f));
+		SetRotation(Quaternion.Euler(0f, PlayerPrefs.GetFloat(FirstVars.currentProfile + "LastTrainPosRot"), 0f));
 	}
 
 	public virtual void LoadStationTransform() {
 		float x;
 		Vector3 o_t;
-		float tmpF;
-		x = PlayerPrefs.GetFloat(((string)(FirstVars.currentProfile + "LastStationX")));
+		x = PlayerPrefs.GetFloat(FirstVars.currentProfile + "LastStationX");
 		{
 			o_t = transform.position;
 			{
-				o_t.x = tmpF = x;
+				o_t.x = x;
 				transform.position = o_t;
 			}
 		}
-		x = PlayerPrefs.GetFloat(((string)(FirstVars.currentProfile + "LastStationZ")));
+		x = PlayerPrefs.GetFloat(FirstVars.currentProfile + "LastStationZ");
 		{
 			o_t = transform.position;
 			{
-				o_t.z = tmpF = x;
+				o_t.z = x;
 				transform.position = o_t;
 			}
 		}
 		// The Euler key wins; the older Rot key is used once, then deleted.
-		if (PlayerPrefs.HasKey(((string)(FirstVars.currentProfile + "LastStationEuler")))) {
-			SetRotation(Quaternion.Euler(0f, PlayerPrefs.GetFloat(((string)(FirstVars.currentProfile + "LastStationEuler"))), 0f));
+		if (PlayerPrefs.HasKey(FirstVars.currentProfile + "LastStationEuler")) {
+			SetRotation(Quaternion.Euler(0f, PlayerPrefs.GetFloat(FirstVars.currentProfile + "LastStationEuler"), 0f));
 		} else {
-			if (PlayerPrefs.HasKey(((string)(FirstVars.currentProfile + "LastStationRot")))) {
-				SetRotation(Quaternion.Euler(0f, PlayerPrefs.GetFloat(((string)(FirstVars.currentProfile + "LastStationRot"))), 0f));
-				PlayerPrefs.DeleteKey(((string)(FirstVars.currentProfile + "LastStationRot")));
+			if (PlayerPrefs.HasKey(FirstVars.currentProfile + "LastStationRot")) {
+				SetRotation(Quaternion.Euler(0f, PlayerPrefs.GetFloat(FirstVars.currentProfile + "LastStationRot"), 0f));
+				PlayerPrefs.DeleteKey(FirstVars.currentProfile + "LastStationRot");
 			}
 		}
 	}
@@ -200,7 +198,7 @@ public class GoNextTargetBendy : MonoBehaviour {
 			//check if there are bumpers in front of train - if it hits a bumper, reverse
 			int index;
 			Collider[] hitColliders = Physics.OverlapSphere(transform.position + transform.forward * 0f, 1f, bumperLayerMask.value);
-			for (index = 0; index < Extensions.get_length(hitColliders); index++) {
+			for (index = 0; index < hitColliders.Length; index++) {
 				if (hitColliders[index].transform.tag == "Bumper") {
 					GameObject go = hitColliders[index].transform.root.gameObject;
 					Vector3 position1 = hitColliders[index].transform.position - this.transform.position;

@@ -1,5 +1,5 @@
 // Stand-in for the UnityScript/Boo runtime helpers that the decompiled scripts call:
-// UnityScript.Lang.Array as a list, Extensions, UnityRuntimeServices and Boo's RuntimeServices.
+// UnityScript.Lang.Array as a list, UnityRuntimeServices and Boo's RuntimeServices.
 using System;
 using System.Collections;
 
@@ -33,11 +33,6 @@ namespace UnityScript.Lang
         }
     }
 
-    public static class Extensions
-    {
-        public static int get_length(System.Array a) { return a.Length; }
-    }
-
     public static class UnityRuntimeServices
     {
         public static IEnumerator GetEnumerator(object o) { return ((IEnumerable)o).GetEnumerator(); }
@@ -59,7 +54,5 @@ namespace Boo.Lang.Runtime
             if (lhs is UnityEngine.Object || rhs is UnityEngine.Object) return (UnityEngine.Object)lhs == (UnityEngine.Object)rhs;
             return Equals(lhs, rhs);
         }
-        public static string op_Addition(string lhs, string rhs) { return lhs + rhs; }
-        public static string op_Addition(object lhs, string rhs) { return lhs + rhs; }
     }
 }
