@@ -55,34 +55,33 @@ public class Bumper : MonoBehaviour {
 		// same base names below.
 		trackName = trackName.Replace("(Clone)", string.Empty).Replace("NR", string.Empty);
 		
-		string _switch = trackName;
 		// Names not listed here get no bumpers.
-		if (_switch == "TracksC1")
+		if (trackName == "TracksC1")
 		{
 			isTrackLeft();
 			isTrackUp();
 		}
-		else if (_switch == "TracksC2")
+		else if (trackName == "TracksC2")
 		{
 			isTrackRight();
 			isTrackDown();
 		}
-		else if (_switch == "TracksC3")
+		else if (trackName == "TracksC3")
 		{
 			isTrackLeft();
 			isTrackDown();
 		}
-		else if (_switch == "TracksC4")
+		else if (trackName == "TracksC4")
 		{
 			isTrackRight();
 			isTrackUp();
 		}
-		else if (_switch == "TracksH2")
+		else if (trackName == "TracksH2")
 		{
 			isTrackLeft();
 			isTrackRight();
 		}
-		else if (_switch == "TracksV")
+		else if (trackName == "TracksV")
 		{
 			isTrackUp();
 			isTrackDown();

@@ -58,10 +58,9 @@ public class ChangeSkinColor : MonoBehaviour {
 	}
 	
 	public virtual void OnClick() {
-		string _switch = skinName;
 		// Colour is applied and saved on click only for these five names; other skinName values do
 		// nothing here.
-		if (_switch == "Skin" || _switch == "Hair" || _switch == "Eyes" || _switch == "TrainEyes" || _switch == "TrainSkin")
+		if (skinName == "Skin" || skinName == "Hair" || skinName == "Eyes" || skinName == "TrainEyes" || skinName == "TrainSkin")
 		{
 			skinMaterial.color = skinColor;
 		

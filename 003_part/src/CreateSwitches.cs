@@ -38,7 +38,7 @@ public class CreateSwitches : MonoBehaviour
     {
         GameObject[] AllSwitches = GameObject.FindGameObjectsWithTag("Switch");
         int index = 0;
-        bool temp = false;
+        bool switchNearby = false;
         // Any existing switch within 1 unit of the spot blocks a new one, so calling this twice
         // for a shared corner builds only one switch.
         for (; index < AllSwitches.Length; index++)
@@ -46,11 +46,11 @@ public class CreateSwitches : MonoBehaviour
             Vector3 theirPosition = AllSwitches[index].transform.position;
             if (Vector3.Distance(theirPosition, where) < 1)
             {
-                temp = true;
+                switchNearby = true;
             }
         }
 
-        if (!temp)
+        if (!switchNearby)
         {
             GameObject createdSwitch = (GameObject)UnityEngine.Object.Instantiate(theSwitch, where, spin);
             // The new switch gets "switchit" right away; with DontRequireReceiver, a prefab
@@ -150,15 +150,15 @@ public class CreateSwitches : MonoBehaviour
         {
             if (Vector3.Distance(pieces[count].transform.root.position, new Vector3(4, 0, -12)) < 1)
             {
-                string temp = pieces[count].transform.root.gameObject.name;
+                string pieceName = pieces[count].transform.root.gameObject.name;
                 // Only "(Clone)" and "NR" are stripped here, so a name still holding "(demo)"
                 // never matches.
-                temp = temp.Replace("(Clone)", string.Empty).Replace("NR", string.Empty);
-                if (temp == "TracksC1")
+                pieceName = pieceName.Replace("(Clone)", string.Empty).Replace("NR", string.Empty);
+                if (pieceName == "TracksC1")
                 {
                     goodC1 = true;
                 }
-                else if (temp == "TracksC3")
+                else if (pieceName == "TracksC3")
                 {
                     // goodC3D is set by a TracksC3, not by a TracksC3D.
                     goodC3D = true;

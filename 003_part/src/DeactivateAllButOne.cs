@@ -58,18 +58,17 @@ public class DeactivateAllButOne : MonoBehaviour
                     if (whichSide == 0)
                     {
                         textBackdrop.SetActive(true);
-                        float temp2 = 1 - ((textBackdrop.GetComponent<UnityEngine.GUITexture>().pixelInset.width) + (2 * textBackdrop.GetComponent<UnityEngine.GUITexture>().pixelInset.x)) / UnityEngine.Screen.width;
-                        Vector3 temp3 = textBackdrop.transform.position;
-                        temp3.x = temp2;
-                        textBackdrop.transform.position = temp3;
+                        float backdropX = 1 - ((textBackdrop.GetComponent<UnityEngine.GUITexture>().pixelInset.width) + (2 * textBackdrop.GetComponent<UnityEngine.GUITexture>().pixelInset.x)) / UnityEngine.Screen.width;
+                        Vector3 backdropPosition = textBackdrop.transform.position;
+                        backdropPosition.x = backdropX;
+                        textBackdrop.transform.position = backdropPosition;
                     }
                     else if (whichSide == 1)
                     {
                         textBackdrop.SetActive(true);
-                        int temp = 0;
-                        Vector3 temp4 = textBackdrop.transform.position;
-                        temp4.x = temp;
-                        textBackdrop.transform.position = temp4;
+                        Vector3 backdropPosition = textBackdrop.transform.position;
+                        backdropPosition.x = 0;
+                        textBackdrop.transform.position = backdropPosition;
                     }
                     else
                     {
@@ -126,9 +125,8 @@ public class DeactivateAllButOne : MonoBehaviour
                 if (ua)
                 {
                     ((DeactivateAllButOne)ua.GetComponent(typeof(DeactivateAllButOne))).doNothing = false;
-                    float temp2 = 1.0f;
                     Color uaColor = ua.GetComponent<UnityEngine.Renderer>().material.color;
-                    uaColor.a = temp2;
+                    uaColor.a = 1.0f;
                     ua.GetComponent<UnityEngine.Renderer>().material.color = uaColor;
                 }
             }

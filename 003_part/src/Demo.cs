@@ -39,7 +39,6 @@ public class Demo : MonoBehaviour
 
     public virtual void Start()
     {
-        Demo temp = this;
         GameObject gmTemp = GameObject.Find("GameMusic");
         if (gmTemp)
         {
@@ -50,7 +49,7 @@ public class Demo : MonoBehaviour
         globals = GameObject.Find("Globals");
         FirstVars.trainStopped = false;
         stopInitialDelayTest = false;
-        temp.UpdatePieces();
+        UpdatePieces();
         initialPieceCount = pieces.Length;
         clicky.EnableRemoveButtons(false);
         cameraGUI.BroadcastMessage("DemoMode");
@@ -103,10 +102,9 @@ public class Demo : MonoBehaviour
 
     public virtual void activateGroup()
     {
-        Demo temp = this;
         int thisSt = currentStep;
         MonoBehaviour.print("activate group:" + thisSt);
-        GameObject[] aGroup = temp.GetGroup(thisSt);
+        GameObject[] aGroup = GetGroup(thisSt);
         if (aGroup != null)
         {
             int i = 0;
@@ -132,8 +130,7 @@ public class Demo : MonoBehaviour
 
     public virtual void showGroup()
     {
-        Demo temp = this;
-        GameObject[] aGroup = temp.GetGroup(currentStep);
+        GameObject[] aGroup = GetGroup(currentStep);
         if (aGroup != null)
         {
             int i = 0;
@@ -147,8 +144,7 @@ public class Demo : MonoBehaviour
 
     public virtual void turnRed()
     {
-        Demo temp = this;
-        temp.UpdatePieces();
+        UpdatePieces();
         c = pieces.Length;
         int pieceIndex = 0;
         for (; pieceIndex < c; pieceIndex++)
@@ -157,7 +153,7 @@ public class Demo : MonoBehaviour
             // one on the target is tinted white. Only children named "Empty_Mesh_2" are recolored.
             if (Vector3.Distance(pieces[pieceIndex].transform.root.position, new Vector3(4, 0, -28)) > 1)
             {
-                Transform temp2;
+                Transform child;
                 IEnumerator redEnumerator = UnityRuntimeServices.GetEnumerator(pieces[pieceIndex].transform.root);
                 while (redEnumerator.MoveNext())
                 {
@@ -167,18 +163,17 @@ public class Demo : MonoBehaviour
                         current = RuntimeServices.Coerce(current, typeof(Transform));
                     }
 
-                    temp2 = (Transform)current;
-                    string temp3 = temp2.name;
-                    if (temp3 == "Empty_Mesh_2")
+                    child = (Transform)current;
+                    if (child.name == "Empty_Mesh_2")
                     {
-                        temp2.gameObject.GetComponent<UnityEngine.Renderer>().material.color = Color.red;
-                        UnityRuntimeServices.Update(redEnumerator, temp2);
+                        child.gameObject.GetComponent<UnityEngine.Renderer>().material.color = Color.red;
+                        UnityRuntimeServices.Update(redEnumerator, child);
                     }
                 }
             }
             else
             {
-                Transform temp4;
+                Transform child;
                 IEnumerator whiteEnumerator = UnityRuntimeServices.GetEnumerator(pieces[pieceIndex].transform.root);
                 while (whiteEnumerator.MoveNext())
                 {
@@ -188,12 +183,11 @@ public class Demo : MonoBehaviour
                         current = RuntimeServices.Coerce(current, typeof(Transform));
                     }
 
-                    temp4 = (Transform)current;
-                    string temp5 = temp4.name;
-                    if (temp5 == "Empty_Mesh_2")
+                    child = (Transform)current;
+                    if (child.name == "Empty_Mesh_2")
                     {
-                        temp4.gameObject.GetComponent<UnityEngine.Renderer>().material.color = Color.white;
-                        UnityRuntimeServices.Update(whiteEnumerator, temp4);
+                        child.gameObject.GetComponent<UnityEngine.Renderer>().material.color = Color.white;
+                        UnityRuntimeServices.Update(whiteEnumerator, child);
                     }
                 }
             }
@@ -202,9 +196,8 @@ public class Demo : MonoBehaviour
 
     public virtual void test()
     {
-        Demo temp = this;
         stopInitialDelayTest = true;
-        temp.UpdatePieces();
+        UpdatePieces();
         c = pieces.Length;
         // A piece on the target jumps straight to step 3. Otherwise the step falls to 2, which the
         // dispatch below then handles in the same call.

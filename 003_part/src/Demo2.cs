@@ -66,12 +66,12 @@ public class Demo2 : MonoBehaviour
 
     private void UpdatePieces()
     {
-        UnityScript.Lang.Array temp1 = new UnityScript.Lang.Array(GameObject.FindGameObjectsWithTag("Track"));
-        UnityScript.Lang.Array temp2 = new UnityScript.Lang.Array(GameObject.FindGameObjectsWithTag("NRTrack"));
-        UnityScript.Lang.Array temp3 = new UnityScript.Lang.Array(GameObject.FindGameObjectsWithTag("ArrowPointer"));
+        UnityScript.Lang.Array tracks = new UnityScript.Lang.Array(GameObject.FindGameObjectsWithTag("Track"));
+        UnityScript.Lang.Array nrTracks = new UnityScript.Lang.Array(GameObject.FindGameObjectsWithTag("NRTrack"));
+        UnityScript.Lang.Array arrowPointers = new UnityScript.Lang.Array(GameObject.FindGameObjectsWithTag("ArrowPointer"));
         // Array order is Track, then NRTrack, then ArrowPointer, and test() relies on that order
         // when it starts at initialPieceCount.
-        pieces = (GameObject[])temp1.Concat(temp2, new object[] { temp3 }).ToBuiltin(typeof(GameObject));
+        pieces = (GameObject[])tracks.Concat(nrTracks, new object[] { arrowPointers }).ToBuiltin(typeof(GameObject));
     }
 
     public virtual void test()

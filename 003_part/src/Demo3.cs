@@ -87,9 +87,9 @@ public class Demo3 : MonoBehaviour
 
     private void UpdatePieces()
     {
-        UnityScript.Lang.Array temp1 = new UnityScript.Lang.Array(GameObject.FindGameObjectsWithTag("Track"));
-        UnityScript.Lang.Array temp2 = new UnityScript.Lang.Array(GameObject.FindGameObjectsWithTag("NRTrack"));
-        pieces = (GameObject[])temp1.Concat(temp2).ToBuiltin(typeof(GameObject));
+        UnityScript.Lang.Array tracks = new UnityScript.Lang.Array(GameObject.FindGameObjectsWithTag("Track"));
+        UnityScript.Lang.Array nrTracks = new UnityScript.Lang.Array(GameObject.FindGameObjectsWithTag("NRTrack"));
+        pieces = (GameObject[])tracks.Concat(nrTracks).ToBuiltin(typeof(GameObject));
     }
 
     public virtual void test()

@@ -55,25 +55,25 @@ public class GoNextTarget : MonoBehaviour
         else
         {
             int i = 0;
-            int temp2 = 0;
+            int pieceCount = 0;
             // 1000 is the starting best distance, so pieces 1000 or more units away are never
             // chosen.
-            float temp1 = 1000f;
-            UnityScript.Lang.Array temp3 = new UnityScript.Lang.Array(GameObject.FindGameObjectsWithTag("Track"));
-            UnityScript.Lang.Array temp4 = new UnityScript.Lang.Array(GameObject.FindGameObjectsWithTag("NRTrack"));
-            UnityScript.Lang.Array temp5 = new UnityScript.Lang.Array(GameObject.FindGameObjectsWithTag("ArrowPointer"));
-            pieces = (GameObject[])temp3.Concat(temp4, new object[] { temp5 }).ToBuiltin(typeof(GameObject));
-            temp2 = ((System.Array)pieces).Length;
+            float bestDistance = 1000f;
+            UnityScript.Lang.Array tracks = new UnityScript.Lang.Array(GameObject.FindGameObjectsWithTag("Track"));
+            UnityScript.Lang.Array nrTracks = new UnityScript.Lang.Array(GameObject.FindGameObjectsWithTag("NRTrack"));
+            UnityScript.Lang.Array arrowPointers = new UnityScript.Lang.Array(GameObject.FindGameObjectsWithTag("ArrowPointer"));
+            pieces = (GameObject[])tracks.Concat(nrTracks, new object[] { arrowPointers }).ToBuiltin(typeof(GameObject));
+            pieceCount = pieces.Length;
 
-            for (i = 0; i < temp2; i++)
+            for (i = 0; i < pieceCount; i++)
             {
                 GameObject thisPiece = pieces[i];
-                float temp6 = Vector3.Distance(transform.position, thisPiece.transform.position);
+                float distance = Vector3.Distance(transform.position, thisPiece.transform.position);
                 // Pieces within switchDistance are skipped, so the target moves on to the next
                 // piece before it is reached.
-                if (temp6 <= switchDistance)
+                if (distance <= switchDistance)
                     continue;
-                if (temp6 >= temp1)
+                if (distance >= bestDistance)
                     continue;
 
                 // Only pieces in front (positive local z) and within 45 degrees of the facing
@@ -82,7 +82,7 @@ public class GoNextTarget : MonoBehaviour
                 {
                     if (angleToTarget(thisPiece.transform) < 45)
                     {
-                        temp1 = temp6;
+                        bestDistance = distance;
                         myTarget = thisPiece;
                     }
                 }
