@@ -69,8 +69,8 @@ public class ClickAndDrag : MonoBehaviour
     public virtual void Start()
     {
         this.MyCamera = this.gameObject;
-        this.cameraComponent = (Camera)this.GetComponent<Camera>();
-        this.colliderSize = new Vector3((float)0, (float)0, (float)0);
+        this.cameraComponent = this.GetComponent<Camera>();
+        this.colliderSize = new Vector3(0, 0, 0);
         this.willtestbumpers = true;
     }
 
@@ -82,7 +82,7 @@ public class ClickAndDrag : MonoBehaviour
     public virtual void Deactivate()
     {
         this.doNothing = true;
-        MonoBehaviour.print((object)"TopCamera ClickAndDrag Deactivate");
+        MonoBehaviour.print("TopCamera ClickAndDrag Deactivate");
     }
 
     public virtual void EnableRemoveButtons(bool enable)
@@ -92,9 +92,9 @@ public class ClickAndDrag : MonoBehaviour
 
     public virtual void testAllBumpers()
     {
-        UnityScript.Lang.Array tracks = new UnityScript.Lang.Array((System.Collections.IEnumerable)GameObject.FindGameObjectsWithTag("Track"));
-        UnityScript.Lang.Array nrTracks = new UnityScript.Lang.Array((System.Collections.IEnumerable)GameObject.FindGameObjectsWithTag("NRTrack"));
-        GameObject[] allTracks = (GameObject[])(object)tracks.Concat((System.Collections.ICollection)(nrTracks), new object[0]).ToBuiltin(typeof(GameObject));
+        UnityScript.Lang.Array tracks = new UnityScript.Lang.Array(GameObject.FindGameObjectsWithTag("Track"));
+        UnityScript.Lang.Array nrTracks = new UnityScript.Lang.Array(GameObject.FindGameObjectsWithTag("NRTrack"));
+        GameObject[] allTracks = (GameObject[])tracks.Concat(nrTracks, new object[0]).ToBuiltin(typeof(GameObject));
         int i;
         for (i = 0; i < allTracks.Length; i++)
         {
@@ -105,11 +105,11 @@ public class ClickAndDrag : MonoBehaviour
         {
             // Removes a bumper that overlaps track, and also one with no track 3 units ahead of it
             // along its right axis, where the track it belongs to should be.
-            if (Physics.CheckSphere(bumpers[j].transform.position, 0.3f, (int)this.trackLayerMask))
-                UnityEngine.Object.Destroy((UnityEngine.Object)bumpers[j]);
-            Vector3 ahead = (Vector3)(bumpers[j].transform.position + (bumpers[j].transform.right) * (float)3);
-            if (!(Physics.CheckSphere(ahead, (float)1, (int)this.trackLayerMask)))
-                UnityEngine.Object.Destroy((UnityEngine.Object)bumpers[j]);
+            if (Physics.CheckSphere(bumpers[j].transform.position, 0.3f, this.trackLayerMask))
+                UnityEngine.Object.Destroy(bumpers[j]);
+            Vector3 ahead = bumpers[j].transform.position + (bumpers[j].transform.right) * 3;
+            if (!Physics.CheckSphere(ahead, 1, this.trackLayerMask))
+                UnityEngine.Object.Destroy(bumpers[j]);
         }
     }
 
@@ -117,30 +117,30 @@ public class ClickAndDrag : MonoBehaviour
     {
         Collider[] colliders = null;
         UnityScript.Lang.Array bumpers = new UnityScript.Lang.Array();
-        int i = default(int);
+        int i = 0;
         Vector3 bPos = default(Vector3);
-        GameObject bumper = default(GameObject);
+        GameObject bumper = null;
         // An old or new position of y = -50 is the off-grid sentinel, so that side is skipped.
-        if (!((double)oldPosition.y == -50))
+        if (!(oldPosition.y == -50))
         {
-            colliders = (Collider[])Physics.OverlapSphere(oldPosition, radius);
+            colliders = Physics.OverlapSphere(oldPosition, radius);
             for (i = 0; i < colliders.Length; i++)
             {
-                if ((colliders[i].tag == "Track"))
+                if (colliders[i].tag == "Track")
                     colliders[i].SendMessage("generateBumpers", SendMessageOptions.DontRequireReceiver);
                 else
                 {
-                    if ((colliders[i].tag == "NRTrack"))
+                    if (colliders[i].tag == "NRTrack")
                         colliders[i].SendMessage("generateBumpers", SendMessageOptions.DontRequireReceiver);
                 }
             }
             // Overlaps are queried again after generateBumpers, so bumpers created by those calls
             // are also checked.
-            colliders = (Collider[])Physics.OverlapSphere(oldPosition, radius);
+            colliders = Physics.OverlapSphere(oldPosition, radius);
             for (i = 0; i < colliders.Length; i++)
             {
-                if ((colliders[i].tag == "Bumper"))
-                    bumpers.Add((object)((GameObject)colliders[i].gameObject));
+                if (colliders[i].tag == "Bumper")
+                    bumpers.Add(colliders[i].gameObject);
             }
             for (i = 0; i < bumpers.length; i++)
             {
@@ -150,32 +150,32 @@ public class ClickAndDrag : MonoBehaviour
                 bumper = (GameObject)entry;
                 // Same rule as testAllBumpers at a smaller scale: a bumper touching track is
                 // removed, and so is one with no track 1 unit along its right axis.
-                if (Physics.CheckSphere(bumper.transform.position, (float)0.4f, (int)this.trackLayerMask))
-                    UnityEngine.Object.Destroy((UnityEngine.Object)bumper);
-                bPos = (Vector3)(bumper.transform.position + bumper.transform.right);
-                if (!(Physics.CheckSphere(bPos, (float)0.4f, (int)this.trackLayerMask)))
-                    UnityEngine.Object.Destroy((UnityEngine.Object)bumper);
+                if (Physics.CheckSphere(bumper.transform.position, 0.4f, this.trackLayerMask))
+                    UnityEngine.Object.Destroy(bumper);
+                bPos = bumper.transform.position + bumper.transform.right;
+                if (!Physics.CheckSphere(bPos, 0.4f, this.trackLayerMask))
+                    UnityEngine.Object.Destroy(bumper);
             }
         }
-        if (!((double)newPosition.y == -50))
+        if (!(newPosition.y == -50))
         {
             bumpers = new UnityScript.Lang.Array();
-            colliders = (Collider[])Physics.OverlapSphere(newPosition, radius);
+            colliders = Physics.OverlapSphere(newPosition, radius);
             for (i = 0; i < colliders.Length; i++)
             {
-                if ((colliders[i].tag == "Track"))
+                if (colliders[i].tag == "Track")
                     colliders[i].SendMessage("generateBumpers", SendMessageOptions.DontRequireReceiver);
                 else
                 {
-                    if ((colliders[i].tag == "NRTrack"))
+                    if (colliders[i].tag == "NRTrack")
                         colliders[i].SendMessage("generateBumpers", SendMessageOptions.DontRequireReceiver);
                 }
             }
-            colliders = (Collider[])Physics.OverlapSphere(newPosition, radius);
+            colliders = Physics.OverlapSphere(newPosition, radius);
             for (i = 0; i < colliders.Length; i++)
             {
-                if ((colliders[i].tag == "Bumper"))
-                    bumpers.Add((object)((GameObject)colliders[i].gameObject));
+                if (colliders[i].tag == "Bumper")
+                    bumpers.Add(colliders[i].gameObject);
             }
             for (i = 0; i < bumpers.length; i++)
             {
@@ -183,11 +183,11 @@ public class ClickAndDrag : MonoBehaviour
                 if (!(entry is GameObject))
                     entry = RuntimeServices.Coerce(entry, typeof(GameObject));
                 bumper = (GameObject)entry;
-                if (Physics.CheckSphere(bumper.transform.position, (float)0.4f, (int)this.trackLayerMask))
-                    UnityEngine.Object.Destroy((UnityEngine.Object)bumper);
-                bPos = (Vector3)(bumper.transform.position + bumper.transform.right);
-                if (!(Physics.CheckSphere(bPos, (float)0.4f, (int)this.trackLayerMask)))
-                    UnityEngine.Object.Destroy((UnityEngine.Object)bumper);
+                if (Physics.CheckSphere(bumper.transform.position, 0.4f, this.trackLayerMask))
+                    UnityEngine.Object.Destroy(bumper);
+                bPos = bumper.transform.position + bumper.transform.right;
+                if (!Physics.CheckSphere(bPos, 0.4f, this.trackLayerMask))
+                    UnityEngine.Object.Destroy(bumper);
             }
         }
     }
@@ -196,13 +196,13 @@ public class ClickAndDrag : MonoBehaviour
     {
         // Momentum is applied once per physics step and multiplied by the damping each step. At
         // 0.9 the speed falls to about 35% after 10 steps.
-        SetPosition((Vector3)(this.MyCamera.transform.position + this.scrollVelocity));
+        SetPosition(this.MyCamera.transform.position + this.scrollVelocity);
         this.scrollVelocity *= this.scrollMomentumDamping;
     }
 
     public virtual void Update()
     {
-        if (((UnityEngine.Object)this.shifter != (UnityEngine.Object)null) && (this.shifter.trackMouse == true))
+        if (this.shifter != null && this.shifter.trackMouse == true)
             return;
         // While deactivated, any leftover momentum is cleared so the camera stops at once.
         if (this.doNothing)
@@ -212,8 +212,8 @@ public class ClickAndDrag : MonoBehaviour
         }
         else
         {
-            if ((((UnityEngine.Object)this.questPanel != (UnityEngine.Object)null)
-                        && (bool)this.questPanel.activeInHierarchy))
+            if (this.questPanel != null
+                        && this.questPanel.activeInHierarchy)
                 return;
             // Once more than one finger is down, single-touch handling stays off until every
             // finger is lifted, so a pinch ending with one finger does not count as a tap or a
@@ -224,13 +224,13 @@ public class ClickAndDrag : MonoBehaviour
                 this.multiTouching = false;
 
 
-            if ((Input.GetButtonUp("Fire1") && (bool)!this.multiTouching))
+            if (Input.GetButtonUp("Fire1") && !this.multiTouching)
             {  
-                if (((bool) this.activeTarget))
+                if (this.activeTarget)
                 {
                     RaycastHit hit = default(RaycastHit);
-                    if (((bool) this.cameraUI) && UICamera.Raycast(Input.mousePosition, out hit) &&
-                        ((UnityEngine.Object)((Component) hit.transform).gameObject).name == "Button_Delete_Track") 
+                    if (this.cameraUI && UICamera.Raycast(Input.mousePosition, out hit) &&
+                        hit.transform.gameObject.name == "Button_Delete_Track") 
                         
                     {
                         // Moving the track to y = -50 before deleting it marks its position as
@@ -256,19 +256,19 @@ public class ClickAndDrag : MonoBehaviour
 								ua.Activate();
 							}
 						}
-                        if ((bool) this.demo)
+                        if (this.demo)
                             this.demo.SendMessage("test", SendMessageOptions.DontRequireReceiver);
                     }
 
 
                     this.enableTrackButtons();
                 }
-                if ((bool) this.cursor)
+                if (this.cursor)
                 {
-                    UnityEngine.Object.Destroy((UnityEngine.Object) ((Component) this.cursor).gameObject);
+                    UnityEngine.Object.Destroy(this.cursor.gameObject);
                     this.cursor = null;
                 }
-                if (((bool) this.activeTarget))
+                if (this.activeTarget)
                 {
                     if (this.canPlaceThere)
                     {
@@ -279,13 +279,13 @@ public class ClickAndDrag : MonoBehaviour
                         // panel, so it is added to the grid and counted against the limit; any
                         // other value means an existing track is being moved, which never changes
                         // the count.
-                        if ((double) this.lastPosition.y == -50)
+                        if (this.lastPosition.y == -50)
                         {
-                            if (GridManager.AddTrack((string)(((UnityEngine.Object) ((Component) this.activeTarget).gameObject).name), (int)this.activeTarget.position.x, (int)this.activeTarget.position.z))
+                            if (GridManager.AddTrack(this.activeTarget.gameObject.name, (int)this.activeTarget.position.x, (int)this.activeTarget.position.z))
                             {
-                                TrackRecorder.AddTrack((string)(((UnityEngine.Object) ((Component) this.activeTarget).gameObject).name), (int)this.activeTarget.position.x, (int)this.activeTarget.position.z);
-                                if ((bool) this.trackPlacingSFX && (bool) this.trackPlacingSFX.GetComponent<AudioSource>())
-                                    ((AudioSource) this.trackPlacingSFX.GetComponent<AudioSource>()).Play();
+                                TrackRecorder.AddTrack(this.activeTarget.gameObject.name, (int)this.activeTarget.position.x, (int)this.activeTarget.position.z);
+                                if (this.trackPlacingSFX && this.trackPlacingSFX.GetComponent<AudioSource>())
+                                    this.trackPlacingSFX.GetComponent<AudioSource>().Play();
 								if(FirstVars.tutorialOver)
 								{
 									FirstVars.currentTracksPossible = FirstVars.currentTracksPossible - 1;
@@ -295,7 +295,7 @@ public class ClickAndDrag : MonoBehaviour
                             {
                                 // A new track that the grid refuses has no earlier place to return
                                 // to, so it is destroyed instead of restored.
-                                UnityEngine.Object.Destroy((UnityEngine.Object) ((Component) this.activeTarget).gameObject);
+                                UnityEngine.Object.Destroy(this.activeTarget.gameObject);
                                 Debug.Log("Error while adding track");
                             }
                             // Runs after every placement attempt, whether or not the add
@@ -309,13 +309,13 @@ public class ClickAndDrag : MonoBehaviour
                             // dropped on its own cell is not rejected as occupied. If either step
                             // fails, the track is put back and its old cell claimed again, so the
                             // grid and the scene stay in step.
-                            if (GridManager.RemoveTrack((string)((( UnityEngine.Object ) ((Component) this.activeTarget).gameObject).name), (int) this.lastPosition.x, (int) this.lastPosition.z))
+                            if (GridManager.RemoveTrack(this.activeTarget.gameObject.name, (int) this.lastPosition.x, (int) this.lastPosition.z))
                             {
-                                if (GridManager.AddTrack((string)(((UnityEngine.Object) ((Component) this.activeTarget).gameObject).name), (int)this.activeTarget.position.x, (int)this.activeTarget.position.z))
+                                if (GridManager.AddTrack(this.activeTarget.gameObject.name, (int)this.activeTarget.position.x, (int)this.activeTarget.position.z))
                                 {
-                                    TrackRecorder.MoveTrack((string)(((UnityEngine.Object) ((Component) this.activeTarget).gameObject).name), (int)this.lastPosition.x, (int)this.lastPosition.z, (int)this.activeTarget.position.x, (int)this.activeTarget.position.z);
-                                    if ((bool) this.trackPlacingSFX && (bool) this.trackPlacingSFX.GetComponent<AudioSource>())
-                                        ((AudioSource) this.trackPlacingSFX.GetComponent<AudioSource>()).Play();
+                                    TrackRecorder.MoveTrack(this.activeTarget.gameObject.name, (int)this.lastPosition.x, (int)this.lastPosition.z, (int)this.activeTarget.position.x, (int)this.activeTarget.position.z);
+                                    if (this.trackPlacingSFX && this.trackPlacingSFX.GetComponent<AudioSource>())
+                                        this.trackPlacingSFX.GetComponent<AudioSource>().Play();
                                 }
                                 else
                                 {
@@ -323,7 +323,7 @@ public class ClickAndDrag : MonoBehaviour
                                     // already released, so the old cell is claimed again here.
                                     this.activeTarget.position = this.lastPosition;
                                     this.activeTarget.rotation = this.lastRotation;
-                                    GridManager.AddTrack((string)(((UnityEngine.Object) ((Component) this.activeTarget).gameObject).name), (int)this.activeTarget.position.x, (int)this.activeTarget.position.z);
+                                    GridManager.AddTrack(this.activeTarget.gameObject.name, (int)this.activeTarget.position.x, (int)this.activeTarget.position.z);
                                     Debug.Log("Error while moving track");
                                 }
                             }
@@ -331,26 +331,26 @@ public class ClickAndDrag : MonoBehaviour
                             {
                                 this.activeTarget.position = this.lastPosition;
                                 this.activeTarget.rotation = this.lastRotation;
-                                GridManager.AddTrack((string)(((UnityEngine.Object) ((Component) this.activeTarget).gameObject).name), (int)this.activeTarget.position.x, (int)this.activeTarget.position.z);
+                                GridManager.AddTrack(this.activeTarget.gameObject.name, (int)this.activeTarget.position.x, (int)this.activeTarget.position.z);
                                 Debug.Log("Error while moving track");
                             }
                         }
-                        if ((bool) this.demo)
+                        if (this.demo)
                             this.demo.SendMessage("test", SendMessageOptions.DontRequireReceiver);
                     }
-                    else if ((double) this.lastPosition.y != -50)
+                    else if (this.lastPosition.y != -50)
                     {
                         this.activeTarget.position = this.lastPosition;
                         this.activeTarget.rotation = this.lastRotation;
-                        GridManager.CheckBumpers((string) (((UnityEngine.Object) ((Component) this.activeTarget).gameObject).name), (int) this.activeTarget.position.x, (int) this.activeTarget.position.z);
-                        if ((bool) this.demo)
+                        GridManager.CheckBumpers(this.activeTarget.gameObject.name, (int) this.activeTarget.position.x, (int) this.activeTarget.position.z);
+                        if (this.demo)
                             this.demo.SendMessage("test", SendMessageOptions.DontRequireReceiver);
                     }
                     else
-                        UnityEngine.Object.Destroy((UnityEngine.Object) ((Component) this.activeTarget).gameObject);
+                        UnityEngine.Object.Destroy(this.activeTarget.gameObject);
                     // The proxy only lives for one drag; activateProxy makes a new one each time a
                     // track is picked up.
-                    UnityEngine.Object.Destroy((UnityEngine.Object) ((Component) this.proxyTarget).gameObject);
+                    UnityEngine.Object.Destroy(this.proxyTarget.gameObject);
                     this.activeTarget = null;
                     // Resetting startingLocation to zero stops the scroll branch from panning
                     // until the next press sets it again.
@@ -360,35 +360,35 @@ public class ClickAndDrag : MonoBehaviour
                 {
                     // A release with nothing being dragged is treated as a tap. Every switch under
                     // the pointer with an enabled renderer toggles once.
-                    RaycastHit[] switchHits = Physics.RaycastAll(this.cameraComponent.ScreenPointToRay(Input.mousePosition), (float)1000, (int)this.trackLayerMask);
+                    RaycastHit[] switchHits = Physics.RaycastAll(this.cameraComponent.ScreenPointToRay(Input.mousePosition), 1000, this.trackLayerMask);
                     for (int i = 0; i < switchHits.Length; i++)
                     {
-                        RaycastHit switchHit = ((RaycastHit[])switchHits)[(int)i];
-                        if ((((Component)switchHit.transform).gameObject.tag == "Switch"))
+                        RaycastHit switchHit = switchHits[i];
+                        if (switchHit.transform.gameObject.tag == "Switch")
                         {
-                            this.activeSwitch = ((GameObject)((Component)switchHit.transform).gameObject);
-                            Transform[] children = ((Component)switchHit.transform).gameObject.GetComponentsInChildren<Transform>();
+                            this.activeSwitch = switchHit.transform.gameObject;
+                            Transform[] children = switchHit.transform.gameObject.GetComponentsInChildren<Transform>();
                             int j = 0;
                             Transform[] childTransforms = children;
                             for (int count = childTransforms.Length; j < count; j++)
                             {
-                                if ((bool)((Component)childTransforms[(int)j]).GetComponent<Renderer>() && ((Component)childTransforms[(int)j]).GetComponent<Renderer>().enabled)
+                                if (childTransforms[j].GetComponent<Renderer>() && childTransforms[j].GetComponent<Renderer>().enabled)
                                 {
-                                    if ((bool) this.switchSFX && (bool) this.switchSFX.GetComponent<AudioSource>())
-										((AudioSource) this.switchSFX.GetComponent<AudioSource>()).Play();
+                                    if (this.switchSFX && this.switchSFX.GetComponent<AudioSource>())
+										this.switchSFX.GetComponent<AudioSource>().Play();
                                     
-                                    ((Component)switchHit.transform).gameObject.SendMessage("ToggleSwitch", SendMessageOptions.DontRequireReceiver);
+                                    switchHit.transform.gameObject.SendMessage("ToggleSwitch", SendMessageOptions.DontRequireReceiver);
                                     break;
                                 }
                             }
                         }
                     }
                 }
-                if ((bool) this.pendingTarget)
+                if (this.pendingTarget)
                 {
                     this.pendingTarget = null;
-                    if ((bool) this.progressCircle)
-                        UnityEngine.Object.Destroy((UnityEngine.Object) ((Component) this.progressCircle).gameObject);
+                    if (this.progressCircle)
+                        UnityEngine.Object.Destroy(this.progressCircle.gameObject);
                 }
                 if (this.buildingSwitch)
                     this.buildingSwitch = false;
@@ -398,41 +398,41 @@ public class ClickAndDrag : MonoBehaviour
                     // point and the release point, scaled by scrollMomentumIntensity; y is zeroed
                     // so the momentum never changes the camera's height.
                     this.scrollVelocity =
- (Vector3)(((Vector3)(this.cameraComponent.ScreenToWorldPoint((Vector3)(new Vector3(this.scrollPosition.x, this.scrollPosition.y, this.MyCamera.transform.position.y)))
-                                                                  - (Vector3)this.cameraComponent.ScreenToWorldPoint((Vector3)(new Vector3(Input.mousePosition.x, Input.mousePosition.y, this.MyCamera.transform.position.y)))) * this.scrollMomentumIntensity));
+ (this.cameraComponent.ScreenToWorldPoint(new Vector3(this.scrollPosition.x, this.scrollPosition.y, this.MyCamera.transform.position.y))
+                                                                  - this.cameraComponent.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, this.MyCamera.transform.position.y))) * this.scrollMomentumIntensity;
                     this.scrollVelocity.y = 0;
                     this.scrolled = false;
                 }
             }
 
-            if ((((!(bool) this.activeTarget) && Input.GetButtonDown("Fire1")) && (bool)!this.multiTouching))
+            if (!this.activeTarget && Input.GetButtonDown("Fire1") && !this.multiTouching)
             {
                 this.progress = Time.time;
                 this.startingLocation = Input.mousePosition;
                 this.startingCameraLocation = this.MyCamera.transform.position;
-                Ray mouseClick = (Ray) this.cameraComponent.ScreenPointToRay(Input.mousePosition);
-                RaycastHit mouseHit = (RaycastHit) default(RaycastHit);
-                RaycastHit[] trackHits = Physics.RaycastAll((Ray)mouseClick, (float)1000, (int)this.trackLayerMask);
+                Ray mouseClick = this.cameraComponent.ScreenPointToRay(Input.mousePosition);
+                RaycastHit mouseHit = default(RaycastHit);
+                RaycastHit[] trackHits = Physics.RaycastAll(mouseClick, 1000, this.trackLayerMask);
                 for (int j = 0; j < trackHits.Length; j++)
                 {
-                    mouseHit = ((RaycastHit[])trackHits)[(int)j];
-                    if ((((Component)mouseHit.transform).gameObject.tag == "Track") && (!(bool)this.pendingTarget))
+                    mouseHit = trackHits[j];
+                    if (mouseHit.transform.gameObject.tag == "Track" && !this.pendingTarget)
                     {
                         // A track with a d component can refuse removal; a track without one can
                         // always be picked up.
-                        d removable = (d)((Component)mouseHit.transform).gameObject.GetComponent(typeof(d));
-                        if (!(bool)removable || removable.CanRemoveTrack())
-                            this.pendingTarget = (Transform) mouseHit.transform;
+                        d removable = (d)mouseHit.transform.gameObject.GetComponent(typeof(d));
+                        if (!removable || removable.CanRemoveTrack())
+                            this.pendingTarget = mouseHit.transform;
                         this.activeTarget = null;
-                        if ((UnityEngine.Object) this.cursor == (UnityEngine.Object) null)
+                        if (this.cursor == null)
                         {
-                            Bumper tscript = (Bumper) ((Component) mouseHit.transform).gameObject.GetComponent("Bumper");
+                            Bumper tscript = (Bumper) mouseHit.transform.gameObject.GetComponent("Bumper");
                             // Reads Bumper from the hit track with no null check, so every object
                             // tagged Track is expected to carry a Bumper component.
-                            if (!((UnityEngine.Object) tscript.cursor == (UnityEngine.Object) null))
+                            if (!(tscript.cursor == null))
                             {
-                                GameObject tempCursor = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) tscript.cursor, Vector3.zero, Quaternion.identity);
-                                if ((bool) tempCursor)
+                                GameObject tempCursor = (GameObject) UnityEngine.Object.Instantiate(tscript.cursor, Vector3.zero, Quaternion.identity);
+                                if (tempCursor)
                                 {
                                     GUITexture tscript2 = (GUITexture) tempCursor.GetComponent(typeof(GUITexture));
                                     this.cursor = tscript2;
@@ -442,18 +442,18 @@ public class ClickAndDrag : MonoBehaviour
                     }
                 }
             }
-            if (Input.GetButton("Fire1") && (bool)!this.multiTouching)
+            if (Input.GetButton("Fire1") && !this.multiTouching)
             {
                 this.scrollVelocity = Vector3.zero;
-                if ((bool) this.cursor)
-                    this.cursor.pixelInset = (Rect)new Rect((float)(Input.mousePosition.x - 32), (float)(Input.mousePosition.y - 32), (float)64, (float)64);
-                Ray ray = (Ray) this.cameraComponent.ScreenPointToRay(Input.mousePosition);
-                RaycastHit hit = (RaycastHit) default(RaycastHit);
-                if (((bool) this.pendingTarget) && (bool) this.progression)
-                    if ((bool) !this.progressCircle)
+                if (this.cursor)
+                    this.cursor.pixelInset = new Rect(Input.mousePosition.x - 32, Input.mousePosition.y - 32, 64, 64);
+                Ray ray = this.cameraComponent.ScreenPointToRay(Input.mousePosition);
+                RaycastHit hit = default(RaycastHit);
+                if (this.pendingTarget && this.progression)
+                    if (!this.progressCircle)
                     {
-                        GameObject circle = (GameObject) null;
-                        circle = (GameObject)UnityEngine.Object.Instantiate((UnityEngine.Object)this.progression, (Vector3)(((Component)this.pendingTarget).transform.position + new Vector3((float)-2, (float)2.5f, (float)0)), Quaternion.Euler((float)90, (float)0, (float)0));
+                        GameObject circle = null;
+                        circle = (GameObject)UnityEngine.Object.Instantiate(this.progression, this.pendingTarget.transform.position + new Vector3(-2, 2.5f, 0), Quaternion.Euler(90, 0, 0));
                         this.progressCircle = (ProgressCircle)circle.GetComponent("ProgressCircle");
                     }
                     else
@@ -461,75 +461,75 @@ public class ClickAndDrag : MonoBehaviour
                         // Press progress as a percentage of progressSeconds. With the default 0.5
                         // s, a hold of 0.25 s gives 50 and anything of 0.5 s or more is clamped to
                         // 100, which starts the drag.
-                        float dist = (float) Mathf.Clamp((float)(100 * ((Time.time - this.progress) / this.progressSeconds)), (float)0, (float)100);
-                        this.progressCircle.setAmount((float) dist);
+                        float dist = Mathf.Clamp(100 * ((Time.time - this.progress) / this.progressSeconds), 0, 100);
+                        this.progressCircle.setAmount(dist);
                         // The exact comparison works because Clamp returns exactly 100 once the
                         // ratio passes 1.
-                        if ((double) dist == (double)100)
+                        if (dist == 100)
                         {
-                            this.activeTarget = (Transform) this.pendingTarget;
+                            this.activeTarget = this.pendingTarget;
                             this.scrolled = false;
-                            this.lastPosition = (Vector3) this.activeTarget.position;
-                            this.lastRotation = (Quaternion) this.activeTarget.rotation;
-                            this.pendingTarget = (Transform) null;
-                            UnityEngine.Object.Destroy((UnityEngine.Object) ((Component) this.progressCircle).gameObject);
-                            this.progressCircle = (ProgressCircle) null;
+                            this.lastPosition = this.activeTarget.position;
+                            this.lastRotation = this.activeTarget.rotation;
+                            this.pendingTarget = null;
+                            UnityEngine.Object.Destroy(this.progressCircle.gameObject);
+                            this.progressCircle = null;
                             // The track's bumpers are removed before the drag starts, so they do
                             // not stay behind at the old cell.
-                            GridManager.DeleteConnectingBumpers((string) ((UnityEngine.Object) this.activeTarget).name, (float) ((Component) this.activeTarget).transform.position.x, (float) ((Component) this.activeTarget).transform.position.z);
+                            GridManager.DeleteConnectingBumpers(this.activeTarget.name, this.activeTarget.transform.position.x, this.activeTarget.transform.position.z);
                             this.disableTrackButtons();
                             this.activateProxy();
                         }
                     }
-                if ((bool) this.activeTarget)
+                if (this.activeTarget)
                 {
                     // A collider wider than 5 on x is taken as a long straight along x. It is
                     // checked with a box of half that length instead of a sphere, so the ends of
                     // the long piece are not missed.
                     if (this.colliderSize.x > 5) {
                         if (
-                            Physics.CheckBox(activeTarget.position, new Vector3(this.colliderSize.x*.5f, this.colliderSize.z, this.colliderSize.z), Quaternion.identity, (int) this.noGoLayerMask)) {
-                            this.noGoMaterial.SetColor("_TintColor", new Color((float) 1, (float) 0, (float) 0, 0.25f));
+                            Physics.CheckBox(activeTarget.position, new Vector3(this.colliderSize.x*.5f, this.colliderSize.z, this.colliderSize.z), Quaternion.identity, this.noGoLayerMask)) {
+                            this.noGoMaterial.SetColor("_TintColor", new Color(1, 0, 0, 0.25f));
                             this.canPlaceThere = false;
                         }
                         else
                         {
-                            this.noGoMaterial.SetColor("_TintColor", new Color((float) 0, (float) 1, (float) 0, 0.25f));
+                            this.noGoMaterial.SetColor("_TintColor", new Color(0, 1, 0, 0.25f));
                             this.canPlaceThere = true;
                         }
                     } else if (this.colliderSize.z > 5) {
                         if (
-                            Physics.CheckBox(activeTarget.position, new Vector3(this.colliderSize.x, this.colliderSize.x, this.colliderSize.z*.5f), Quaternion.identity, (int) this.noGoLayerMask)) {
-                            this.noGoMaterial.SetColor("_TintColor", new Color((float) 1, (float) 0, (float) 0, 0.25f));
+                            Physics.CheckBox(activeTarget.position, new Vector3(this.colliderSize.x, this.colliderSize.x, this.colliderSize.z*.5f), Quaternion.identity, this.noGoLayerMask)) {
+                            this.noGoMaterial.SetColor("_TintColor", new Color(1, 0, 0, 0.25f));
                             this.canPlaceThere = false;
                         }
                         else
                         {
-                            this.noGoMaterial.SetColor("_TintColor", new Color((float) 0, (float) 1, (float) 0, 0.25f));
+                            this.noGoMaterial.SetColor("_TintColor", new Color(0, 1, 0, 0.25f));
                             this.canPlaceThere = true;
                         }
                     }
                     else
 
                     if (
-                    Physics.CheckSphere((Vector3) (this.activeTarget.position + this.colliderCenter), (float) this.colliderSize.x / 2, (int) this.noGoLayerMask))
+                    Physics.CheckSphere(this.activeTarget.position + this.colliderCenter, this.colliderSize.x / 2, this.noGoLayerMask))
                     {
-                        this.noGoMaterial.SetColor("_TintColor", new Color((float) 1, (float) 0, (float) 0, 0.25f));
+                        this.noGoMaterial.SetColor("_TintColor", new Color(1, 0, 0, 0.25f));
                         this.canPlaceThere = false;
                     }
                     else
                     {
-                        this.noGoMaterial.SetColor("_TintColor", new Color((float) 0, (float) 1, (float) 0, 0.25f));
+                        this.noGoMaterial.SetColor("_TintColor", new Color(0, 1, 0, 0.25f));
                         this.canPlaceThere = true;
                     }
-                    if (Physics.Raycast((Ray) ray, out hit, (float) 10000, (int) this.terrainLayerMask))
+                    if (Physics.Raycast(ray, out hit, 10000, this.terrainLayerMask))
                     {
-                        if ((bool) this.activeTarget)
+                        if (this.activeTarget)
                         {
-                            if ((bool) this.progressCircle)
-                                this.progressCircle.gameObject.transform.position = (Vector3) this.activeTarget.position;
-                            this.activeTarget.position = (Vector3) hit.point;
-                            this.proxyTarget.position = (Vector3) hit.point;
+                            if (this.progressCircle)
+                                this.progressCircle.gameObject.transform.position = this.activeTarget.position;
+                            this.activeTarget.position = hit.point;
+                            this.proxyTarget.position = hit.point;
                             float snappedX;
                             // Snaps to the centre of an 8-unit grid cell. For example, x = 13.7
                             // gives floor(1.71) = 1, so 1 * 8 + 4 = 12; x = -0.5 gives -8 + 4 =
@@ -545,35 +545,35 @@ public class ClickAndDrag : MonoBehaviour
                             snappedPositionZ.z = snappedZ;
                             this.proxyTarget.position = snappedPositionZ;
 
-                            this.proxyTarget.rotation = (Quaternion) Quaternion.FromToRotation((Vector3) Vector3.up, (Vector3) hit.normal);
+                            this.proxyTarget.rotation = Quaternion.FromToRotation(Vector3.up, hit.normal);
                             // The dragged track follows the snapped proxy, so what the player sees
                             // is what canPlaceThere was computed against on the next frame.
-                            this.activeTarget.position = (Vector3) this.proxyTarget.position;
-                            this.activeTarget.rotation = (Quaternion) this.proxyTarget.rotation;
+                            this.activeTarget.position = this.proxyTarget.position;
+                            this.activeTarget.rotation = this.proxyTarget.rotation;
 
                         }
                     }
                 }
                 else
                 {
-                    Vector3 offset = (Vector3) (this.startingLocation - Input.mousePosition);
+                    Vector3 offset = this.startingLocation - Input.mousePosition;
                     // Moving more than 20 pixels while holding cancels the long-press, so a pan
                     // does not turn into picking up a track.
-                    if ((bool) this.pendingTarget && !((double) offset.magnitude <= (double)20))
+                    if (this.pendingTarget && !(offset.magnitude <= 20))
                     {
-                        this.pendingTarget = (Transform) null;
-                        if ((bool) this.progressCircle)
-                            UnityEngine.Object.Destroy((UnityEngine.Object) ((Component) this.progressCircle).gameObject);
+                        this.pendingTarget = null;
+                        if (this.progressCircle)
+                            UnityEngine.Object.Destroy(this.progressCircle.gameObject);
                     }
-                    if ((!(this.startingLocation == Vector3.zero) && (offset.magnitude >= 0.1f)))
+                    if (!(this.startingLocation == Vector3.zero) && offset.magnitude >= 0.1f)
                     {
                         // Screen y movement is mapped onto world z, because the camera looks down
                         // on the x–z plane. walkingdistance then scales pixels into world units:
                         // at 0.03, a 100-pixel drag moves the camera 3 units.
-                        offset.z = (float) offset.y;
+                        offset.z = offset.y;
                         this.scrolled = true;
-                        this.scrollPosition = (Vector3)Input.mousePosition;
-                        this.SetPosition((Vector3)((float) this.walkingdistance * offset + this.startingCameraLocation));
+                        this.scrollPosition = Input.mousePosition;
+                        this.SetPosition(this.walkingdistance * offset + this.startingCameraLocation);
                     }
 
                 }
@@ -588,16 +588,16 @@ public class ClickAndDrag : MonoBehaviour
         // Each axis is clamped to the FirstVars bounds separately, and y is never changed. A
         // request outside the bounds stops at the edge while movement along the other axis goes
         // on.
-        clampedX = (float) Mathf.Clamp((float) p.x, (float) FirstVars.cameraMinPosX, (float) FirstVars.cameraMaxPosX);
-        Vector3 xPosition = (Vector3) MyCamera.transform.position;
+        clampedX = Mathf.Clamp(p.x, FirstVars.cameraMinPosX, FirstVars.cameraMaxPosX);
+        Vector3 xPosition = MyCamera.transform.position;
         xPosition.x = clampedX;
-        MyCamera.transform.position = (Vector3) xPosition;
+        MyCamera.transform.position = xPosition;
 
         float clampedZ;
-        clampedZ = (float) Mathf.Clamp((float) p.z, (float) FirstVars.cameraMinPosZ, (float) FirstVars.cameraMaxPosZ);
-        Vector3 zPosition = (Vector3) MyCamera.transform.position;
+        clampedZ = Mathf.Clamp(p.z, FirstVars.cameraMinPosZ, FirstVars.cameraMaxPosZ);
+        Vector3 zPosition = MyCamera.transform.position;
         zPosition.z = clampedZ;
-        MyCamera.transform.position = (Vector3) zPosition;
+        MyCamera.transform.position = zPosition;
     }
 
 
@@ -612,7 +612,7 @@ public class ClickAndDrag : MonoBehaviour
 
     public virtual void resetLastPosition()
     {
-        this.lastPosition = new Vector3((float) 0, (float) (-50), (float) 0);
+        this.lastPosition = new Vector3(0, -50, 0);
     }
 
     public virtual void disableTrackButtons()
@@ -621,58 +621,58 @@ public class ClickAndDrag : MonoBehaviour
         // button is not shown.
         if (!this.canRemoveButtons)
             return;
-        if (!((bool) this.trackButtonPanel))
+        if (!this.trackButtonPanel)
             this.trackButtonPanel = GameObject.Find("Track_Button_Panel");
-        if ((bool) this.trackButtonPanel)
+        if (this.trackButtonPanel)
             this.trackButtonPanel.SetActive(false);
-        if ((bool) this.deleteTrackButton) ((Component) this.deleteTrackButton).gameObject.SetActive(true);
+        if (this.deleteTrackButton) this.deleteTrackButton.gameObject.SetActive(true);
     }
 
     public virtual void enableTrackButtons()
     {
-        if (!((bool) this.trackButtonPanel))
+        if (!this.trackButtonPanel)
             this.trackButtonPanel = GameObject.Find("Track_Button_Panel");
-        if ((bool) this.trackButtonPanel)
+        if (this.trackButtonPanel)
             this.trackButtonPanel.SetActive(true);
-        if ((bool) this.deleteTrackButton) ((Component) this.deleteTrackButton).gameObject.SetActive(false);
+        if (this.deleteTrackButton) this.deleteTrackButton.gameObject.SetActive(false);
     }
 
     public virtual void deleteDraggedTrack()
     {
-        if ((bool) this.activeTarget)
+        if (this.activeTarget)
         {
-            ((Component) this.activeTarget).gameObject.SetActive(false);
+            this.activeTarget.gameObject.SetActive(false);
             // Destroy takes effect only at the end of the frame, so the name read below is still
             // available. The grid removal uses lastPosition, the cell the track was picked up
             // from.
-            UnityEngine.Object.Destroy((UnityEngine.Object) ((Component) this.activeTarget).gameObject);
-            if ((bool) this.trackRemovingSFX && (bool) this.trackRemovingSFX.GetComponent<AudioSource>())
-                ((AudioSource) this.trackRemovingSFX.GetComponent<AudioSource>()).Play();
-            if (GridManager.RemoveTrack((string) ((UnityEngine.Object) ((Component) this.activeTarget).gameObject).name, (int) this.lastPosition.x, (int) this.lastPosition.z))
-                TrackRecorder.RemoveTrack((string) ((UnityEngine.Object) ((Component) this.activeTarget).gameObject).name, (int) this.lastPosition.x, (int) this.lastPosition.z);
+            UnityEngine.Object.Destroy(this.activeTarget.gameObject);
+            if (this.trackRemovingSFX && this.trackRemovingSFX.GetComponent<AudioSource>())
+                this.trackRemovingSFX.GetComponent<AudioSource>().Play();
+            if (GridManager.RemoveTrack(this.activeTarget.gameObject.name, (int) this.lastPosition.x, (int) this.lastPosition.z))
+                TrackRecorder.RemoveTrack(this.activeTarget.gameObject.name, (int) this.lastPosition.x, (int) this.lastPosition.z);
             else
                 Debug.Log("Error while removing track");
         }
-        if ((bool) this.cursor)
+        if (this.cursor)
         {
-            UnityEngine.Object.Destroy((UnityEngine.Object) ((Component) this.cursor).gameObject);
+            UnityEngine.Object.Destroy(this.cursor.gameObject);
             this.cursor = null;
         }
-        if ((bool) this.proxyTarget)
-            UnityEngine.Object.Destroy((UnityEngine.Object) ((Component) this.proxyTarget).gameObject);
+        if (this.proxyTarget)
+            UnityEngine.Object.Destroy(this.proxyTarget.gameObject);
         this.buildingSwitch = false;
     }
 
     public virtual void activateProxy()
     {
-        GameObject tobject = (GameObject) UnityEngine.Object.Instantiate((UnityEngine.Object) this.proxyPrefab, (Vector3) new Vector3((float) 0, (float) 0, (float) 0), (Quaternion) Quaternion.identity);
-        this.proxyTarget = (Transform) tobject.transform;
-        if ((bool) this.activeTarget && (bool) ((Component) this.activeTarget).GetComponent<Collider>())
+        GameObject tobject = (GameObject) UnityEngine.Object.Instantiate(this.proxyPrefab, new Vector3(0, 0, 0), Quaternion.identity);
+        this.proxyTarget = tobject.transform;
+        if (this.activeTarget && this.activeTarget.GetComponent<Collider>())
         {
             // Bounds are in world space, so the center is stored relative to the track's position
             // and can be reapplied as it moves.
-            this.colliderSize = (Vector3) ((Component) this.activeTarget).GetComponent<Collider>().bounds.size;
-            this.colliderCenter = (Vector3) (((Component) this.activeTarget).GetComponent<Collider>().bounds.center - this.activeTarget.position);
+            this.colliderSize = this.activeTarget.GetComponent<Collider>().bounds.size;
+            this.colliderCenter = (this.activeTarget.GetComponent<Collider>().bounds.center - this.activeTarget.position);
         }
     }
 
@@ -688,7 +688,7 @@ public class ClickAndDrag : MonoBehaviour
                 {
                     buttons[i].Deactivate();
                 }
-                if ((bool)this.messageBox){
+                if (this.messageBox){
                     if (showMessageBox) {
                         this.messageBox.SetActive(true);
                     }
