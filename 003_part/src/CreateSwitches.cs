@@ -1,9 +1,7 @@
 using System.Collections;
 using System;
-using Boo.Lang;
 using Boo.Lang.Runtime;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Places switch pieces beside curved track ends and checks whether a switch was built at the

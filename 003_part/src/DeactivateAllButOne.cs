@@ -1,6 +1,5 @@
 using System.Collections;
 using System;
-using Boo.Lang;
 using Boo.Lang.Runtime;
 using UnityEngine;
 using UnityScript.Lang;
@@ -29,7 +28,7 @@ public class DeactivateAllButOne : MonoBehaviour
 
     public virtual void Start()
     {
-        this.originalScale = ((Component)this).transform.localScale;
+        this.originalScale = transform.localScale;
     }
 
     public virtual void xMouseDown()
@@ -42,7 +41,7 @@ public class DeactivateAllButOne : MonoBehaviour
                 if (FirstVars.tutorialOver)
                 {
                     textBackdrop.SetActive(false);
-                    ((Component)textItself).gameObject.SetActive(false);
+                    textItself.gameObject.SetActive(false);
                 }
                 else
                 {
@@ -78,7 +77,7 @@ public class DeactivateAllButOne : MonoBehaviour
                 }
             }
 
-            ((Component)this).transform.localScale = originalScale * 0.9f;
+            transform.localScale = originalScale * 0.9f;
         }
     }
 
@@ -86,7 +85,7 @@ public class DeactivateAllButOne : MonoBehaviour
     {
         if (whichOne != -1 && !doNothing)
         {
-            ((Component)this).transform.localScale = originalScale * 0.9f;
+            transform.localScale = originalScale * 0.9f;
         }
     }
 
@@ -94,7 +93,7 @@ public class DeactivateAllButOne : MonoBehaviour
     {
         if (whichOne != -1 && !doNothing)
         {
-            ((Component)this).transform.localScale = originalScale;
+            transform.localScale = originalScale;
         }
     }
 
@@ -102,7 +101,7 @@ public class DeactivateAllButOne : MonoBehaviour
     {
         if (whichOne != -1 && !doNothing)
         {
-            ((Component)this).transform.localScale = originalScale * 1.1f;
+            transform.localScale = originalScale * 1.1f;
         }
     }
 
@@ -146,9 +145,9 @@ public class DeactivateAllButOne : MonoBehaviour
 
             }
 
-            if (((Component)this).GetComponent<UnityEngine.AudioSource>())
+            if (GetComponent<UnityEngine.AudioSource>())
             {
-                ((Component)this).GetComponent<UnityEngine.AudioSource>().Play();
+                GetComponent<UnityEngine.AudioSource>().Play();
             }
 
         }
@@ -217,7 +216,7 @@ public class DeactivateAllButOne : MonoBehaviour
                             // Listed panels come back only when this object has a
                             // ChangeButtonState that is not yet activated; without one, all panels
                             // stay hidden.
-                            ChangeButN = (ChangeButtonState)((Component)this).GetComponent(typeof(ChangeButtonState));
+                            ChangeButN = (ChangeButtonState)GetComponent(typeof(ChangeButtonState));
                             if (ChangeButN && !ChangeButN.buttonActivated)
                             {
                                 myChild.SetActive(true);

@@ -1,7 +1,5 @@
 using System;
-using Boo.Lang;
 using UnityEngine;
-using UnityScript.Lang;
 
 /// <summary>
 /// Shorter demo. Step 0 moves to 1 on the first test. Step 2 is reached only from outside this

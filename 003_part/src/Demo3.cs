@@ -263,7 +263,7 @@ public class Demo3 : MonoBehaviour
             globals.SendMessage("SetVoiceOver", 233);
         }
         ((ShowTutorial)gameObject.GetComponent(typeof(ShowTutorial))).ShowTutMessage(null, whichSide);
-        ((Component)buttonSkip).gameObject.SetActive(true);
+        buttonSkip.gameObject.SetActive(true);
     }
 
     public virtual void goNext()

@@ -1,11 +1,5 @@
 using System;
 using UnityEngine;
-using UnityEngine.UI;
-using AudioMixer = UnityEngine.Audio.AudioMixer;
-using AudioMixerGroup = UnityEngine.Audio.AudioMixerGroup;
-using AudioMixerSnapshot = UnityEngine.Audio.AudioMixerSnapshot;
-using UnityScript.Lang;
-using Boo.Lang;
 
 [Serializable]
 public class InitialAvatarSetup : MonoBehaviour {

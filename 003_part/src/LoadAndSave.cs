@@ -50,7 +50,7 @@ public class LoadAndSave : MonoBehaviour
 		GameObject[] gameObjects = GameObject.FindGameObjectsWithTag("Track") ;
 		for ( int i = 0 ; i < (gameObjects).Length ; i ++ )
 		{
-			GameObject o = (GameObject)(gameObjects[ i ]) ;
+			GameObject o = gameObjects[ i ] ;
 			// Only root objects are saved. Pieces parented under another object are left out.
 			if ( (null) == (o.transform.parent) )
 			{
@@ -175,11 +175,11 @@ public class LoadAndSave : MonoBehaviour
 				int x = (int.Parse ( line[ 1 ] )) ;
 				// Only x and z are restored. y stays at the zero it was instantiated with.
 				Vector3 pos = trackPrefab.transform.position ;
-				pos.x = (float)x ;
+				pos.x = x ;
 				trackPrefab.transform.position = pos ;
 				int z = (int.Parse ( line[ 2 ] )) ;
 				Vector3 pos2 = trackPrefab.transform.position ;
-				pos2.z = (float)z ;
+				pos2.z = z ;
 				trackPrefab.transform.position = pos2 ;
 			}
 		}

@@ -270,7 +270,6 @@ namespace UnityEngine
 namespace UnityEngine.Audio
 {
     public class AudioMixerGroup : Object { }
-    public class AudioMixerSnapshot : Object { }
 
     // An AudioMixer placeholder lists its group names, one a line.
     public class AudioMixer : Object
