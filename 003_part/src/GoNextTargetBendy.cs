@@ -97,21 +97,21 @@ public class GoNextTargetBendy : MonoBehaviour {
 	/// </summary>
 	public virtual void LoadProfile() {
 		float x;
-		Vector3 o_t;
+		Vector3 position;
 		x = PlayerPrefs.GetFloat(FirstVars.currentProfile + "LastTrainPosX");
 		{
-			o_t = transform.position;
+			position = transform.position;
 			{
-				o_t.x = x;
-				transform.position = o_t;
+				position.x = x;
+				transform.position = position;
 			}
 		}
 		x = PlayerPrefs.GetFloat(FirstVars.currentProfile + "LastTrainPosZ");
 		{
-			o_t = transform.position;
+			position = transform.position;
 			{
-				o_t.z = x;
-				transform.position = o_t;
+				position.z = x;
+				transform.position = position;
 			}
 		}
 		SetRotation(Quaternion.Euler(0f, PlayerPrefs.GetFloat(FirstVars.currentProfile + "LastTrainPosRot"), 0f));
@@ -119,21 +119,21 @@ public class GoNextTargetBendy : MonoBehaviour {
 
 	public virtual void LoadStationTransform() {
 		float x;
-		Vector3 o_t;
+		Vector3 position;
 		x = PlayerPrefs.GetFloat(FirstVars.currentProfile + "LastStationX");
 		{
-			o_t = transform.position;
+			position = transform.position;
 			{
-				o_t.x = x;
-				transform.position = o_t;
+				position.x = x;
+				transform.position = position;
 			}
 		}
 		x = PlayerPrefs.GetFloat(FirstVars.currentProfile + "LastStationZ");
 		{
-			o_t = transform.position;
+			position = transform.position;
 			{
-				o_t.z = x;
-				transform.position = o_t;
+				position.z = x;
+				transform.position = position;
 			}
 		}
 		// The Euler key wins; the older Rot key is used once, then deleted.
