@@ -117,8 +117,8 @@ public class QuestObjectives
 	}
 	
 	/// <summary>
-	/// Once one main objective fails, the &amp;&amp; skips the CheckObjectives of the rest; rewards for all objectives, secondary included, are handed out only once
-	/// all main ones are cleared.
+	/// Once one main objective fails, the &amp;&amp; skips the CheckObjectives of the rest; rewards
+	/// for all objectives, secondary included, are handed out only once all main ones are cleared.
 	/// </summary>
 	public bool CheckObjectives()
 	{

@@ -452,7 +452,7 @@ public class ClickAndDrag : MonoBehaviour
                     if (!this.progressCircle)
                     {
                         GameObject circle = null;
-                        circle = (GameObject)UnityEngine.Object.Instantiate(this.progression, this.pendingTarget.transform.position + new Vector3(-2, 2.5f, 0), Quaternion.Euler(90, 0, 0));
+                        circle = (GameObject)UnityEngine.Object.Instantiate(this.progression, this.pendingTarget.position + new Vector3(-2, 2.5f, 0), Quaternion.Euler(90, 0, 0));
                         this.progressCircle = (ProgressCircle)circle.GetComponent("ProgressCircle");
                     }
                     else
@@ -475,7 +475,7 @@ public class ClickAndDrag : MonoBehaviour
                             this.progressCircle = null;
                             // The track's bumpers are removed before the drag starts, so they do
                             // not stay behind at the old cell.
-                            GridManager.DeleteConnectingBumpers(this.activeTarget.name, this.activeTarget.transform.position.x, this.activeTarget.transform.position.z);
+                            GridManager.DeleteConnectingBumpers(this.activeTarget.name, this.activeTarget.position.x, this.activeTarget.position.z);
                             this.disableTrackButtons();
                             this.activateProxy();
                         }

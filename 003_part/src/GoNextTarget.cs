@@ -55,7 +55,6 @@ public class GoNextTarget : MonoBehaviour
         else
         {
             int i = 0;
-            int pieceCount = 0;
             // 1000 is the starting best distance, so pieces 1000 or more units away are never
             // chosen.
             float bestDistance = 1000f;
@@ -63,9 +62,8 @@ public class GoNextTarget : MonoBehaviour
             UnityScript.Lang.Array nrTracks = new UnityScript.Lang.Array(GameObject.FindGameObjectsWithTag("NRTrack"));
             UnityScript.Lang.Array arrowPointers = new UnityScript.Lang.Array(GameObject.FindGameObjectsWithTag("ArrowPointer"));
             pieces = (GameObject[])tracks.Concat(nrTracks, new object[] { arrowPointers }).ToBuiltin(typeof(GameObject));
-            pieceCount = pieces.Length;
 
-            for (i = 0; i < pieceCount; i++)
+            for (i = 0; i < pieces.Length; i++)
             {
                 GameObject thisPiece = pieces[i];
                 float distance = Vector3.Distance(transform.position, thisPiece.transform.position);
